@@ -1,0 +1,5 @@
+using UnityEngine;
+using UnityEngine.iOS;
+
+public class G2WPNSIOS : MonoBehaviour {
+}

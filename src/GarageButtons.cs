@@ -1,0 +1,90 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Garage menu button that shows a random car picture and, while GameConstants.ShowNewxCarBlip is
+/// set, an exclamation-mark badge as a child object.
+/// </summary>
+public class GarageButtons : MonoBehaviour
+{
+	public Sprite[] cars;
+	public Image carImage;
+	[HideInInspector]
+	public GameObject SpawnerBlip;
+	Texture2D NewCarSprite;
+
+	void Start ()
+	{
+		// Random.Range with ints excludes the upper bound, so this loads one of the Resources
+		// textures named "1" to "5".
+		carImage.sprite = GetSpriteFromResources (Random.Range (1, 6).ToString ());
+		
+		var color = new Color ();
+		color = Color.white;
+		var button = this.GetComponent<Button> ();
+		var colorBlock = button.colors;
+		// Pressed colour is white so the tint does not change on tap; the same block is copied to
+		// the parent button so both look alike.
+		colorBlock.pressedColor = Color.white;
+		button.colors = colorBlock;
+		
+		var buttonBg = this.transform.parent.GetComponent<Button> ();
+		buttonBg.colors = colorBlock;
+		
+		// SpawnerBlip is only created when none exists, so running Start and then OnEnable does
+		// not stack two badges.
+		if (GameConstants.ShowNewxCarBlip && SpawnerBlip == null) { 
+			SpawnerBlip = new GameObject ("SpawnerBlip");
+			SpawnerBlip.AddComponent<RectTransform> ();
+			SpawnerBlip.transform.parent = this.transform;
+			SpawnerBlip.GetComponent<RectTransform> ().localScale = new Vector2 (0.4125f, 0.4125f);
+			SpawnerBlip.AddComponent<RawImage> ();
+			GetSpriteFromResources ();
+			SpawnerBlip.GetComponent<RawImage> ().texture = NewCarSprite;
+		} else if (GameConstants.ShowNewxCarBlip == false)
+			HideBlips ();
+		
+	}
+
+	public void HideBlips ()
+	{
+		if (SpawnerBlip != null) {
+			SpawnerBlip.SetActive (false);
+		}
+	}
+
+	public void OnEnable ()
+	{
+		// Same as in Start, but the badge is also skipped once GetLatestUnlockedCar2 reaches 31.
+		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2() < 31 && SpawnerBlip == null) { 
+			SpawnerBlip = new GameObject ("SpawnerBlip");
+			SpawnerBlip.AddComponent<RectTransform> ();
+			SpawnerBlip.transform.parent = this.transform;
+			SpawnerBlip.GetComponent<RectTransform> ().localScale = new Vector2 (0.4125f, 0.4125f);
+			SpawnerBlip.AddComponent<RawImage> ();
+			GetSpriteFromResources ();
+			SpawnerBlip.GetComponent<RawImage> ().texture = NewCarSprite;
+		} else if (GameConstants.ShowNewxCarBlip == false)
+			HideBlips ();
+	}
+
+	void GetSpriteFromResources ()
+	{
+		NewCarSprite = Resources.Load ("exclamationMark") as Texture2D;
+	}
+
+	Sprite GetSpriteFromResources (string name)
+	{
+		Texture2D tex = Resources.Load (name) as Texture2D;
+		// Pivot is passed in pixels here, while Sprite.Create reads it as a 0..1 fraction of the
+		// rect; a 200x100 texture gives (100, 50).
+		Sprite thisSprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 ((tex.width) / 2, (tex.height) / 2), 100);
+		return thisSprite;
+	}
+
+	void Update ()
+	{
+
+	}
+
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class LocalNotificationManager : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    private void ScheduleNotification()
+    {
+
+    }
+
+}

@@ -1,0 +1,107 @@
+using UnityEngine;
+using Prime31;
+
+/// <summary>
+/// A zone that penalises driving slower than speedLimit while the car is inside it.
+/// </summary>
+public class MinSpeedLimit : MonoBehaviour {
+
+
+    bool damageReceived;
+    bool noDamagepurchased;
+    VehicleControl car;
+
+    /// <summary>
+    /// Compared against speed times two, so with a limit of 50 a speed of 24 is too slow and 25 is
+    /// not.
+    /// </summary>
+    public int speedLimit = 50;
+
+    private string[] texts = new string[]{"Careful! You’ll ruin the car.", "Ouch! We could’ve gotten hurt."};
+    private string reason = "Don't break the speed limit! max";
+
+    public string msg1, msg2;
+
+
+    // Use this for initialization
+    void Start()
+    {
+
+        // Read at start but not consulted in the trigger logic.
+        noDamagepurchased = GameConstants.ComboPurchased;
+        if (GameManager.gameManager != null)
+        {
+            if (GameManager.gameManager.CompanionSelect.justin)
+            {
+                msg1 = "When you miss the speed limit sign, you lose a life.";
+                msg2 = "Careful! You’re down to last life.";
+            }
+            else
+            {
+                msg1 = texts[Random.Range(0, 1)];
+                msg2 = "Careful! You’re down to last life.";
+            }
+        }
+        // Assumes gameManager exists here, although the block above checks it for null.
+        car = GameManager.gameManager.myCar;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// Checks every physics step while inside, but damageReceived limits it to one penalty until
+    /// the car exits.
+    /// </summary>
+    void OnTriggerStay(Collider col)
+    {
+
+        if (col.gameObject.tag == "Car")
+        {
+            // Looks up the car once and skips this step; the check runs from the next step.
+            if (car == null)
+            {
+                car = FindObjectOfType<VehicleControl>();
+                return;
+            }
+            if (car.speed * 2 < speedLimit && !damageReceived)
+            {
+                if (GameManager.gameManager == null)
+                    return;
+                CustomPlayerController cc = GameManager.gameManager.myCar.GetComponent<CustomPlayerController>();
+                if (P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE, 0) <= 0) P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, 0);
+                if (P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE, 0) <= 0) P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE, 0);
+                // Unlike SpeedLimits, this counts the broken rule even in free mode.
+                RALVENIXGameConstants.noOfRulesNotFollowed++;
+                GameManager.gameManager.ignoredRule = true;
+                GameConstants.signaldemage++;
+                GameManager.gameManager.notificationTime = 5;
+                damageReceived = true;
+                if(UIManager.ui!=null)
+                UIManager.ui.UpdateDamage();
+                // The run is lost only when no damage is left and revive is not active.
+                if(GameManager.gameManager.currentDamage <=0 && !GameConstants.isReviveOn){
+                    GameManager.gameManager.currentGameState = GameManager.AllGameStates.GAMELOSE;
+                        Debug.Log("death from here");
+
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Leaving the zone re-arms the penalty for the next entry.
+    /// </summary>
+    void OnTriggerExit(Collider col)
+    {
+
+        if (col.gameObject.tag == "Car")
+        {
+            damageReceived = false;
+        }
+
+    }
+}

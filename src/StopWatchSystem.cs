@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// Measures load time with a System.Diagnostics.Stopwatch and logs it.
+/// </summary>
+public class StopWatchSystem : MonoBehaviour
+{
+    #region Variables
+
+    /// <summary>
+    /// Set in every Awake, so the last instance to wake wins.
+    /// </summary>
+    public static StopWatchSystem instance;
+    private System.Diagnostics.Stopwatch W;
+
+    #endregion
+
+    #region Unity - Methods
+
+    void Awake()
+    {
+        instance = this;
+        W = new System.Diagnostics.Stopwatch();
+    }
+
+    #endregion
+
+    #region Methods
+
+    /// <summary>
+    /// This method will initiate the stopwatch and monitor the code
+    /// to its end or break point.
+    /// </summary>
+    public void StartWatch()
+    {
+        //Stop the previously running stopwatch and reset the stopwatch
+        W.Reset();
+        //Start current stopwatch to calculate the code execution
+        W.Start();
+    }
+
+    /// <summary>
+    /// This method stop the current running stopwatch and'll
+    /// will give the elapsed time (td) variable which shows
+    /// code execution time in seconds.
+    /// </summary>
+    public void StopWatch()
+    {
+        //Stop current running stop watch
+        var td = W.Elapsed;
+        // TimeSpan.Seconds is only the seconds component (0–59), so 75 s logs 15.
+        W.Stop();
+        //will print the stopwatch elapsed time
+        print("LoadTime:" + td.Seconds);
+    }
+    #endregion
+}

@@ -1,0 +1,21 @@
+using System.Linq;
+using UnityEngine;
+
+namespace UnityEngine.UI.Extensions.Examples
+{
+public class Example02Scene : MonoBehaviour
+{
+    [SerializeField] Example02ScrollView scrollView = default;
+
+    void Start()
+    {
+        // Builds twenty cells, "Cell 0" to "Cell 19", and hands them over at start.
+        var dataList = Enumerable
+            .Range(0, 20)
+            .Select(i => new Example02CellDto { Message = $"Cell {i}" })
+            .ToList();
+
+        scrollView.UpdateData(dataList);
+    }
+}
+}
