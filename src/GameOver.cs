@@ -7,8 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine;
-using Seldevia;
-using Framework.Events;
 
 /// <summary>
 /// Results screen for a finished lesson. Start decides everything shown once, Update keeps the coin

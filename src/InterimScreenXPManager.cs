@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System;
 using System.Globalization;
 using Prime31;
-using DG.Tweening;
 
 /// <summary>
 /// On the interim screen, shows the XP panel only when the whole level exceeds the stored

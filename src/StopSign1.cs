@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Audio;
 
 //stop sign
 public class StopSign1 : MonoBehaviour

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The garage's car data asset (Resources "CarData/CarData").
+public class CarData : ScriptableObject
+{
+}

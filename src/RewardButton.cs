@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The free-gift button of the level select and end screens; tells the reward screen which one opened it.
+public class RewardButton : MonoBehaviour
+{
+	public static RewardButton instance;
+	public bool isGameOver;
+
+	void Awake ()
+	{
+		instance = this;
+		isGameOver = SceneManager.GetActiveScene ().name == "GameOver";
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks the "stars required" label that RateUsButton hides with itself.
+public class StarsRequired : MonoBehaviour
+{
+}

@@ -1,0 +1,56 @@
+using System;
+using UnityEngine;
+
+// The player's car: speed from its Rigidbody, tyre grip, headlights and blinkers.
+public class VehicleControl : MonoBehaviour
+{
+	[Serializable]
+	public class CarSetting
+	{
+		// Tyre grip; 3 is normal, SkidSign lowers it on slippery road.
+		public float stiffness = 3f;
+	}
+
+	public CarSetting carSetting = new CarSetting ();
+	// 0 off, 1 low beam, 2 high beam.
+	public int isUpperHeadlight;
+	public GameObject lowBeamLights, highBeamLights;
+	public bool isLeftBlinkerOn, isRightBlinkerOn;
+	Rigidbody body;
+
+	// km/h from the Rigidbody's velocity (m/s).
+	public float speed {
+		get {
+			if (body == null)
+				body = GetComponent<Rigidbody> ();
+			return body == null ? 0f : body.velocity.magnitude * 3.6f;
+		}
+	}
+
+	// The headlight button: off, low, high, off again; the night tutorial follows each tap.
+	public void SwitchHeadlight ()
+	{
+		isUpperHeadlight = (isUpperHeadlight + 1) % 3;
+		if (lowBeamLights)
+			lowBeamLights.SetActive (isUpperHeadlight == 1);
+		if (highBeamLights)
+			highBeamLights.SetActive (isUpperHeadlight == 2);
+		NightTutorial tutorial = FindObjectOfType<NightTutorial> ();
+		if (tutorial != null && isUpperHeadlight != 0)
+			tutorial.UpdateText ();
+	}
+
+	public void StartLeftBlinker (bool on)
+	{
+		isLeftBlinkerOn = on;
+		if (on)
+			isRightBlinkerOn = false;
+	}
+
+	public void StartRightBlinker (bool on)
+	{
+		isRightBlinkerOn = on;
+		if (on)
+			isLeftBlinkerOn = false;
+	}
+}

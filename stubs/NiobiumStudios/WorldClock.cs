@@ -1,0 +1,11 @@
+// Stand-in for NiobiumStudios' WorldClock: the world clock service's answer, read with JsonUtility.
+using System;
+
+namespace NiobiumStudios
+{
+	[Serializable]
+	public class WorldClock
+	{
+		public string currentDateTime;
+	}
+}

@@ -1,0 +1,205 @@
+// Stand-in for Unity's core services: Time, Input, Debug, Application, PlayerPrefs, Screen, yield instructions, attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad, fixedTime;
+		public static float timeScale = 1, fixedDeltaTime = StandIn.FrameTime;
+		public static int frameCount { get { return StandIn.Frame; } }
+		internal static void Reset () { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = fixedTime = 0; timeScale = 1; }
+		internal static void Advance (float step)
+		{
+			unscaledDeltaTime = step; unscaledTime += step; realtimeSinceStartup += step;
+			deltaTime = step * timeScale; time += deltaTime; fixedTime = time; timeSinceLevelLoad += deltaTime;
+		}
+	}
+
+	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323 }
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public struct Touch { public Vector2 position, deltaPosition; public TouchPhase phase; public int fingerId; }
+
+	public static class Input
+	{
+		public static bool GetKeyDown (KeyCode k) { return StandIn.keysDown.Contains (k); }
+		public static bool GetKeyUp (KeyCode k) { return StandIn.keysDown.Contains (k); }
+		public static bool GetKey (KeyCode k) { return StandIn.keysDown.Contains (k); }
+		public static bool GetMouseButton (int b) { return b == 0 && StandIn.mouseHeld; }
+		public static bool GetMouseButtonDown (int b) { return b == 0 && StandIn.mouseHeld && !StandIn.mouseWasHeld; }
+		public static bool GetMouseButtonUp (int b) { return b == 0 && !StandIn.mouseHeld && StandIn.mouseWasHeld; }
+		public static Vector3 mousePosition { get { return StandIn.mousePosition; } }
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch (int i) { throw new ArgumentException ("Index out of bounds."); }
+		public static Vector3 acceleration { get { return Vector3.zero; } }
+	}
+
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
+	public static class Debug
+	{
+		static void Write (LogType type, object message, string stack)
+		{
+			string text = message == null ? "Null" : message.ToString ();
+			StandIn.AddLog ("[" + type + "] " + text);
+			Application.RaiseLog (text, stack, type);
+		}
+		public static void Log (object message) { Write (LogType.Log, message, ""); }
+		public static void Log (object message, Object context) { Log (message); }
+		public static void LogWarning (object message) { Write (LogType.Warning, message, ""); }
+		public static void LogError (object message) { Write (LogType.Error, message, ""); }
+		public static void LogError (object message, Object context) { LogError (message); }
+		public static void LogException (Exception e) { Write (LogType.Exception, e.GetType ().Name + ": " + e.Message, e.StackTrace ?? ""); }
+		public static void LogFormat (string format, params object[] args) { Log (string.Format (format, args)); }
+		public static void DrawLine (Vector3 a, Vector3 b, Color c) { }
+		public static void DrawRay (Vector3 a, Vector3 d, Color c) { }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public static class Application
+	{
+		public delegate void LogCallback (string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		internal static void ResetEvents () { logMessageReceived = null; targetFrameRate = -1; }
+		internal static void RaiseLog (string text, string stack, LogType type) { if (logMessageReceived != null) logMessageReceived (text, stack, type); }
+
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return true; } }
+		public static NetworkReachability internetReachability { get { return StandIn.Reachability; } }
+		public static string persistentDataPath { get { return StandIn.DataPath; } }
+		public static string version = "1.0";
+		public static string identifier = "com.standin.game";
+		public static string bundleIdentifier { get { return identifier; } }
+		public static int targetFrameRate = -1;
+		public static bool runInBackground;
+		public static void OpenURL (string url) { StandIn.OpenedUrls.Add (url); StandIn.AddLog ("[OpenURL] " + url); }
+		public static void Quit () { StandIn.QuitCalled = true; StandIn.AddLog ("[Quit]"); PlayerPrefs.Save (); }
+
+		public static int loadedLevel { get { return SceneManager.GetActiveScene ().buildIndex; } }
+		public static string loadedLevelName { get { return SceneManager.GetActiveScene ().name; } }
+		public static void LoadLevel (string name) { SceneManager.LoadScene (name); }
+		public static void LoadLevel (int index) { SceneManager.LoadScene (index); }
+		public static AsyncOperation LoadLevelAsync (string name) { return SceneManager.LoadSceneAsync (name); }
+		public static AsyncOperation LoadLevelAsync (int index) { return SceneManager.LoadSceneAsync (index); }
+		public static void LoadLevelAdditive (string name) { SceneManager.LoadScene (name, LoadSceneMode.Additive); }
+		public static void LoadLevelAdditive (int index) { SceneManager.LoadScene (index, LoadSceneMode.Additive); }
+		public static AsyncOperation LoadLevelAdditiveAsync (string name) { return SceneManager.LoadSceneAsync (name, LoadSceneMode.Additive); }
+		public static AsyncOperation LoadLevelAdditiveAsync (int index) { return SceneManager.LoadSceneAsync (index, LoadSceneMode.Additive); }
+	}
+
+	/// <summary>A key/value store kept in a file under persistentDataPath, read at start and written on Save.</summary>
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> values = new Dictionary<string, object> ();
+		static string FilePath { get { return Path.Combine (Application.persistentDataPath, "PlayerPrefs.json"); } }
+		internal static void Reload ()
+		{
+			values = new Dictionary<string, object> ();
+			if (!File.Exists (FilePath)) return;
+			foreach (JsonProperty p in JsonDocument.Parse (File.ReadAllText (FilePath)).RootElement.EnumerateObject ()) {
+				string kind = p.Value [0].GetString ();
+				JsonElement v = p.Value [1];
+				values [p.Name] = kind == "i" ? (object)v.GetInt32 () : kind == "f" ? (object)v.GetSingle () : v.GetString ();
+			}
+		}
+		public static void Save ()
+		{
+			var doc = values.ToDictionary (kv => kv.Key, kv => new object[] { kv.Value is int ? "i" : kv.Value is float ? "f" : "s", kv.Value });
+			File.WriteAllText (FilePath, JsonSerializer.Serialize (doc));
+		}
+		public static bool HasKey (string key) { return values.ContainsKey (key); }
+		public static void DeleteKey (string key) { values.Remove (key); }
+		public static void DeleteAll () { values.Clear (); }
+		public static int GetInt (string key) { return GetInt (key, 0); }
+		public static int GetInt (string key, int def) { object v; return values.TryGetValue (key, out v) && v is int ? (int)v : def; }
+		public static float GetFloat (string key) { return GetFloat (key, 0); }
+		public static float GetFloat (string key, float def) { object v; return values.TryGetValue (key, out v) && v is float ? (float)v : def; }
+		public static string GetString (string key) { return GetString (key, ""); }
+		public static string GetString (string key, string def) { object v; return values.TryGetValue (key, out v) && v is string ? (string)v : def; }
+		public static void SetInt (string key, int value) { values [key] = value; }
+		public static void SetFloat (string key, float value) { values [key] = value; }
+		public static void SetString (string key, string value) { values [key] = value ?? ""; }
+	}
+
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+	public static class Screen
+	{
+		public static int width, height;
+		public static float dpi;
+		public static ScreenOrientation orientation;
+		public static int sleepTimeout;
+		internal static void Reset () { width = 1920; height = 1080; dpi = 420; orientation = ScreenOrientation.LandscapeLeft; }
+	}
+
+	public class YieldInstruction { }
+	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds (float seconds) { this.seconds = seconds; } }
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		internal float seconds, until;
+		public WaitForSecondsRealtime (float seconds) { this.seconds = seconds; until = Time.realtimeSinceStartup + seconds; }
+		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext () { return keepWaiting; }
+		public void Reset () { }
+	}
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		Func<bool> predicate;
+		public WaitUntil (Func<bool> predicate) { this.predicate = predicate; }
+		public override bool keepWaiting { get { return !predicate (); } }
+	}
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		Func<bool> predicate;
+		public WaitWhile (Func<bool> predicate) { this.predicate = predicate; }
+		public override bool keepWaiting { get { return predicate (); } }
+	}
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal string methodName;
+		internal bool done;
+		internal object wait;
+		internal int frame;
+		internal float until;
+	}
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+		public float progress { get; internal set; }
+		public bool allowSceneActivation = true;
+		public int priority;
+	}
+
+	[AttributeUsage (AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage (AttributeTargets.Field)] public class SerializeField : Attribute { }
+	[AttributeUsage (AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
+	[AttributeUsage (AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute () { } public SpaceAttribute (float height) { } }
+	[AttributeUsage (AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
+	[AttributeUsage (AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
+	[AttributeUsage (AttributeTargets.Field)] public class TextAreaAttribute : Attribute { }
+	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent (Type type) { } }
+	[AttributeUsage (AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
+	[AttributeUsage (AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+	[AttributeUsage (AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+	[AttributeUsage (AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
+}
