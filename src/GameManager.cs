@@ -138,6 +138,7 @@ public class GameManager : MonoBehaviour
 		RALVENIXGameConstants.bonusCoinsEarned = RALVENIXGameConstants.CoinsEarned;
 		totalCoinEarned = RALVENIXGameConstants.CoinsEarned + reward;
 		RALVENIXGameConstants.gameState = won ? GameStates.GAME_WIN : GameStates.GAME_LOSE;
+		RALVENIXGameConstants.GamePlayCounter++;
 		PlayerPrefs.Save ();
 		if (UIManager.ui != null) {
 			UIManager.ui.bGameWon = won;

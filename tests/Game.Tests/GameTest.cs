@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -11,11 +13,26 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string dataPath = Path.Combine (Path.GetTempPath (), "game-tests", Guid.NewGuid ().ToString ("N"));
 
+	static Dictionary<FieldInfo, object> statics;
+
 	protected GameTest ()
 	{
 		StandIn.Reset (dataPath);
 		Placeholders.ArrayLengths.Clear ();
+		RestoreStatics ();
 	}
+
+	/// <summary>The game's static fields as a fresh start of the app has them (a test runs where the last one stopped otherwise).</summary>
+	static void RestoreStatics ()
+	{
+		IEnumerable<FieldInfo> fields = new[] { typeof (GameManager).Assembly, typeof (Prime31.IAP).Assembly }.SelectMany (a => a.GetTypes ())
+			.Where (t => !t.IsGenericTypeDefinition && t.Namespace != "UnityEngine" && t.Namespace != "UnityEngine.SceneManagement")
+			.SelectMany (t => t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where (f => !f.IsLiteral && !f.IsInitOnly);
+		if (statics == null) statics = fields.ToDictionary (f => f, f => Copy (f.GetValue (null)));
+		else foreach (var kv in statics) kv.Key.SetValue (null, Copy (kv.Value));
+	}
+	static object Copy (object v) { return v is Array ? ((Array)v).Clone () : v; }
 
 	public void Dispose ()
 	{
