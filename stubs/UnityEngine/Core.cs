@@ -56,7 +56,11 @@ namespace UnityEngine
 		public static void LogWarning (object message) { Write (LogType.Warning, message, ""); }
 		public static void LogError (object message) { Write (LogType.Error, message, ""); }
 		public static void LogError (object message, Object context) { LogError (message); }
-		public static void LogException (Exception e) { Write (LogType.Exception, e.GetType ().Name + ": " + e.Message, e.StackTrace ?? ""); }
+		public static void LogException (Exception e)
+		{
+			string stack = e.StackTrace ?? "";
+			Write (LogType.Exception, e.GetType ().Name + ": " + e.Message + " " + stack.Split ('\n') [0].Trim (), stack);
+		}
 		public static void LogFormat (string format, params object[] args) { Log (string.Format (format, args)); }
 		public static void DrawLine (Vector3 a, Vector3 b, Color c) { }
 		public static void DrawRay (Vector3 a, Vector3 d, Color c) { }

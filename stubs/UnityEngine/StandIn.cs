@@ -329,6 +329,7 @@ namespace UnityEngine
 		internal static void CancelInvoke (MonoBehaviour mb, string method) { invokes.RemoveAll (e => e.owner == (object)mb && (method == null || e.method == method)); }
 		internal static bool IsInvoking (MonoBehaviour mb, string method) { return invokes.Any (e => e.owner == (object)mb && (method == null || e.method == method)); }
 
-		internal static void AddLog (string line) { Log.Add (line); if (Echo) Console.WriteLine (line); }
+		/// <summary>Adds a line to the log (echoed when Echo is set).</summary>
+		public static void AddLog (string line) { Log.Add (line); if (Echo) Console.WriteLine (line); }
 	}
 }
