@@ -197,7 +197,7 @@ namespace UnityEngine
 	[AttributeUsage (AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
 	[AttributeUsage (AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
 	[AttributeUsage (AttributeTargets.Field)] public class TextAreaAttribute : Attribute { }
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent (Type type) { } }
+	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public Type m_Type0; public RequireComponent (Type type) { m_Type0 = type; } }
 	[AttributeUsage (AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
 	[AttributeUsage (AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage (AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }

@@ -103,6 +103,7 @@ namespace UnityEngine
 
 		public Component AddComponent (Type t)
 		{
+			foreach (RequireComponent r in t.GetCustomAttributes (typeof (RequireComponent), true)) if (GetComponent (r.m_Type0) == null) AddComponent (r.m_Type0);
 			Component c = (Component)Activator.CreateInstance (t, true);
 			c.gameObject = this;
 			components.Add (c);
