@@ -1,0 +1,246 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class RewardTests : GameTest, IDisposable
+{
+	const string Clock = "2030-01-01T12:00+00:00";
+	static DateTime ClockTime { get { return DateTime.Parse (Clock); } }
+
+	/// <summary>The world clock service on 127.0.0.1: answers Body with Status and counts the requests.</summary>
+	sealed class ClockServer : IDisposable
+	{
+		readonly HttpListener listener = new HttpListener ();
+		public readonly string Url;
+		public volatile string Body = "{\"currentDateTime\":\"" + Clock + "\"}";
+		public volatile int Status = 200, Requests;
+
+		public ClockServer ()
+		{
+			TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
+			probe.Start ();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop ();
+			Url = "http://127.0.0.1:" + port + "/utcnow";
+			listener.Prefixes.Add ("http://127.0.0.1:" + port + "/");
+			listener.Start ();
+			Task.Run (() => {
+				while (listener.IsListening) {
+					HttpListenerContext c;
+					try { c = listener.GetContext (); } catch (Exception) { return; }
+					Requests++;
+					byte[] b = Encoding.UTF8.GetBytes (Body);
+					c.Response.StatusCode = Status;
+					c.Response.OutputStream.Write (b, 0, b.Length);
+					c.Response.Close ();
+				}
+			});
+		}
+		public void Dispose () { listener.Close (); }
+	}
+
+	readonly ClockServer server = new ClockServer ();
+
+	public new void Dispose () { server.Dispose (); base.Dispose (); }
+
+	static void SetLastReward (double hoursAgo) { PlayerPrefs.SetString ("LastRewardTime", ClockTime.AddHours (-hoursAgo).ToString ("O")); }
+
+	/// <summary>The persistent RewardSystem, its clock fetched on its first frame.</summary>
+	RewardSystem StartRewardSystem (int maxRetries = 3)
+	{
+		RewardSystem rs = Build<RewardSystem> ();
+		rs.worldClockUrl = server.Url;
+		rs.maxRetries = maxRetries;
+		StandIn.Step ();
+		return rs;
+	}
+
+	/// <summary>LevelSelect with its free-gift button, the ad helper, and the "Rewards" screen loaded on top with five gift boxes.</summary>
+	RewardInterface OpenRewards ()
+	{
+		Build<RALVENIXAdHelper> ();
+		StartRewardSystem ();
+		Load ("LevelSelect");
+		Build<RewardButton> ();
+		SceneManager.sceneLoaded += (s, m) => {
+			if (s.name != "Rewards") return;
+			GameObject go = new GameObject ("RewardInterface");
+			go.SetActive (false);
+			RewardInterface ri = go.AddComponent<RewardInterface> ();
+			Placeholders.ArrayLengths ["RewardInterface.giftGlows"] = 5;
+			Placeholders.Fill (ri);
+			for (int i = 0; i < 5; i++) Placeholders.Build<RewardBox> ("Box" + i).transform.SetParent (ri.BoxesPanel.transform, false);
+			go.SetActive (true);
+		};
+		SceneManager.LoadScene ("Rewards", LoadSceneMode.Additive);
+		StandIn.Frames (2);
+		return RewardInterface.instance;
+	}
+
+	static RewardBox[] Boxes (RewardInterface ri) { return ri.BoxesPanel.GetComponentsInChildren<RewardBox> (); }
+
+	[Fact]
+	public void WorldClockSetsNowAndKeepsTheOffsetFromDeviceTime ()
+	{
+		RewardSystem rs = StartRewardSystem ();
+		Assert.True (rs.isInitialized);
+		Assert.Equal (ClockTime, rs.now);
+		Assert.InRange ((DateTime.Now + rs.GlobalTimeOffset - ClockTime).TotalSeconds, 0, 5);
+		StandIn.Run (2.1f);
+		Assert.InRange ((rs.now - ClockTime).TotalSeconds, 0, 5);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void ClockIsRetriedUpToMaxRetriesThenDeviceTimeIsUsed ()
+	{
+		server.Status = 500;
+		RewardSystem rs = StartRewardSystem (2);
+		Assert.Equal (3, server.Requests);
+		Assert.True (rs.isInitialized && rs.isErrorConnect);
+		Assert.Equal (TimeSpan.Zero, rs.GlobalTimeOffset);
+		Assert.InRange ((DateTime.Now - rs.now).TotalSeconds, 0, 5);
+	}
+
+	[Theory]
+	[InlineData (null, true, 4)]
+	[InlineData (1.0, false, 3)]
+	[InlineData (5.0, true, -1)]
+	public void RewardIsAvailableWhenNeverClaimedOrAfterTheInterval (double? hoursAgo, bool available, double remainingHours)
+	{
+		if (hoursAgo.HasValue) SetLastReward (hoursAgo.Value);
+		RewardSystem rs = StartRewardSystem ();
+		Assert.Equal (available, rs.isRewardAvailable);
+		Assert.Equal (TimeSpan.FromHours (remainingHours), rs.GetRemainingTime ());
+	}
+
+	[Fact]
+	public void ResetTimerStoresTheClaimTimeAndStartsANewInterval ()
+	{
+		RewardSystem rs = StartRewardSystem ();
+		rs.isRewardAvailablebyVideo = true;
+		rs.ResetTimer ();
+		Assert.Equal (ClockTime, DateTime.Parse (PlayerPrefs.GetString ("LastRewardTime")));
+		Assert.False (rs.isRewardAvailable || rs.isRewardAvailablebyVideo);
+		Assert.Equal (TimeSpan.FromHours (4), rs.GetRemainingTime ());
+	}
+
+	[Fact]
+	public void ClockIsFetchedAgainWhenFocusReturns ()
+	{
+		SetLastReward (1);
+		RewardSystem rs = StartRewardSystem ();
+		StandIn.Run (1.1f);
+		int fetched = server.Requests;
+		server.Body = "{\"currentDateTime\":\"2030-01-01T17:00+00:00\"}";
+		StandIn.Run (2);
+		Assert.Equal (fetched, server.Requests);
+		StandIn.Broadcast ("OnApplicationFocus", false);
+		StandIn.Broadcast ("OnApplicationFocus", true);
+		Assert.Equal (ClockTime.AddHours (5), rs.now);
+		Assert.True (rs.GetRemainingTime () < TimeSpan.Zero);
+	}
+
+	[Fact]
+	public void RewardsScreenShowsTheBoxesShuffledWithTheRewardValues ()
+	{
+		RewardInterface ri = OpenRewards ();
+		Assert.Equal (new[] { 100, 125, 150, 175, 200 }, Boxes (ri).Select (b => b.coins).OrderBy (c => c));
+		Assert.All (Boxes (ri), b => Assert.True (b.BoxButton.interactable));
+		Assert.True (ri.RewardScreenPanel.activeSelf && ri.Title.activeSelf && ri.giftGlows.All (g => g.activeSelf));
+		Assert.False (ri.TimeRemainingPanel.activeSelf);
+		Assert.True (RALVENIXGameConstants.RewardsOpen);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void TimerPanelCountsDownWhileNoRewardIsAvailable ()
+	{
+		SetLastReward (1);
+		RewardInterface ri = OpenRewards ();
+		Assert.True (ri.TimeRemainingPanel.activeSelf && ri.CollectNowButton.gameObject.activeSelf);
+		Assert.All (Boxes (ri), b => Assert.False (b.BoxButton.interactable));
+		Assert.Equal ("03:00:00", ri.TimerText.text);
+		StandIn.Run (2.1f);
+		Assert.InRange (TimeSpan.Parse (ri.TimerText.text), TimeSpan.Parse ("02:59:50"), TimeSpan.Parse ("02:59:59"));
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void PressingAGiftBoxGrantsItsCoinsAndRestartsTheTimer ()
+	{
+		RewardInterface ri = OpenRewards ();
+		RewardBox box = Boxes (ri) [2];
+		box.BoxButton.onClick.Invoke ();
+		Assert.True (ri.CoinsWonPanel.activeSelf);
+		Assert.False (ri.RewardScreenPanel.activeSelf);
+		Assert.Same (box.boxOpenedSprite, ri.BoxWon.sprite);
+		Assert.Equal (box.coins.ToString (), ri.CoinsWon.text);
+		Assert.Equal (box.coins, ScoreManager.GetCoinBalance ());
+		Assert.Equal (ClockTime, DateTime.Parse (PlayerPrefs.GetString ("LastRewardTime")));
+		StandIn.Run (5);
+		Assert.Equal (box.coins.ToString (), ri.TotalCoinsDisplay.text);
+		ri.CloseCoinsWonPanel ();
+		Assert.True (ri.TimeRemainingPanel.activeSelf);
+		StandIn.Step ();
+		Assert.InRange (TimeSpan.Parse (ri.TimerText.text), TimeSpan.Parse ("03:59:50"), TimeSpan.Parse ("04:00:00"));
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void VideoResetsTheTimerAndOpensTheBoxes ()
+	{
+		SetLastReward (1);
+		RewardInterface ri = OpenRewards ();
+		ri.WatchVideoToResetRewardTimer ();
+		Assert.Equal ("Collect_Now", IronSource.rewardedVideoShows.Last ());
+		Assert.False (ri.TimeRemainingPanel.activeSelf || ri.CollectNowButton.gameObject.activeSelf);
+		Assert.All (Boxes (ri), b => Assert.True (b.BoxButton.interactable));
+		Assert.False (ri.isRewardsUnlockablebyVideo);
+		Boxes (ri) [0].BoxButton.onClick.Invoke ();
+		Assert.False (RewardSystem.instance.isRewardAvailablebyVideo);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void VideoDoublesTheCoinsWonThenTheBoxesReturn ()
+	{
+		RewardInterface ri = OpenRewards ();
+		RewardBox box = Boxes (ri) [0];
+		box.BoxButton.onClick.Invoke ();
+		ri.WatchVideoToDoubleCoins ();
+		Assert.Equal ("Gift_Double_IT", IronSource.rewardedVideoShows.Last ());
+		Assert.Equal ("TOTAL WON", ri.CoinsWonCaptionText.text);
+		Assert.False (ri.DoubleItButton.gameObject.activeSelf);
+		StandIn.Run (1.1f);
+		Assert.Equal (2 * box.coins, ScoreManager.GetCoinBalance ());
+		Assert.Equal ((2 * box.coins).ToString (), ri.CoinsWon.text);
+		StandIn.Run (4);
+		Assert.False (ri.CoinsWonPanel.activeSelf);
+		Assert.True (ri.RewardScreenPanel.activeSelf && ri.TimeRemainingPanel.activeSelf);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void BackClosesTheCoinsPanelThenTheRewardsScreen ()
+	{
+		RewardInterface ri = OpenRewards ();
+		Boxes (ri) [0].BoxButton.onClick.Invoke ();
+		ri.Goback ();
+		Assert.False (ri.CoinsWonPanel.activeSelf);
+		Assert.True (ri.RewardScreenPanel.activeSelf);
+		ri.Goback ();
+		StandIn.Step ();
+		Assert.False (SceneManager.GetSceneByName ("Rewards").isLoaded);
+		Assert.False (RALVENIXGameConstants.RewardsOpen);
+		Assert.Equal ("LevelSelect", ActiveScene);
+		Assert.True (RewardSystem.instance);
+		Assert.Empty (StandIn.Exceptions);
+	}
+}
