@@ -28,11 +28,33 @@ public abstract class GameTest : IDisposable
 		IEnumerable<FieldInfo> fields = new[] { typeof (GameManager).Assembly, typeof (Prime31.IAP).Assembly }.SelectMany (a => a.GetTypes ())
 			.Where (t => !t.IsGenericTypeDefinition && t.Namespace != "UnityEngine" && t.Namespace != "UnityEngine.SceneManagement")
 			.SelectMany (t => t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			.Where (f => !f.IsLiteral && !f.IsInitOnly);
+			.Where (f => !f.IsLiteral);
 		if (statics == null) statics = fields.ToDictionary (f => f, f => Copy (f.GetValue (null)));
-		else foreach (var kv in statics) kv.Key.SetValue (null, Copy (kv.Value));
+		else foreach (var kv in statics) {
+			if (!kv.Key.IsInitOnly) kv.Key.SetValue (null, Copy (kv.Value));
+			else if (kv.Value is System.Collections.IList && !(kv.Value is Array)) Refill ((System.Collections.IList)kv.Key.GetValue (null), (System.Collections.IList)kv.Value);
+			else if (kv.Value != null && kv.Value.GetType ().GetMethod ("Clear", Type.EmptyTypes) != null && !(kv.Value is Array)) kv.Key.GetValue (null).GetType ().GetMethod ("Clear", Type.EmptyTypes).Invoke (kv.Key.GetValue (null), null);
+		}
 	}
-	static object Copy (object v) { return v is Array ? ((Array)v).Clone () : v; }
+	/// <summary>A copy that later changes to the live value do not reach: arrays and lists copied, dictionaries too, events emptied.</summary>
+	static object Copy (object v)
+	{
+		if (v is Array) return ((Array)v).Clone ();
+		if (v is System.Collections.IList) return Refill ((System.Collections.IList)Activator.CreateInstance (v.GetType ()), (System.Collections.IList)v);
+		if (v is System.Collections.IDictionary) {
+			var d = (System.Collections.IDictionary)Activator.CreateInstance (v.GetType ());
+			foreach (System.Collections.DictionaryEntry e in (System.Collections.IDictionary)v) d [e.Key] = e.Value;
+			return d;
+		}
+		if (v != null && v.GetType ().Namespace == "UnityEngine.Events") return Activator.CreateInstance (v.GetType ());
+		return v;
+	}
+	static System.Collections.IList Refill (System.Collections.IList to, System.Collections.IList from)
+	{
+		to.Clear ();
+		foreach (object x in from) to.Add (x);
+		return to;
+	}
 
 	public void Dispose ()
 	{
