@@ -676,7 +676,10 @@ public class RALVENIXAdHelper : MonoBehaviour
         else if (RALVENIXGameConstants.isDoubleCoin)
         {
             RALVENIXGameConstants.isDoubleCoin = false;
-            InterimScreen.instance.RewardDoubleCoins();
+            if (SceneManager.GetActiveScene().name == "GameOver")
+                GameOver._inst.RewardDoubleCoins();
+            else
+                InterimScreen.instance.RewardDoubleCoins();
         }
         else if (RALVENIXGameConstants.isWatchVideoForRewardScreen)
         {

@@ -95,6 +95,8 @@ namespace UnityEngine.SceneManagement
 		static string NameOf (int index) { return index >= 0 && index < BuildScenes.Count ? BuildScenes [index] : "#" + index; }
 		static bool Queue (string name, LoadSceneMode mode, AsyncOperation op, bool unload)
 		{
+			// Unity matches a scene name against the build list without regard to case.
+			name = BuildScenes.FirstOrDefault (b => string.Equals (b, name, StringComparison.OrdinalIgnoreCase)) ?? name;
 			if (BuildScenes.Count > 0 && !BuildScenes.Contains (name)) {
 				Debug.LogError ("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.\nTo add a scene to the build settings use the menu File->Build Settings...");
 				return false;
