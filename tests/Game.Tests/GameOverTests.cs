@@ -207,6 +207,22 @@ public class GameOverTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void FreeDriveEndsWithItsOwnButtonsAndReplaysTheOpenWorld ()
+	{
+		RALVENIXGameConstants.isPlayingFreeDrive = true;
+		RALVENIXGameConstants.CurFreeDriveMode = RALVENIXGameConstants.FreeDriveMode.NIGHT;
+		LostLevel ();
+		Assert.True (screen.freeDriveButtonsPanel.activeSelf);
+		Assert.All (screen.objectsToHideForFreeDrive, o => Assert.False (o.activeSelf));
+		screen.Replay ();
+		StandIn.Run (0.2f);
+		Assert.Equal ("roadsigns_night", ActiveScene);
+		Assert.True (Loaded ("Level_free"));
+		Assert.Equal (0, RALVENIXGameConstants.numberOfRetries);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
 	[Theory]
 	[InlineData (5, NetworkReachability.NotReachable, false)]
 	[InlineData (5, NetworkReachability.ReachableViaLocalAreaNetwork, true)]
