@@ -36,7 +36,7 @@ public abstract class GameTest : IDisposable
 			else if (kv.Value != null && kv.Value.GetType ().GetMethod ("Clear", Type.EmptyTypes) != null && !(kv.Value is Array)) kv.Key.GetValue (null).GetType ().GetMethod ("Clear", Type.EmptyTypes).Invoke (kv.Key.GetValue (null), null);
 		}
 	}
-	/// <summary>A copy that later changes to the live value do not reach: arrays and lists copied, dictionaries too, events emptied.</summary>
+	/// <summary>A copy that later changes to the live value do not reach: arrays, lists, dictionaries and the game's plain objects copied, events emptied.</summary>
 	static object Copy (object v)
 	{
 		if (v is Array) return ((Array)v).Clone ();
@@ -47,6 +47,8 @@ public abstract class GameTest : IDisposable
 			return d;
 		}
 		if (v != null && v.GetType ().Namespace == "UnityEngine.Events") return Activator.CreateInstance (v.GetType ());
+		if (v != null && v.GetType ().Assembly == typeof (GameManager).Assembly && !(v is UnityEngine.Object) && v.GetType ().IsClass)
+			return typeof (object).GetMethod ("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke (v, null);
 		return v;
 	}
 	static System.Collections.IList Refill (System.Collections.IList to, System.Collections.IList from)
