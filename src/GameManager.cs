@@ -24,14 +24,11 @@ public class GameManager : MonoBehaviour
 	public VehicleControl myCar;
 	public Rigidbody myCarRigidbody;
 	public Companion CompanionSelect = new Companion ();
-	// Coins paid by the level when it is won (credited at the end).
-	public int levelRewardCoins;
 	public int totalCreditsEarned, totalCreditsDeducted, totalCoinEarned;
 	public DateTime levelStartTime, levelOverTime;
 	// Time trial: a limit of 0 means the level has no clock.
 	public float timer;
 	public int maxTimeInSeconds, timeRemaining;
-	bool reviveDeclined;
 
 	void Awake ()
 	{
@@ -74,9 +71,9 @@ public class GameManager : MonoBehaviour
 		} else if (currentGameState == AllGameStates.REVIVE && currentDamage > 0) {
 			currentGameState = AllGameStates.PLAYING;
 		}
-		// Lives gone: the revive offer when revive is on (until declined), else the level is lost.
+		// Lives gone: the revive offer when revive is on, else the level is lost.
 		if (currentGameState == AllGameStates.GAMELOSE) {
-			if (currentDamage <= 0 && GameConstants.isReviveOn && !reviveDeclined)
+			if (currentDamage <= 0 && GameConstants.isReviveOn)
 				OfferRevive ();
 			else
 				EndLevel (false);
@@ -93,20 +90,6 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	// Revive panel buttons: a rewarded video restores the lives (RALVENIXAdHelper), or give up.
-	public void Revive ()
-	{
-		RALVENIXAdHelper.ShowRewardedVideo ();
-	}
-
-	public void NoRevive ()
-	{
-		reviveDeclined = true;
-		if (UIManager.ui != null)
-			UIManager.ui.revivePanel.SetActive (false);
-		currentGameState = AllGameStates.GAMELOSE;
-	}
-
 	public void LevelWon ()
 	{
 		if (currentGameState != AllGameStates.OTHER)
@@ -117,7 +100,7 @@ public class GameManager : MonoBehaviour
 	{
 		currentGameState = AllGameStates.OTHER;
 		levelOverTime = DateTime.Now;
-		int stars = 0, reward = 0;
+		int stars = 0;
 		if (won) {
 			// Stars follow the rules broken in this level: none 3, one 2, more 1.
 			int broken = GameConstants.signaldemage;
@@ -127,16 +110,11 @@ public class GameManager : MonoBehaviour
 				PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_LEVELSTARS + key, stars);
 			if (nextLevelNumber != 0)
 				PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_ISLEVELUNLOCKED + LevelKey (nextLevelNumber), 1);
-			reward = levelRewardCoins;
-			if (reward > 0)
-				ScoreManager.UpdateCoinBalance (reward);
 		}
 		RALVENIXGameConstants.Level_win_lose = won;
 		RALVENIXGameConstants.currentStarCount = stars;
-		RALVENIXGameConstants.rewardedCoinsEarned = reward;
-		RALVENIXGameConstants.isLevelRewarded = reward > 0;
 		RALVENIXGameConstants.bonusCoinsEarned = RALVENIXGameConstants.CoinsEarned;
-		totalCoinEarned = RALVENIXGameConstants.CoinsEarned + reward;
+		totalCoinEarned = RALVENIXGameConstants.CoinsEarned;
 		RALVENIXGameConstants.gameState = won ? GameStates.GAME_WIN : GameStates.GAME_LOSE;
 		RALVENIXGameConstants.GamePlayCounter++;
 		PlayerPrefs.Save ();

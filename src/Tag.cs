@@ -17,7 +17,7 @@ public class Tag : MonoBehaviour
 	public IEnumerator LerpToVehicle(Transform to)
 	{
 		this.cam.target = base.transform;
-		this.LerpHeight(this.cam.height, 10f);
+		base.StartCoroutine(this.LerpHeight(this.cam.height, 10f));
 		float speed = 1f;
 		// Ends when both points are within 0.25 of the same distance from the world origin.
 		while (Mathf.Abs(base.transform.position.magnitude - to.position.magnitude) >= 0.25f)

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 // The level's on-screen UI: lives, notifications with the instructor's face, rewards, controls, panels.
 public class UIManager : MonoBehaviour
@@ -35,22 +34,6 @@ public class UIManager : MonoBehaviour
 		UpdateCharacter ();
 		UpdateDamage ();
 		UpdateDrive ();
-	}
-
-	void Update ()
-	{
-		if (Input.GetKeyDown (KeyCode.Escape) && !IsEscapePause && GameManager.gameManager != null
-		    && GameManager.gameManager.currentGameState == GameManager.AllGameStates.PLAYING)
-			PauseGame ();
-	}
-
-	// The pause button: freezes time, hides the controls and adds the Pause scene (Pause.Resume undoes it).
-	public void PauseGame ()
-	{
-		IsEscapePause = true;
-		Time.timeScale = 0f;
-		HideOnScreenUI ();
-		SceneManager.LoadScene ("Pause", LoadSceneMode.Additive);
 	}
 
 	public void ShowNotificationPanel (string msg, bool isHint)
@@ -102,7 +85,7 @@ public class UIManager : MonoBehaviour
 			return;
 		if (gm.ignoredRule) {
 			gm.ignoredRule = false;
-			gm.currentDamage--;
+			gm.currentDamage = Math.Max (0, gm.currentDamage - 1);
 			// Zones that do not word their own warning get the instructor's; one already shown stays.
 			if (!notificationPanel.activeSelf) {
 				bool last = gm.currentDamage <= 1;

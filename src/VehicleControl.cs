@@ -14,7 +14,6 @@ public class VehicleControl : MonoBehaviour
 	public CarSetting carSetting = new CarSetting ();
 	// 0 off, 1 low beam, 2 high beam.
 	public int isUpperHeadlight;
-	public GameObject lowBeamLights, highBeamLights;
 	public bool isLeftBlinkerOn, isRightBlinkerOn;
 	Rigidbody body;
 
@@ -25,19 +24,6 @@ public class VehicleControl : MonoBehaviour
 				body = GetComponent<Rigidbody> ();
 			return body == null ? 0f : body.velocity.magnitude * 3.6f;
 		}
-	}
-
-	// The headlight button: off, low, high, off again; the night tutorial follows each tap.
-	public void SwitchHeadlight ()
-	{
-		isUpperHeadlight = (isUpperHeadlight + 1) % 3;
-		if (lowBeamLights)
-			lowBeamLights.SetActive (isUpperHeadlight == 1);
-		if (highBeamLights)
-			highBeamLights.SetActive (isUpperHeadlight == 2);
-		NightTutorial tutorial = FindObjectOfType<NightTutorial> ();
-		if (tutorial != null && isUpperHeadlight != 0)
-			tutorial.UpdateText ();
 	}
 
 	public void StartLeftBlinker (bool on)
