@@ -24,6 +24,8 @@ public class GameManager : MonoBehaviour
 	public VehicleControl myCar;
 	public Rigidbody myCarRigidbody;
 	public Companion CompanionSelect = new Companion ();
+	// Coins paid by the level when it is won (credited at the end).
+	public int levelRewardCoins;
 	public int totalCreditsEarned, totalCreditsDeducted, totalCoinEarned;
 	public DateTime levelStartTime, levelOverTime;
 	// Time trial: a limit of 0 means the level has no clock.
@@ -100,7 +102,7 @@ public class GameManager : MonoBehaviour
 	{
 		currentGameState = AllGameStates.OTHER;
 		levelOverTime = DateTime.Now;
-		int stars = 0;
+		int stars = 0, reward = 0;
 		if (won) {
 			// Stars follow the rules broken in this level: none 3, one 2, more 1.
 			int broken = GameConstants.signaldemage;
@@ -110,11 +112,16 @@ public class GameManager : MonoBehaviour
 				PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_LEVELSTARS + key, stars);
 			if (nextLevelNumber != 0)
 				PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_ISLEVELUNLOCKED + LevelKey (nextLevelNumber), 1);
+			reward = levelRewardCoins;
+			if (reward > 0)
+				ScoreManager.UpdateCoinBalance (reward);
 		}
 		RALVENIXGameConstants.Level_win_lose = won;
 		RALVENIXGameConstants.currentStarCount = stars;
+		RALVENIXGameConstants.rewardedCoinsEarned = reward;
+		RALVENIXGameConstants.isLevelRewarded = reward > 0;
 		RALVENIXGameConstants.bonusCoinsEarned = RALVENIXGameConstants.CoinsEarned;
-		totalCoinEarned = RALVENIXGameConstants.CoinsEarned;
+		totalCoinEarned = RALVENIXGameConstants.CoinsEarned + reward;
 		RALVENIXGameConstants.gameState = won ? GameStates.GAME_WIN : GameStates.GAME_LOSE;
 		RALVENIXGameConstants.GamePlayCounter++;
 		PlayerPrefs.Save ();

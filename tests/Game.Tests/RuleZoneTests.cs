@@ -6,7 +6,7 @@ using Xunit;
 public class RuleZoneTests : GameTest
 {
 	/// <summary>A level as its scene holds it: GameManager, UIManager and the player's car, its collider two levels below.</summary>
-	static Collider Level ()
+	internal static Collider Level ()
 	{
 		GameObject car = new GameObject ("PlayerCar"), body = new GameObject ("Body"), col = new GameObject ("Collider") { tag = "Car" };
 		Rigidbody rb = car.AddComponent<Rigidbody> ();
@@ -30,16 +30,16 @@ public class RuleZoneTests : GameTest
 		return col.AddComponent<BoxCollider> ();
 	}
 
-	static T Zone<T> (Transform parent = null) where T : Component { return (T)Zone (typeof (T), parent); }
-	static Component Zone (Type t, Transform parent = null)
+	internal static T Zone<T> (Transform parent = null) where T : Component { return (T)Zone (typeof (T), parent); }
+	internal static Component Zone (Type t, Transform parent = null)
 	{
 		GameObject go = new GameObject (t.Name);
 		if (parent != null)
 			go.transform.SetParent (parent, false);
 		return go.AddComponent (t);
 	}
-	static void Send (Component zone, string message, Collider car) { StandIn.Trigger (zone.gameObject, message, car); }
-	static void Drive (float kmh) { GameManager.gameManager.myCarRigidbody.velocity = new Vector3 (0, 0, kmh / 3.6f); }
+	internal static void Send (Component zone, string message, Collider car) { StandIn.Trigger (zone.gameObject, message, car); }
+	internal static void Drive (float kmh) { GameManager.gameManager.myCarRigidbody.velocity = new Vector3 (0, 0, kmh / 3.6f); }
 	static int Lives { get { return GameManager.gameManager.currentDamage; } }
 	static int Coins { get { return ScoreManager.GetCoinBalance (); } }
 	static UIManager UI { get { return UIManager.ui; } }
