@@ -5,7 +5,8 @@ public class Cars : MonoBehaviour
 {
 	public string carName;
 	public int currentColor;
-	public Material[] myMaterials = new Material[0];
+	// The four palette colours, then the colour picker's (slot 4).
+	public Material[] myMaterials = { new Material ((Shader)null), new Material ((Shader)null), new Material ((Shader)null), new Material ((Shader)null), new Material ((Shader)null) };
 	public Renderer[] bodyRenderers = new Renderer[0];
 	public GameObject[] leftBlinkerLights = new GameObject[0], rightBlinkerLights = new GameObject[0];
 	public AudioSource PoliceSiren;

@@ -201,7 +201,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Loads from the Resources folder beside the build: text assets, and a prefab described as plain text
-	/// (a file NAME.prefab, one line a component: its type name, then field=value pairs, "_" for a space; "child NAME" starts a child). Missing art is a blank placeholder.</summary>
+	/// (a file NAME.prefab, one line a component: its type name, then field=value pairs, "_" for a space, "\_" for an underscore; "child NAME" starts a child). Missing art is a blank placeholder.</summary>
 	public static class Resources
 	{
 		static Dictionary<string, Object> cache = new Dictionary<string, Object> ();
@@ -256,7 +256,7 @@ namespace UnityEngine
 				int eq = pair.IndexOf ('=');
 				if (eq < 0) continue;
 				FieldInfo f = o.GetType ().GetField (pair.Substring (0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				string v = pair.Substring (eq + 1).Replace ('_', ' ');
+				string v = pair.Substring (eq + 1).Replace ("\\_", "\0").Replace ('_', ' ').Replace ('\0', '_');
 				if (f == null) continue;
 				f.SetValue (o, f.FieldType.IsEnum ? Enum.Parse (f.FieldType, v) : Convert.ChangeType (v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
 			}
