@@ -430,7 +430,7 @@ public class BaseGarage : MonoBehaviour
 
 			SelectCurrentCar.GetComponent<Image> ().sprite = WhiteSelected;
 		} else {
-			SelectCurrentCar.GetComponentInChildren<Text> ().text = "DRIVE";
+			SelectCurrentCar.GetComponentInChildren<Text> (true).text = "DRIVE";
 			SelectCurrentCar.GetComponent<Image> ().sprite = YellowUnselected;
 		}
 		//Car number

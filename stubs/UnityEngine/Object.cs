@@ -80,7 +80,7 @@ namespace UnityEngine
 		}
 		internal GameObject (string name, bool prefab)
 		{
-			this.name = name; isPrefab = prefab; activeSelfValue = !prefab;
+			this.name = name; isPrefab = prefab;
 			components.Add (new Transform { gameObject = this });
 		}
 

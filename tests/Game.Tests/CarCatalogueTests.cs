@@ -10,6 +10,8 @@ using Xunit;
 
 public class CarCatalogueTests : GameTest
 {
+	public CarCatalogueTests () { IAP.prices.Clear (); }
+
 	static readonly string Shipped = File.ReadAllText (Path.Combine (Resources.Folder, "car_data_da_india"));
 
 	// The shipped catalogue with a new version number and one car's coin price changed.
