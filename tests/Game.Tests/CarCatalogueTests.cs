@@ -105,6 +105,7 @@ public class CarCatalogueTests : GameTest
 			Assert.Equal (santroCoins, PlayerPrefsX.GetIntArray ("CoinValue") [Array.IndexOf (PlayerPrefsX.GetStringArray ("CarName"), "Hyundai_Santro_Xing")]);
 			Assert.Equal (santroCoins, d.SortedDynamicCars [2]._CoinValue);
 		}
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Fact]
@@ -114,6 +115,7 @@ public class CarCatalogueTests : GameTest
 		CarDynamicData d = LoadCatalogue (false);
 		Assert.All (d.SortedDynamicCars, c => Assert.True (c._IsCarUnlocked && !c._UnlockByCoin && !c._UnlockByIAP && !c._UnlockByVideo));
 		Assert.All (d.DynamicCars, c => Assert.True (P31Prefs.getBool ("CarIsUnlock_" + c._CarName)));
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	static CarProperties Properties (params string[] names)
@@ -137,6 +139,7 @@ public class CarCatalogueTests : GameTest
 		// Billing answers unpaid: no owned product unlocks the others.
 		Assert.False (p.Cars [1]._IsCarUnlocked || p.Cars [2]._IsCarUnlocked);
 		Assert.False (P31Prefs.getBool ("CarIsUnlock_TataSafari"));
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Fact]
@@ -145,5 +148,6 @@ public class CarCatalogueTests : GameTest
 		RALVENIXGameConstants.ComboPurchased = true;
 		CarProperties p = Properties ("SuzukiMaruti", "Ferrari_Enzo");
 		Assert.All (p.Cars, c => Assert.True (c._IsCarUnlocked && P31Prefs.getBool ("CarIsUnlock_" + c._CarName)));
+		Assert.Empty (StandIn.Exceptions);
 	}
 }

@@ -110,6 +110,7 @@ public class GarageTests : GameTest
 		Assert.Equal ("Bmw_M6_GT3", Shown (g));
 		Assert.False (g.UnlockByVideoButton.gameObject.activeSelf);
 		Assert.Equal ("25000", g.CoinButtonText.text);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Theory]
@@ -139,6 +140,7 @@ public class GarageTests : GameTest
 		Assert.False (P31Prefs.getBool ("CarIsUnlock_SuzukiMaruti"));
 		Assert.NotEqual ("SuzukiMaruti", PlayerPrefs.GetString ("CurrentCar"));
 		Assert.False (g.SelectCurrentCar.gameObject.activeSelf);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Fact]
@@ -219,6 +221,7 @@ public class GarageTests : GameTest
 		Assert.Equal (0f, g.ColorSlider.value);
 		g._Previous ();
 		Assert.Equal (2.5f, g.ColorSlider.value);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Theory]
@@ -236,6 +239,7 @@ public class GarageTests : GameTest
 		Assert.Equal ("SuzukiMaruti", PlayerPrefs.GetString ("CurrentCar"));
 		Assert.Equal (scene, ActiveScene);
 		Assert.False (RALVENIXGameConstants.GarageFromLevelSelect);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Theory]
@@ -251,6 +255,7 @@ public class GarageTests : GameTest
 		Assert.Equal (scene, ActiveScene);
 		Assert.Equal (fromLevelEnd ? GameStates.LEVEL_SELECT : GameStates.CHAPTER_SELECT, RALVENIXGameConstants.gameState);
 		Assert.False (RALVENIXGameConstants.GarageFromLevelEnd);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Fact]
@@ -262,6 +267,7 @@ public class GarageTests : GameTest
 		Assert.True (SceneManager.GetSceneByName ("Store").isLoaded);
 		Assert.Equal (GameStates.STORE, RALVENIXGameConstants.gameState);
 		Assert.True (g);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Fact]
@@ -275,6 +281,7 @@ public class GarageTests : GameTest
 		g = Screen ();
 		Assert.Equal ("HindustanAmbassador", Shown (g));
 		Assert.False (BaseGarage.DealsFromGarage);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Theory]
@@ -291,5 +298,6 @@ public class GarageTests : GameTest
 		Assert.Equal (paid, CarDynamicData.carDynamicData.DynamicCars.All (c => P31Prefs.getBool ("CarIsUnlock_" + c._CarName)));
 		Assert.Equal (paid, g.SelectCurrentCar.gameObject.activeSelf);
 		Assert.Equal (!paid, g.ComboButton.activeSelf);
+		Assert.Empty (StandIn.Exceptions);
 	}
 }
