@@ -24,6 +24,16 @@ public class LoadingScene : MonoBehaviour
 
 	}
 
+	void OnEnable ()
+	{
+		Application.logMessageReceived += HandleLog;
+	}
+
+	void OnDisable ()
+	{
+		Application.logMessageReceived -= HandleLog;
+	}
+
 	void OnLevelWasLoaded (int level)//.LoadLevel function or one of its variants has just completed, and the scene has been loaded 
 	{
 		Invoke ("Destruct", 3);

@@ -70,7 +70,14 @@ namespace UnityEngine
 		public delegate void LogCallback (string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		internal static void ResetEvents () { logMessageReceived = null; targetFrameRate = -1; }
-		internal static void RaiseLog (string text, string stack, LogType type) { if (logMessageReceived != null) logMessageReceived (text, stack, type); }
+		static bool inLogCallback;
+		// As in Unity, a message logged by a log handler is not handed to the handlers again.
+		internal static void RaiseLog (string text, string stack, LogType type)
+		{
+			if (logMessageReceived == null || inLogCallback) return;
+			inLogCallback = true;
+			try { logMessageReceived (text, stack, type); } finally { inLogCallback = false; }
+		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
