@@ -103,6 +103,7 @@ namespace UnityEngine
 
 		public Component AddComponent (Type t)
 		{
+			if (t == typeof (RectTransform)) return GetComponent (t);
 			Component c = (Component)Activator.CreateInstance (t, true);
 			c.gameObject = this;
 			components.Add (c);
