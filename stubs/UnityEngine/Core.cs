@@ -56,7 +56,11 @@ namespace UnityEngine
 		public static void LogWarning (object message) { Write (LogType.Warning, message, ""); }
 		public static void LogError (object message) { Write (LogType.Error, message, ""); }
 		public static void LogError (object message, Object context) { LogError (message); }
-		public static void LogException (Exception e) { Write (LogType.Exception, e.GetType ().Name + ": " + e.Message, e.StackTrace ?? ""); }
+		public static void LogException (Exception e)
+		{
+			string stack = e.StackTrace ?? "";
+			Write (LogType.Exception, e.GetType ().Name + ": " + e.Message + " " + stack.Split ('\n') [0].Trim (), stack);
+		}
 		public static void LogFormat (string format, params object[] args) { Log (string.Format (format, args)); }
 		public static void DrawLine (Vector3 a, Vector3 b, Color c) { }
 		public static void DrawRay (Vector3 a, Vector3 d, Color c) { }
@@ -204,7 +208,7 @@ namespace UnityEngine
 	[AttributeUsage (AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
 	[AttributeUsage (AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
 	[AttributeUsage (AttributeTargets.Field)] public class TextAreaAttribute : Attribute { }
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent (Type type) { } }
+	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public Type m_Type0; public RequireComponent (Type type) { m_Type0 = type; } }
 	[AttributeUsage (AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
 	[AttributeUsage (AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage (AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
