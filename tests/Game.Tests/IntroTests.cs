@@ -89,6 +89,26 @@ public class IntroTests : GameTest
 		Assert.True (StandIn.QuitCalled);
 	}
 
+	[Fact]
+	public void BackKeyAgainClosesTheExitDialogAndFirstClosesAnOpenInstructorPanel ()
+	{
+		Intro intro = Screen ();
+		intro.CharacterSelectPanel.SetActive (true);
+		StandIn.PressKey (KeyCode.Escape);
+		StandIn.Step ();
+		Assert.False (intro.CharacterSelectPanel.activeSelf);
+		Assert.False (intro.exitGamePanel.activeSelf);
+		StandIn.PressKey (KeyCode.Escape);
+		StandIn.Step ();
+		Assert.True (RALVENIXGameConstants.isExitGamePopupActive);
+		StandIn.PressKey (KeyCode.Escape);
+		StandIn.Step ();
+		Assert.False (intro.exitGamePanel.activeSelf);
+		Assert.False (RALVENIXGameConstants.isExitGamePopupActive);
+		StandIn.Run (3.1f);
+		Assert.True (intro.RALVENIXPermisssionPopup.activeSelf);
+	}
+
 	[Theory]
 	[InlineData ("ShowTermsOfService", "terms-of-service")]
 	[InlineData ("ShowPrivacyPolicy", "privacy-policy")]
