@@ -48,10 +48,6 @@ public class GameManager : MonoBehaviour
 		currentDamage = maxDamage;
 		isFreeMode = isFreeMode || RALVENIXGameConstants.isPlayingFreeDrive;
 		timeRemaining = maxTimeInSeconds;
-		if (RALVENIXGameConstants.CurrentControl == 2)
-			currentDrive = allDrives.ACCELEROMETER;
-		else if (RALVENIXGameConstants.ControlsFlipped)
-			currentDrive = allDrives.LEFT_HAND;
 		RALVENIXGameConstants.CoinsEarned = 0;
 		RALVENIXGameConstants.noOfRulesNotFollowed = 0;
 		GameConstants.signaldemage = 0;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 // The level's on-screen UI: lives, notifications with the instructor's face, rewards, controls, panels.
 public class UIManager : MonoBehaviour
@@ -27,7 +26,6 @@ public class UIManager : MonoBehaviour
 	void Awake ()
 	{
 		ui = this;
-		IsEscapePause = false;
 	}
 
 	void Start ()
@@ -35,22 +33,6 @@ public class UIManager : MonoBehaviour
 		UpdateCharacter ();
 		UpdateDamage ();
 		UpdateDrive ();
-	}
-
-	void Update ()
-	{
-		if (Input.GetKeyDown (KeyCode.Escape) && !IsEscapePause && GameManager.gameManager != null
-		    && GameManager.gameManager.currentGameState == GameManager.AllGameStates.PLAYING)
-			PauseGame ();
-	}
-
-	// The pause button: freezes time, hides the controls and adds the Pause scene (Pause.Resume undoes it).
-	public void PauseGame ()
-	{
-		IsEscapePause = true;
-		Time.timeScale = 0f;
-		HideOnScreenUI ();
-		SceneManager.LoadScene ("Pause", LoadSceneMode.Additive);
 	}
 
 	public void ShowNotificationPanel (string msg, bool isHint)
@@ -116,14 +98,9 @@ public class UIManager : MonoBehaviour
 
 	public void UpdateDrive ()
 	{
+		// The side is the saved "drive" (2 left-hand, else right-hand): the callers save it, then refresh.
 		int control = RALVENIXGameConstants.CurrentControl;
-		bool left = RALVENIXGameConstants.ControlsFlipped;
-		if (GameManager.gameManager != null) {
-			if (GameManager.gameManager.currentDrive == GameManager.allDrives.ACCELEROMETER)
-				control = 2;
-			else if (GameManager.gameManager.currentDrive == GameManager.allDrives.LEFT_HAND)
-				left = true;
-		}
+		bool left = PlayerPrefs.GetInt ("drive", 1) == 2;
 		for (int i = 0; i < leftHandControls.Length; i++)
 			leftHandControls [i].SetActive (left && i == control);
 		for (int i = 0; i < rightHandControls.Length; i++)

@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType (typeof (T)); }
 		public static Object FindObjectOfType (Type t) { return StandIn.FindObjects (t).FirstOrDefault (); }
 		public static T[] FindObjectsOfType<T> () where T : Object { return StandIn.FindObjects (typeof (T)).Cast<T> ().ToArray (); }
-		public static Object[] FindObjectsOfType (Type t) { return StandIn.FindObjects (t).ToArray (); }
+		public static Object[] FindObjectsOfType (Type t) { Object[] found = StandIn.FindObjects (t).ToArray (); Object[] a = (Object[])Array.CreateInstance (t, found.Length); found.CopyTo (a, 0); return a; }
 	}
 
 	public enum HideFlags { None = 0, HideAndDontSave = 61 }
