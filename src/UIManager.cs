@@ -26,6 +26,7 @@ public class UIManager : MonoBehaviour
 	void Awake ()
 	{
 		ui = this;
+		IsEscapePause = false;
 	}
 
 	void Start ()
