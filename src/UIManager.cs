@@ -99,14 +99,9 @@ public class UIManager : MonoBehaviour
 
 	public void UpdateDrive ()
 	{
+		// The side is the saved "drive" (2 left-hand, else right-hand): the callers save it, then refresh.
 		int control = RALVENIXGameConstants.CurrentControl;
-		bool left = RALVENIXGameConstants.ControlsFlipped;
-		if (GameManager.gameManager != null) {
-			if (GameManager.gameManager.currentDrive == GameManager.allDrives.ACCELEROMETER)
-				control = 2;
-			else if (GameManager.gameManager.currentDrive == GameManager.allDrives.LEFT_HAND)
-				left = true;
-		}
+		bool left = PlayerPrefs.GetInt ("drive", 1) == 2;
 		for (int i = 0; i < leftHandControls.Length; i++)
 			leftHandControls [i].SetActive (left && i == control);
 		for (int i = 0; i < rightHandControls.Length; i++)
