@@ -139,7 +139,7 @@ public class LevelRuntimeTests : GameTest
 	public void ControlsShownFollowTheChosenControlAndHand (int control, bool flipped, bool left, int shown)
 	{
 		RALVENIXGameConstants.CurrentControl = control;
-		RALVENIXGameConstants.ControlsFlipped = flipped;
+		PlayerPrefs.SetInt ("drive", flipped ? 2 : 1);
 		Level ();
 		GameObject[] hand = left ? UI.leftHandControls : UI.rightHandControls;
 		Assert.Equal (new[] { 0, 1, 2 }.Select (i => i == shown), hand.Select (c => c.activeSelf));
