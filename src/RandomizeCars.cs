@@ -36,7 +36,7 @@ public class RandomizeCars : MonoBehaviour {
 		}
 		else if(i == 5)
 		{
-			carName = "Hummer H3";
+			carName = "Hummer_H3";
 		}
 		else if(i == 6)
 		{
