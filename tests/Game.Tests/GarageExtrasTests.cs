@@ -198,6 +198,7 @@ public class GarageExtrasTests : GameTest
 		StandIn.Step ();
 		Assert.Equal (0, slot.transform.childCount);
 		Assert.Empty (CarsShown ());
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Theory]
