@@ -28,7 +28,7 @@ public static class Placeholders
 	public static void Fill (Component c) { Fill (c, 0); }
 	static void Fill (Component c, int depth)
 	{
-		for (Type t = c.GetType (); t != null && t.Assembly != typeof (MonoBehaviour).Assembly; t = t.BaseType)
+		for (Type t = c.GetType (); t != null && t.Namespace != "UnityEngine" && t.Namespace != "UnityEngine.UI" && t.Namespace != "UnityEngine.EventSystems"; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 				if (!f.IsPublic && f.GetCustomAttribute<SerializeField> () == null) continue;
 				object v = f.GetValue (c);
