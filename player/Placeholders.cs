@@ -24,7 +24,8 @@ public static class Placeholders
 		return c;
 	}
 
-	/// <summary>Gives every empty inspector field (public or [SerializeField]) of c a blank object of its type.</summary>
+	/// <summary>Gives every empty inspector field (public or [SerializeField]) of c a blank object of its type; as Unity
+	/// serializes them, other arrays are empty and strings "".</summary>
 	public static void Fill (Component c) { Fill (c, 0); }
 	static void Fill (Component c, int depth)
 	{
@@ -39,6 +40,10 @@ public static class Placeholders
 					Array a = Array.CreateInstance (ft.GetElementType (), n);
 					for (int i = 0; i < n; i++) a.SetValue (Blank (ft.GetElementType (), c, f.Name + i, false, depth), i);
 					f.SetValue (c, a);
+				} else if (v == null && ft.IsArray) {
+					f.SetValue (c, Array.CreateInstance (ft.GetElementType (), 0));
+				} else if (v == null && ft == typeof (string)) {
+					f.SetValue (c, "");
 				} else if (v == null || (v is UnityEngine.Object && !(UnityEngine.Object)v)) {
 					object b = Blank (ft, c, f.Name, false, depth);
 					if (b != null) f.SetValue (c, b);

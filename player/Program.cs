@@ -65,6 +65,11 @@ public static class Program
 	public static void BuildScene (string name)
 	{
 		Type[] types;
+		if (Camera.main == null) {
+			GameObject cam = new GameObject ("Main Camera") { tag = "MainCamera" };
+			cam.AddComponent<Camera> ();
+			cam.AddComponent<AudioListener> ();
+		}
 		if (name == "Intro") foreach (Type t in Services) if (UnityEngine.Object.FindObjectOfType (t) == null) Placeholders.Build (t);
 		if (Screens.TryGetValue (name, out types)) foreach (Type t in types) Placeholders.Build (t);
 		string prefix = LevelPrefixes.FirstOrDefault (p => name.StartsWith (p));
@@ -84,6 +89,7 @@ public static class Program
 		collider.transform.SetParent (body.transform, false);
 		collider.AddComponent<BoxCollider> ();
 		car.SetActive (true);
+		Placeholders.Fill (Camera.main.gameObject.AddComponent<CarCameras> ());
 		GameManager gm = Placeholders.Build<GameManager> ();
 		gm.thisLevelNumber = number;
 		gm.nextLevelNumber = number + 1;
