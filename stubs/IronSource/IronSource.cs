@@ -14,6 +14,8 @@ public class IronSource
 	public static int bannerLoads, interstitialLoads, interstitialShows;
 	public static bool bannerLoaded, bannerVisible, interstitialReady;
 	public static List<string> rewardedVideoShows = new List<string>();
+	// A test may set it: the ad network has no rewarded video to fill, though the network is reachable.
+	public static bool noFill;
 
 	static bool reachable { get { return Application.internetReachability != NetworkReachability.NotReachable; } }
 
@@ -76,7 +78,7 @@ public class IronSource
 		IronSourceEvents.raiseInterstitialAdShown();
 	}
 
-	public bool isRewardedVideoAvailable() { return reachable; }
+	public bool isRewardedVideoAvailable() { return reachable && !noFill; }
 
 	public void showRewardedVideo() { showRewardedVideo("DefaultRewardedVideo"); }
 
