@@ -179,14 +179,17 @@ public class DynamicAlsoPlay : MonoBehaviour
 
             if (!string.IsNullOrEmpty(urlFromForMatCLK))
             {
-                clickURLS[i] = urlFromForMatIMG;
+                clickURLS[i] = urlFromForMatCLK;
             }
 
             if (!string.IsNullOrEmpty(campaignFromForMat))
             {
-                promoIDS[i] = urlFromForMatIMG;
+                promoIDS[i] = campaignFromForMat;
             }
         }
+        ImageURL01 = imageURLS[0]; ImageURL02 = imageURLS[1]; ImageURL03 = imageURLS[2]; ImageURL04 = imageURLS[3]; ImageURL05 = imageURLS[4]; ImageURL06 = imageURLS[5];
+        clickURL01 = clickURLS[0]; clickURL02 = clickURLS[1]; clickURL03 = clickURLS[2]; clickURL04 = clickURLS[3]; clickURL05 = clickURLS[4]; clickURL06 = clickURLS[5];
+        promo01 = promoIDS[0]; promo02 = promoIDS[1]; promo03 = promoIDS[2]; promo04 = promoIDS[3]; promo05 = promoIDS[4]; promo06 = promoIDS[5];
     }
 
     public IEnumerator FetchPromoData_alsoplay()

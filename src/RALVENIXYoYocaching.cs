@@ -13,7 +13,7 @@ public class RALVENIXYoYocaching : MonoBehaviour {
 
 	#region Instance Variables Creation
 	private Dictionary<int, byte[]> savedYoYos = new Dictionary<int, byte[]>();
-	private RawImage yoyoImage;
+	[SerializeField] private RawImage yoyoImage;
 	public static bool yoyoLoaded;
 	public static string yoyoClickURL;
 	#endregion
