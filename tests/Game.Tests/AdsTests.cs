@@ -148,6 +148,7 @@ public class AdsTests : GameTest
 		Assert.False ((bool)typeof (RALVENIXGameConstants).GetField (flag).GetValue (null));
 		Assert.Equal (1, RALVENIXGameConstants.watched_video);
 		Assert.Equal (1, RALVENIXGameConstants.rewarded_impression);
+		Assert.Empty (StandIn.Exceptions);
 	}
 
 	[Fact]
@@ -308,5 +309,6 @@ public class AdsTests : GameTest
 		Assert.Equal ("rewarded", e.name);
 		Assert.Equal (popup, e.parameters.Last ().Value);
 		Assert.True (RALVENIXGameConstants.isDoubleCoin);
+		Assert.Empty (StandIn.Exceptions);
 	}
 }
