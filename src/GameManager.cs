@@ -31,7 +31,6 @@ public class GameManager : MonoBehaviour
 	// Time trial: a limit of 0 means the level has no clock.
 	public float timer;
 	public int maxTimeInSeconds, timeRemaining;
-	bool reviveDeclined;
 
 	void Awake ()
 	{
@@ -48,10 +47,6 @@ public class GameManager : MonoBehaviour
 		currentDamage = maxDamage;
 		isFreeMode = isFreeMode || RALVENIXGameConstants.isPlayingFreeDrive;
 		timeRemaining = maxTimeInSeconds;
-		if (RALVENIXGameConstants.CurrentControl == 2)
-			currentDrive = allDrives.ACCELEROMETER;
-		else if (RALVENIXGameConstants.ControlsFlipped)
-			currentDrive = allDrives.LEFT_HAND;
 		RALVENIXGameConstants.CoinsEarned = 0;
 		RALVENIXGameConstants.noOfRulesNotFollowed = 0;
 		GameConstants.signaldemage = 0;
@@ -74,9 +69,9 @@ public class GameManager : MonoBehaviour
 		} else if (currentGameState == AllGameStates.REVIVE && currentDamage > 0) {
 			currentGameState = AllGameStates.PLAYING;
 		}
-		// Lives gone: the revive offer when revive is on (until declined), else the level is lost.
+		// Lives gone: the revive offer when revive is on, else the level is lost.
 		if (currentGameState == AllGameStates.GAMELOSE) {
-			if (currentDamage <= 0 && GameConstants.isReviveOn && !reviveDeclined)
+			if (currentDamage <= 0 && GameConstants.isReviveOn)
 				OfferRevive ();
 			else
 				EndLevel (false);
@@ -91,20 +86,6 @@ public class GameManager : MonoBehaviour
 			UIManager.ui.HideOnScreenUI ();
 			UIManager.ui.revivePanel.SetActive (true);
 		}
-	}
-
-	// Revive panel buttons: a rewarded video restores the lives (RALVENIXAdHelper), or give up.
-	public void Revive ()
-	{
-		RALVENIXAdHelper.ShowRewardedVideo ();
-	}
-
-	public void NoRevive ()
-	{
-		reviveDeclined = true;
-		if (UIManager.ui != null)
-			UIManager.ui.revivePanel.SetActive (false);
-		currentGameState = AllGameStates.GAMELOSE;
 	}
 
 	public void LevelWon ()

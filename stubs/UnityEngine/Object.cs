@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType (typeof (T)); }
 		public static Object FindObjectOfType (Type t) { return StandIn.FindObjects (t).FirstOrDefault (); }
 		public static T[] FindObjectsOfType<T> () where T : Object { return StandIn.FindObjects (typeof (T)).Cast<T> ().ToArray (); }
-		public static Object[] FindObjectsOfType (Type t) { return StandIn.FindObjects (t).ToArray (); }
+		public static Object[] FindObjectsOfType (Type t) { Object[] found = StandIn.FindObjects (t).ToArray (); Object[] a = (Object[])Array.CreateInstance (t, found.Length); found.CopyTo (a, 0); return a; }
 	}
 
 	public enum HideFlags { None = 0, HideAndDontSave = 61 }
@@ -80,7 +80,7 @@ namespace UnityEngine
 		}
 		internal GameObject (string name, bool prefab)
 		{
-			this.name = name; isPrefab = prefab; activeSelfValue = !prefab;
+			this.name = name; isPrefab = prefab;
 			components.Add (new Transform { gameObject = this });
 		}
 
@@ -103,6 +103,8 @@ namespace UnityEngine
 
 		public Component AddComponent (Type t)
 		{
+			if (t == typeof (RectTransform)) return GetComponent (t);
+			foreach (RequireComponent r in t.GetCustomAttributes (typeof (RequireComponent), true)) if (GetComponent (r.m_Type0) == null) AddComponent (r.m_Type0);
 			Component c = (Component)Activator.CreateInstance (t, true);
 			c.gameObject = this;
 			components.Add (c);
