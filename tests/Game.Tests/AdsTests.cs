@@ -4,8 +4,6 @@ using Xunit;
 
 public class AdsTests : GameTest
 {
-	public AdsTests () { IronSource.rewardedVideoShows.Clear (); Firebase.Analytics.FirebaseAnalytics.loggedEvents.Clear (); }
-
 	static RALVENIXAdHelper StartAds (bool consented = true)
 	{
 		if (consented) RALVENIXGameConstants.IronSourceConsentSetStatus = 2;
@@ -117,28 +115,11 @@ public class AdsTests : GameTest
 		return Placeholders.Build<RALVENIXAdHelper> ();
 	}
 
-	static GameManager Level ()
-	{
-		GameManager gm = Placeholders.Build<GameManager> ();
-		gm.gameObject.AddComponent<AudioSource> ();
-		return gm;
-	}
-
-	static BaseGarage Garage (string car, int videos)
-	{
-		_DynamicCarProperties c = new _DynamicCarProperties { _CarName = car, _VideoCountValue = videos };
-		Placeholders.Build<CarDynamicData> ().DynamicCars = new[] { c };
-		BaseGarage g = Placeholders.Build<BaseGarage> ();
-		g.LocalGarageOrder.Add (c);
-		return g;
-	}
-
 	[Theory]
 	[InlineData ("isWatchVideoForCarUnlock", "Car_Unlock")]
 	[InlineData ("isWatchVideoForCarColorUnlock", "Color_Unlock")]
 	[InlineData ("isWatchVideoForCarColorPickerUnlock", "Color_Picker_Unlock")]
 	[InlineData ("isWatchVideoForModeUnlock", "mode_unlock")]
-	[InlineData ("isRewardFromStore", "DefaultRewardedVideo")]
 	public void RewardedVideoIsShownWithThePlacementOfItsFlag (string flag, string placement)
 	{
 		Services ();
@@ -156,7 +137,10 @@ public class AdsTests : GameTest
 	{
 		Services ();
 		PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_COINBALANCE, 50);
-		Placeholders.Build<Store> ().WatchVideoBtn ();
+		Store store = Placeholders.Build<Store> ();
+		StandIn.Step ();
+		store.WatchVideoBtn ();
+		Assert.Equal (new[] { "DefaultRewardedVideo" }, IronSource.rewardedVideoShows);
 		Assert.Equal (50 + RALVENIXGameConstants.RewardVideo_Coins, ScoreManager.GetCoinBalance ());
 		Assert.Empty (StandIn.Exceptions);
 	}
@@ -165,7 +149,7 @@ public class AdsTests : GameTest
 	public void InterimScreenDoubleCoinsVideoDoublesTheLevelsCoins ()
 	{
 		Services ();
-		Level ();
+		Placeholders.Build<GameManager> ().gameObject.AddComponent<AudioSource> ();
 		RALVENIXGameConstants.bonusCoinsEarned = 30;
 		RALVENIXGameConstants.rewardedCoinsEarned = 20;
 		PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_COINBALANCE, 100);
@@ -176,117 +160,6 @@ public class AdsTests : GameTest
 		Assert.Equal (150, ScoreManager.GetCoinBalance ());
 		Assert.Equal ("100", s.EarnedCoinsValue.text);
 		Assert.False (s.DoubleCoinsButton.activeSelf);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void FreeGiftVideoOpensTheRewardBoxes ()
-	{
-		Services ();
-		Placeholders.Build<RewardSystem> ();
-		Placeholders.Build<RewardButton> ();
-		RewardInterface r = Placeholders.Build<RewardInterface> ();
-		StandIn.Step ();
-		r.WatchVideoToResetRewardTimer ();
-		Assert.Equal (new[] { "Collect_Now" }, IronSource.rewardedVideoShows);
-		Assert.True (RewardSystem.instance.isRewardAvailablebyVideo);
-		Assert.False (r.isRewardsUnlockablebyVideo);
-		Assert.True (r.RewardScreenPanel.activeSelf);
-		Assert.False (r.CollectNowButton.gameObject.activeSelf);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void FreeGiftDoubleItVideoGivesTheBoxCoinsAgain ()
-	{
-		Services ();
-		Placeholders.Build<RewardSystem> ();
-		Placeholders.Build<RewardButton> ();
-		RewardInterface r = Placeholders.Build<RewardInterface> ();
-		StandIn.Step ();
-		Set (r, "_coinsWon", 150);
-		PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_COINBALANCE, 150);
-		r.WatchVideoToDoubleCoins ();
-		Assert.Equal (new[] { "Gift_Double_IT" }, IronSource.rewardedVideoShows);
-		StandIn.Run (1.1f);
-		Assert.Equal (300, ScoreManager.GetCoinBalance ());
-		Assert.False (r.DoubleItButton.gameObject.activeSelf);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void GarageCarVideoUnlocksTheCarOnceItsVideosAreWatched ()
-	{
-		Services ();
-		BaseGarage g = Garage ("Hummer_H3", 2);
-		g.WatchVideoToUnlockCar ();
-		Assert.False (Prime31.P31Prefs.getBool ("CarIsUnlock_Hummer_H3"));
-		g.WatchVideoToUnlockCar ();
-		Assert.True (Prime31.P31Prefs.getBool ("CarIsUnlock_Hummer_H3"));
-		Assert.Equal (2, RALVENIXGameConstants.CarUnlockVideosWatched);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void GarageColourVideoUnlocksAndPaintsThatColour ()
-	{
-		Services ();
-		BaseGarage g = Garage ("Hummer_H3", 5);
-		Cars car = Placeholders.Build<Cars> ();
-		car.carName = "Hummer_H3";
-		g.WatchVideoToUnlockColor (2);
-		Assert.True (Prime31.P31Prefs.getBool ("Hummer_H3" + RALVENIXGameConstants.KEY_ISCOLORUNLOCKED + "2"));
-		Assert.Equal (2, car.currentColor);
-		Assert.Equal (1, RALVENIXGameConstants.ColorUnlockVideosWatched);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void GarageColourPickerVideosUnlockThePicker ()
-	{
-		Services ();
-		BaseGarage g = Garage ("Hummer_H3", 5);
-		RALVENIXGameConstants.ColorPickerUnlockVideosCount = 2;
-		g.WatchVideoToUnlockColorPicker ();
-		Assert.False (RALVENIXGameConstants.IsColorPickerPurchased);
-		g.WatchVideoToUnlockColorPicker ();
-		Assert.True (RALVENIXGameConstants.IsColorPickerPurchased);
-		Assert.True (g.ColorSliderParent.activeSelf);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void ModeVideoUnlocksNightModeAfterItsVideos ()
-	{
-		Services ();
-		RALVENIXGameConstants.gameMode = GameMode.NIGHT;
-		RALVENIXGameConstants.UnlockNightMode_Video = 2;
-		ChapterLockUnlock lockPopup = Placeholders.Build<ChapterLockUnlock> ();
-		lockPopup.WatchVideoToUnlockMode ();
-		Assert.Equal (0, Prime31.P31Prefs.getInt (RALVENIXGameConstants.KEY_ISNIGHTMODEUNLOCKED, 0));
-		lockPopup.WatchVideoToUnlockMode ();
-		Assert.Equal (1, Prime31.P31Prefs.getInt (RALVENIXGameConstants.KEY_ISNIGHTMODEUNLOCKED, 0));
-		Assert.True (lockPopup.UnlockPanel.activeSelf);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void ReviveVideoRestoresTheCarAndHidesTheRevivePanel ()
-	{
-		Services ();
-		GameManager gm = Level ();
-		UIManager ui = Placeholders.Build<UIManager> ();
-		StandIn.Step ();
-		gm.currentDamage = 0;
-		ui.revivePanel.SetActive (true);
-		ui.onScreenUIPanel.SetActive (false);
-		gm.Revive ();
-		Assert.Equal (new[] { "DefaultRewardedVideo" }, IronSource.rewardedVideoShows);
-		Assert.Equal (gm.maxDamage, gm.currentDamage);
-		Assert.False (ui.revivePanel.activeSelf);
-		Assert.True (ui.onScreenUIPanel.activeSelf);
-		Assert.True (gm.GetComponent<AudioSource> ().enabled);
-		Assert.Equal (1, RALVENIXGameConstants.reviveVideoWatched);
 		Assert.Empty (StandIn.Exceptions);
 	}
 

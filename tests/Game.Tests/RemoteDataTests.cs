@@ -18,7 +18,6 @@ public class RemoteDataTests : GameTest, IDisposable
 
 	public RemoteDataTests ()
 	{
-		Firebase.Analytics.FirebaseAnalytics.loggedEvents.Clear ();
 		RALVENIXGameConstants.dynamicDataLink = server.Url + "dynamic_data.json";
 	}
 

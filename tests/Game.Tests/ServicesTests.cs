@@ -8,17 +8,6 @@ using Xunit;
 
 public class ServicesTests : GameTest
 {
-	public ServicesTests ()
-	{
-		FirebaseAnalytics.loggedEvents.Clear ();
-		FirebaseAnalytics.userProperties.Clear ();
-		IAP.prices.Clear ();
-		IAP.androidPurchasedItems.Clear ();
-		IAP.purchaseRequests.Clear ();
-		PlayGameServices.unlockedAchievements.Clear ();
-		PlayGameServices.shownScreens.Clear ();
-	}
-
 	static void Firebase ()
 	{
 		Placeholders.Build<FirebaseHelper> ();
