@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
-using System.Threading;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -21,26 +19,13 @@ public class CarCatalogueTests : GameTest
 	}
 
 	// Serves the dynamic-data root and the car catalogue it points to from 127.0.0.1.
-	static HttpListener Serve (string catalogue)
+	static LocalServer Serve (string catalogue)
 	{
-		for (int port = 18500 + new System.Random ().Next (2000); ; port++) {
-			HttpListener l = new HttpListener ();
-			string root = "http://127.0.0.1:" + port + "/";
-			l.Prefixes.Add (root);
-			try { l.Start (); } catch (HttpListenerException) { continue; }
-			RALVENIXGameConstants.dynamicDataLink = root + "dynamic";
-			string rootJson = "{\"result\":{\"extras\":{\"car_dynamic_data_url\":\"" + root + "cars\"}}}";
-			new Thread (() => {
-				while (l.IsListening) {
-					HttpListenerContext c;
-					try { c = l.GetContext (); } catch (Exception) { return; }
-					byte[] b = Encoding.UTF8.GetBytes (c.Request.Url.AbsolutePath == "/dynamic" ? rootJson : catalogue);
-					c.Response.OutputStream.Write (b, 0, b.Length);
-					c.Response.Close ();
-				}
-			}) { IsBackground = true }.Start ();
-			return l;
-		}
+		LocalServer s = new LocalServer ();
+		RALVENIXGameConstants.dynamicDataLink = s.Url + "dynamic";
+		s.Put ("dynamic", "{\"result\":{\"extras\":{\"car_dynamic_data_url\":\"" + s.Url + "cars\"}}}");
+		s.Put ("cars", catalogue);
+		return s;
 	}
 
 	static CarDynamicData LoadCatalogue (bool online)
@@ -74,7 +59,7 @@ public class CarCatalogueTests : GameTest
 	{
 		IAP.prices ["com.ralnovan.dai.hm_hbk_007"] = "$1.49";
 		IAP.prices ["com.ralnovan.dai.pack1"] = "$0.49";
-		using (HttpListener l = Serve (Catalogue (2, 2500))) {
+		using (LocalServer l = Serve (Catalogue (2, 2500))) {
 			CarDynamicData d = LoadCatalogue (true);
 			Assert.True (RALVENIXGameConstants.isCarsDynamicDataLoaded);
 			Assert.EndsWith ("/cars", RALVENIXGameConstants.CarsDynamicDataURL);
@@ -97,7 +82,7 @@ public class CarCatalogueTests : GameTest
 	public void OnlyAHigherVersionRewritesTheStoredCatalogue (int version, int santroCoins)
 	{
 		CarDynamicData d = LoadCatalogue (false);
-		using (HttpListener l = Serve (Catalogue (version, 2500))) {
+		using (LocalServer l = Serve (Catalogue (version, 2500))) {
 			d.isOnline = true;
 			d.LoadGarageData ();
 			StandIn.Frames (3);

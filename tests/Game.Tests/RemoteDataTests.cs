@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,7 +11,7 @@ using Object = UnityEngine.Object;
 
 public class RemoteDataTests : GameTest, IDisposable
 {
-	readonly Server server = new Server ();
+	readonly LocalServer server = new LocalServer ();
 
 	public RemoteDataTests ()
 	{
@@ -22,46 +19,6 @@ public class RemoteDataTests : GameTest, IDisposable
 	}
 
 	void IDisposable.Dispose () { server.Dispose (); Dispose (); }
-
-	/// <summary>Serves files on 127.0.0.1 (a free port); other paths answer 404.</summary>
-	sealed class Server : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener ();
-		public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]> ();
-		public readonly List<string> Requests = new List<string> ();
-		public readonly string Url;
-
-		public Server ()
-		{
-			TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
-			probe.Start ();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop ();
-			Url = "http://127.0.0.1:" + port + "/";
-			listener.Prefixes.Add (Url);
-			listener.Start ();
-			Task.Run (Serve);
-		}
-
-		void Serve ()
-		{
-			while (listener.IsListening) {
-				HttpListenerContext c;
-				try { c = listener.GetContext (); } catch (Exception) { return; }
-				string path = c.Request.Url.AbsolutePath.TrimStart ('/');
-				byte[] body;
-				lock (Files) { Requests.Add (path); Files.TryGetValue (path, out body); }
-				c.Response.StatusCode = body == null ? 404 : 200;
-				if (body != null) c.Response.OutputStream.Write (body, 0, body.Length);
-				c.Response.Close ();
-			}
-		}
-
-		public void Put (string path, string text) { Put (path, Encoding.UTF8.GetBytes (text)); }
-		public void Put (string path, byte[] body) { lock (Files) Files [path] = body; }
-		public int Count (string path) { lock (Files) return Requests.Count (r => r == path); }
-		public void Dispose () { listener.Close (); }
-	}
 
 	/// <summary>A valid RGB PNG of the given size (its width tells the images apart).</summary>
 	static byte[] Png (int width, int height = 1)

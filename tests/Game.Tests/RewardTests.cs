@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,39 +10,9 @@ public class RewardTests : GameTest, IDisposable
 	const string Clock = "2030-01-01T12:00+00:00";
 	static DateTime ClockTime { get { return DateTime.Parse (Clock); } }
 
-	/// <summary>The world clock service on 127.0.0.1: answers Body with Status and counts the requests.</summary>
-	sealed class ClockServer : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener ();
-		public readonly string Url;
-		public volatile string Body = "{\"currentDateTime\":\"" + Clock + "\"}";
-		public volatile int Status = 200, Requests;
+	readonly LocalServer server = new LocalServer ();
 
-		public ClockServer ()
-		{
-			TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
-			probe.Start ();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop ();
-			Url = "http://127.0.0.1:" + port + "/utcnow";
-			listener.Prefixes.Add ("http://127.0.0.1:" + port + "/");
-			listener.Start ();
-			Task.Run (() => {
-				while (listener.IsListening) {
-					HttpListenerContext c;
-					try { c = listener.GetContext (); } catch (Exception) { return; }
-					Requests++;
-					byte[] b = Encoding.UTF8.GetBytes (Body);
-					c.Response.StatusCode = Status;
-					c.Response.OutputStream.Write (b, 0, b.Length);
-					c.Response.Close ();
-				}
-			});
-		}
-		public void Dispose () { listener.Close (); }
-	}
-
-	readonly ClockServer server = new ClockServer ();
+	public RewardTests () { server.Put ("utcnow", "{\"currentDateTime\":\"" + Clock + "\"}"); }
 
 	public new void Dispose () { server.Dispose (); base.Dispose (); }
 
@@ -55,7 +22,7 @@ public class RewardTests : GameTest, IDisposable
 	RewardSystem StartRewardSystem (int maxRetries = 3)
 	{
 		RewardSystem rs = Build<RewardSystem> ();
-		rs.worldClockUrl = server.Url;
+		rs.worldClockUrl = server.Url + "utcnow";
 		rs.maxRetries = maxRetries;
 		StandIn.Step ();
 		return rs;
@@ -102,7 +69,7 @@ public class RewardTests : GameTest, IDisposable
 	{
 		server.Status = 500;
 		RewardSystem rs = StartRewardSystem (2);
-		Assert.Equal (3, server.Requests);
+		Assert.Equal (3, server.Count ("utcnow"));
 		Assert.True (rs.isInitialized && rs.isErrorConnect);
 		Assert.Equal (TimeSpan.Zero, rs.GlobalTimeOffset);
 		Assert.InRange ((DateTime.Now - rs.now).TotalSeconds, 0, 5);
@@ -137,10 +104,10 @@ public class RewardTests : GameTest, IDisposable
 		SetLastReward (1);
 		RewardSystem rs = StartRewardSystem ();
 		StandIn.Run (1.1f);
-		int fetched = server.Requests;
-		server.Body = "{\"currentDateTime\":\"2030-01-01T17:00+00:00\"}";
+		int fetched = server.Count ("utcnow");
+		server.Put ("utcnow", "{\"currentDateTime\":\"2030-01-01T17:00+00:00\"}");
 		StandIn.Run (2);
-		Assert.Equal (fetched, server.Requests);
+		Assert.Equal (fetched, server.Count ("utcnow"));
 		StandIn.Broadcast ("OnApplicationFocus", false);
 		StandIn.Broadcast ("OnApplicationFocus", true);
 		Assert.Equal (ClockTime.AddHours (5), rs.now);
