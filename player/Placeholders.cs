@@ -53,13 +53,14 @@ public static class Placeholders
 
 	static object Blank (Type t, Component owner, string name, bool probe, int depth)
 	{
-		if (t == typeof (GameObject)) return probe ? (object)t : Child (owner, name);
+		if (t == typeof (GameObject)) return probe ? (object)t : Ui (Child (owner, name));
 		if (typeof (Component).IsAssignableFrom (t)) {
 			if (t.IsAbstract || t.IsGenericTypeDefinition) return null;
 			if (probe) return t;
 			GameObject go = Child (owner, name);
 			if (t == typeof (Transform)) return go.transform;
 			if (t == typeof (RectTransform)) return go.GetComponent<RectTransform> ();
+			if (typeof (UnityEngine.UI.Selectable).IsAssignableFrom (t)) Ui (go);
 			Component made = go.AddComponent (t);
 			if (depth < 2) Fill (made, depth + 1);
 			return made;
@@ -69,6 +70,14 @@ public static class Placeholders
 		if (t == typeof (Sprite) || t == typeof (Texture2D) || t == typeof (Texture) || t == typeof (AudioClip) || t == typeof (Material) || t == typeof (TextAsset) || typeof (ScriptableObject).IsAssignableFrom (t))
 			return probe ? (object)t : t == typeof (TextAsset) ? new TextAsset ("") : t == typeof (Texture) || t == typeof (Texture2D) ? new Texture2D (8, 8) { name = name } : Resources.Load ("placeholder/" + name, t);
 		return null;
+	}
+
+	/// <summary>A UI object in its plainest form, as the editor makes it: an Image, and a Text below it.</summary>
+	static GameObject Ui (GameObject go)
+	{
+		go.AddComponent<UnityEngine.UI.Image> ();
+		new GameObject ("Text").AddComponent<UnityEngine.UI.Text> ().transform.SetParent (go.transform, false);
+		return go;
 	}
 
 	static GameObject Child (Component owner, string name)
