@@ -115,6 +115,11 @@ public class GameManager : MonoBehaviour
 			reward = levelRewardCoins;
 			if (reward > 0)
 				ScoreManager.UpdateCoinBalance (reward);
+			// The rate-us prompts count the 3-star wins of days 1 to 3 after install.
+			int day = stars == 3 && DateMaster.instance != null ? DateMaster.instance.returnDays () : 0;
+			if (day == 1) RALVENIXGameConstants.RateUs_3_StarCountDay_1++;
+			else if (day == 2) RALVENIXGameConstants.RateUs_3_StarCountDay_2++;
+			else if (day == 3) RALVENIXGameConstants.RateUs_3_StarCountDay_3++;
 		}
 		RALVENIXGameConstants.Level_win_lose = won;
 		RALVENIXGameConstants.currentStarCount = stars;
