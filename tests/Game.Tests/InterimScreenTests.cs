@@ -109,6 +109,18 @@ public class InterimScreenTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void OwnedCarAtTheEndOfTheListHandsTheVisitToTheNextRotationStep ()
+	{
+		RALVENIXGameConstants.GetInterimScreenUpsellOrder = new[] { "IAP:hotDeal", "CAR:Lamborghini" };
+		RALVENIXGameConstants.InterimScreenUpsellOrderCounter = 1;
+		RALVENIXGameConstants.UnlockCar ("Lamborghini");
+		Won ();
+		Assert.Equal ("IAP:essential", Offer ());
+		Assert.Equal (3, InterimOption);
+		Assert.Equal (0, RALVENIXGameConstants.InterimScreenUpsellOrderCounter);
+	}
+
 	[Theory]
 	[InlineData (2, 100, "IAP:mustHave", 2)]
 	[InlineData (3, 1500, "COINS:SuzukiMaruti", 4)]
@@ -221,6 +233,17 @@ public class InterimScreenTests : GameTest
 		Assert.Equal ("roadsigns", ActiveScene);
 		Assert.True (Loaded ("Level_1_5"));
 		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void DriveNowAfterTheLastLevelGoesToLevelSelect ()
+	{
+		InterimOption = 3;
+		Won (30, 0, 1500);
+		screen.DriveNow ();
+		StandIn.Step ();
+		Assert.Equal ("LevelSelect", ActiveScene);
+		Assert.True (P31Prefs.getBool ("CarIsUnlock_SuzukiMaruti"));
 	}
 
 	[Fact]
@@ -485,5 +508,79 @@ public class InterimScreenTests : GameTest
 		Assert.True (rewards.canvas.gameObject.activeSelf);
 		Assert.False (IronSource.bannerVisible);
 		Assert.True (RALVENIXGameConstants.isRewardedScreenOpen && RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift);
+	}
+
+	[Fact]
+	public void TesterShowsTheCarPopupsChoiceAndReplaysTheScreen ()
+	{
+		InterimOption = 3;
+		Won (reward: 3500);
+		InterimTester tester = Build<InterimTester> ();
+		Assert.False (tester.gameObject.activeSelf);
+		tester.gameObject.SetActive (true);
+		StandIn.Run (1.1f);
+		Assert.Equal ("Garage Car No: 4\n HighestUnlockPrice: 3000", tester.testinfo.text);
+		InterimScreen first = screen;
+		tester.SimulateInterim ();
+		StandIn.Frames (2);
+		Assert.Equal ("InterimScreen", ActiveScene);
+		Assert.NotSame (first, InterimScreen.instance);
+		Assert.Same (screen, InterimScreen.instance);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	// The new-car popup's own scene over the results, for the car at this garage number.
+	NewCarUnlocked CarPopup (int garageNumber)
+	{
+		GameManager gm = new GameObject ("GameManager").AddComponent<GameManager> ();
+		gm.thisLevelNumber = 4; gm.nextLevelNumber = 5;
+		Load ("GameOver");
+		new GameObject ("GameOverCanvas");
+		RALVENIXGameConstants.CarUnlockPopUpNumber = garageNumber;
+		NewCarUnlocked popup = null;
+		SceneManager.sceneLoaded += (s, m) => {
+			if (s.name != "CarUnlocked") return;
+			popup = Build<NewCarUnlocked> ();
+			popup.popup1.SetActive (false);
+		};
+		SceneManager.LoadScene ("CarUnlocked", LoadSceneMode.Additive);
+		StandIn.Frames (2);
+		return popup;
+	}
+
+	[Fact]
+	public void NewCarPopupShowsTheCarAndOKGoesBackToTheResults ()
+	{
+		GameConstants.popupNumber = 1;
+		Time.timeScale = 0;
+		NewCarUnlocked popup = CarPopup (3);
+		Assert.Null (GameObject.Find ("GameOverCanvas"));
+		Assert.True (popup.popup1.activeSelf);
+		Assert.Equal ("HindustanAmbassador", Shown ());
+		Assert.Equal ("Unlock the car with 3000 coins.", popup.NewCarCoinsText.text);
+		Assert.True (popup.CarUnlockPopUpActive);
+		popup.OK ();
+		StandIn.Step ();
+		Assert.Equal (1f, Time.timeScale);
+		Assert.NotNull (GameObject.Find ("GameOverCanvas"));
+		Assert.True (RALVENIXGameConstants.CarUnlockBlip);
+		Assert.False (Loaded ("CarUnlocked"));
+		Assert.Equal ("GameOver", ActiveScene);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void NewCarPopupDriveNowBuysTheCarAndDrivesTheNextLevel ()
+	{
+		ScoreManager.UpdateCoinBalance (3500);
+		NewCarUnlocked popup = CarPopup (3);
+		popup.DriveNow ();
+		Assert.Equal (500, ScoreManager.GetCoinBalance ());
+		Assert.True (P31Prefs.getBool ("CarIsUnlock_HindustanAmbassador"));
+		Assert.Equal ("HindustanAmbassador", PlayerPrefs.GetString ("CurrentCar"));
+		StandIn.Run (0.2f);
+		Assert.Equal ("roadsigns", ActiveScene);
+		Assert.True (Loaded ("Level_1_5"));
+		Assert.Empty (StandIn.Exceptions);
 	}
 }
