@@ -11,6 +11,8 @@ public static class Placeholders
 	/// <summary>Length of the arrays the inspector would hold when no count is given.</summary>
 	public const int ArrayLength = 12;
 	public static Dictionary<string, int> ArrayLengths = new Dictionary<string, int> ();
+	/// <summary>GameObject fields (panels, popups) start hidden, as a screen's scene holds them until the code shows them.</summary>
+	public static bool ObjectsStartHidden;
 
 	/// <summary>Creates a root object holding T, fills its inspector fields with placeholders, then activates it (Awake, OnEnable).</summary>
 	public static T Build<T> (string name = null) where T : Component { return (T)Build (typeof (T), name); }
@@ -53,7 +55,12 @@ public static class Placeholders
 
 	static object Blank (Type t, Component owner, string name, bool probe, int depth)
 	{
-		if (t == typeof (GameObject)) return probe ? (object)t : Ui (Child (owner, name));
+		if (t == typeof (GameObject)) {
+			if (probe) return t;
+			GameObject go = Ui (Child (owner, name));
+			if (ObjectsStartHidden) go.SetActive (false);
+			return go;
+		}
 		if (typeof (Component).IsAssignableFrom (t)) {
 			if (t.IsAbstract || t.IsGenericTypeDefinition) return null;
 			if (probe) return t;

@@ -29,7 +29,7 @@ public static class Program
 		{ "LevelSelect_FreeDrive", new [] { typeof (LevelSelect) } },
 		{ "Loading", new [] { typeof (LoadingScene), typeof (LoadingTips) } },
 		{ "Loader", new [] { typeof (Loader) } },
-		{ "Garage", new [] { typeof (BaseGarage), typeof (MouseOrbitImproved) } },
+		{ "Garage", new [] { typeof (BaseGarage) } },
 		{ "Deals", new [] { typeof (Deals) } },
 		{ "DealsCarsView", new [] { typeof (DealsCarView) } },
 		{ "Store", new [] { typeof (Store) } },
@@ -58,6 +58,7 @@ public static class Program
 	public static void Install ()
 	{
 		SceneManager.BuildScenes = SceneList ();
+		Placeholders.ObjectsStartHidden = true;
 		SceneManager.sceneLoaded += (scene, mode) => BuildScene (scene.name);
 		EventManager.PopupEvent += (show, title, message) => { if (show) StandIn.AddLog ("[Popup] " + title + ": " + message); };
 	}
@@ -65,10 +66,15 @@ public static class Program
 	public static void BuildScene (string name)
 	{
 		Type[] types;
-		if (Camera.main == null) {
+		bool level = LevelPrefixes.Any (p => name.StartsWith (p));
+		if (Camera.main == null || name == "Garage" || level) {
 			GameObject cam = new GameObject ("Main Camera") { tag = "MainCamera" };
+			cam.SetActive (false);
 			cam.AddComponent<Camera> ();
 			cam.AddComponent<AudioListener> ();
+			if (name == "Garage") Placeholders.Fill (cam.AddComponent<MouseOrbitImproved> ());
+			if (level) Placeholders.Fill (cam.AddComponent<CarCameras> ());
+			cam.SetActive (true);
 		}
 		if (name == "Intro") foreach (Type t in Services) if (UnityEngine.Object.FindObjectOfType (t) == null) Placeholders.Build (t);
 		if (Screens.TryGetValue (name, out types)) foreach (Type t in types) Placeholders.Build (t);
@@ -89,7 +95,6 @@ public static class Program
 		collider.transform.SetParent (body.transform, false);
 		collider.AddComponent<BoxCollider> ();
 		car.SetActive (true);
-		Placeholders.Fill (Camera.main.gameObject.AddComponent<CarCameras> ());
 		GameManager gm = Placeholders.Build<GameManager> ();
 		gm.thisLevelNumber = number;
 		gm.nextLevelNumber = number + 1;
