@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 	{
 		StandIn.Reset (dataPath);
 		Placeholders.ArrayLengths.Clear ();
+		Placeholders.ObjectsStartHidden = false;
 		RestoreStatics ();
 	}
 
