@@ -91,7 +91,7 @@ public class IronSource
 		}
 		rewardedVideoShows.Add(placementName);
 		Debug.Log("IronSource showRewardedVideo " + placementName);
-		IronSourceEvents.raiseRewardedVideoShown(new IronSourcePlacement(placementName));
+		IronSourceEvents.raiseRewardedVideoShown(new IronSourcePlacement());
 	}
 }
 
@@ -125,8 +125,4 @@ public class IronSourceError
 
 public class IronSourcePlacement
 {
-	readonly string placementName;
-
-	public IronSourcePlacement(string placementName) { this.placementName = placementName; }
-	public string getPlacementName() { return placementName; }
 }

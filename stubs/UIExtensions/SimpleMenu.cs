@@ -1,16 +1,7 @@
-// Stands in for the UI Extensions library's SimpleMenu<T> (a menu with public Show and Hide).
+// Stands in for the UI Extensions library's SimpleMenu<T>.
 namespace UnityEngine.UI.Extensions
 {
 	public abstract class SimpleMenu<T> : Menu<T> where T : SimpleMenu<T>
 	{
-		public static void Show()
-		{
-			Open();
-		}
-
-		public static void Hide()
-		{
-			Close();
-		}
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes (text); } }
 		public TextAsset (string text) { this.text = text; }
 		public override string ToString () { return text; }
 	}
@@ -33,79 +32,54 @@ namespace UnityEngine
 			return true;
 		}
 		public byte[] EncodeToPNG () { return png; }
-		public void Apply () { }
 	}
-	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4, DXT1 = 10, DXT5 = 12 }
+	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
+		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture == null ? "" : texture.name }; }
 		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create (texture, rect, pivot); }
 	}
-	public class Shader : Object { public static Shader Find (string name) { return new Shader { name = name }; } }
+	public class Shader : Object { }
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
-		public Shader shader;
-		Dictionary<string, Color> colors = new Dictionary<string, Color> ();
 		internal Material () { }
-		public Material (Shader shader) { this.shader = shader; }
-		public Material (Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; colors = new Dictionary<string, Color> (source.colors); }
-		public void SetColor (string prop, Color c) { if (prop == "_Color") color = c; else colors [prop] = c; }
-		public Color GetColor (string prop) { Color c; return prop == "_Color" ? color : colors.TryGetValue (prop, out c) ? c : Color.black; }
+		public Material (Shader shader) { }
 	}
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material[] sharedMaterials = new Material[] { new Material ((Shader)null) };
 		public Material material { get { return sharedMaterials [0]; } set { sharedMaterials [0] = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 	}
 	public class MeshRenderer : Renderer { }
 
-	public class Collider : Component
-	{
-		public bool enabled = true, isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody> (); } }
-	}
-	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
+	public class Collider : Component { }
+	public class BoxCollider : Collider { }
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public Collision (Collider collider) { this.collider = collider; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity, centerOfMass;
-		public float mass = 1, drag, angularDrag = 0.05f;
+		public Vector3 velocity;
+		public float mass = 1;
 		public bool isKinematic, useGravity = true, freezeRotation;
-		public RigidbodyConstraints constraints;
 		public void AddForce (Vector3 f) { AddForce (f, ForceMode.Force); }
 		public void AddForce (Vector3 f, ForceMode mode) { velocity += mode == ForceMode.VelocityChange ? f : mode == ForceMode.Impulse ? f / mass : f / mass * Time.fixedDeltaTime; }
-		public void MovePosition (Vector3 p) { transform.position = p; }
-		public void Sleep () { velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp () { }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		internal string state;
-		public float normalizedTime, length;
-		public bool IsName (string name) { return state == name; }
 		public int nameHash { get { return Animator.StringToHash (state); } }
 	}
 	public class Animator : Behaviour
 	{
-		public float speed = 1;
 		public readonly Dictionary<string, object> parameters = new Dictionary<string, object> ();
 		public string currentState = "";
 		public static int StringToHash (string name)
@@ -114,46 +88,22 @@ namespace UnityEngine
 			foreach (char ch in name) { crc ^= (byte)ch; for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1)); }
 			return (int)~crc;
 		}
-		public void SetTrigger (string name) { parameters [name] = true; }
-		public void ResetTrigger (string name) { parameters.Remove (name); }
 		public void SetBool (string name, bool v) { parameters [name] = v; }
 		public bool GetBool (string name) { object v; return parameters.TryGetValue (name, out v) && (bool)v; }
-		public void SetInteger (string name, int v) { parameters [name] = v; }
-		public int GetInteger (string name) { object v; return parameters.TryGetValue (name, out v) ? (int)v : 0; }
-		public void SetFloat (string name, float v) { parameters [name] = v; }
-		public float GetFloat (string name) { object v; return parameters.TryGetValue (name, out v) ? (float)v : 0; }
-		public void Play (string state) { currentState = state; }
-		public void Play (string state, int layer) { currentState = state; }
-		public void Play (string state, int layer, float time) { currentState = state; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer) { return new AnimatorStateInfo { state = currentState, length = 1 }; }
-	}
-	public class Animation : Behaviour
-	{
-		public bool isPlaying;
-		public bool Play () { isPlaying = true; return true; }
-		public bool Play (string name) { isPlaying = true; return true; }
-		public void Stop () { isPlaying = false; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer) { return new AnimatorStateInfo { state = currentState }; }
 	}
 
-	public class AudioClip : Object { public float length; }
+	public class AudioClip : Object { }
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool mute, loop, playOnAwake = true;
-		public bool isPlaying { get; private set; }
-		public readonly List<AudioClip> oneShots = new List<AudioClip> ();
-		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
-		public void Pause () { isPlaying = false; }
-		public void UnPause () { isPlaying = true; }
-		public void PlayOneShot (AudioClip c) { oneShots.Add (c); }
-		public void PlayOneShot (AudioClip c, float volumeScale) { oneShots.Add (c); }
+		public float volume = 1;
+		public bool mute;
+		public void Play () { }
+		public void Stop () { }
 	}
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1;
-		public static bool pause;
 	}
 
 	public class ParticleSystem : Component
@@ -163,41 +113,26 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public bool isEmitting { get { return isPlaying; } }
-		public bool isStopped { get { return !isPlaying; } }
 		public void Play () { isPlaying = true; }
 		public void Stop () { isPlaying = false; }
-		public void Pause () { isPlaying = false; }
-		public void Clear () { }
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public class Camera : Behaviour
 	{
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth, orthographicSize = 5;
-		public bool orthographic;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public int cullingMask = -1;
+		public float fieldOfView = 60;
 		public static Camera main { get { return Object.FindObjectsOfType<Camera> ().FirstOrDefault (c => c.enabled && c.CompareTag ("MainCamera")); } }
-		public Vector3 WorldToScreenPoint (Vector3 p) { return p; }
-		public Vector3 ScreenToWorldPoint (Vector3 p) { return p; }
 	}
-	public enum LightType { Spot, Directional, Point }
-	public class Light : Behaviour { public float intensity = 1, range = 10; public Color color = Color.white; }
 
 	public static class Caching
 	{
 		public static bool ready { get { return true; } }
-		public static bool ClearCache () { return true; }
-		public static bool CleanCache () { return true; }
 	}
 
 	public static class JsonUtility
 	{
 		static JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 		public static T FromJson<T> (string json) { return JsonSerializer.Deserialize<T> (json, options); }
-		public static string ToJson (object obj) { return JsonSerializer.Serialize (obj, obj.GetType (), options); }
 	}
 
 	/// <summary>Loads from the Resources folder beside the build: text assets, and a prefab described as plain text
@@ -263,13 +198,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWWForm
-	{
-		internal Dictionary<string, string> fields = new Dictionary<string, string> ();
-		public void AddField (string name, string value) { fields [name] = value; }
-		public void AddField (string name, int value) { fields [name] = value.ToString (); }
-	}
-
 	/// <summary>Real HTTP through HttpClient (GET, or POST with a body). The answer is awaited when it is first read, so frames stay deterministic.</summary>
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
@@ -278,12 +206,9 @@ namespace UnityEngine
 		byte[] body;
 		string err;
 		bool finished;
-		public string url { get; private set; }
 		public WWW (string url) : this (url, (byte[])null) { }
-		public WWW (string url, WWWForm form) : this (url, System.Text.Encoding.UTF8.GetBytes (string.Join ("&", form.fields.Select (kv => Uri.EscapeDataString (kv.Key) + "=" + Uri.EscapeDataString (kv.Value))))) { }
 		public WWW (string url, byte[] postData)
 		{
-			this.url = url;
 			if (Application.internetReachability == NetworkReachability.NotReachable) { err = "Cannot resolve destination host"; finished = true; return; }
 			try {
 				task = postData == null ? client.GetAsync (url) : client.PostAsync (url, new System.Net.Http.ByteArrayContent (postData));
@@ -300,13 +225,11 @@ namespace UnityEngine
 			} catch (Exception e) { err = e.InnerException != null ? e.InnerException.Message : e.Message; }
 		}
 		public bool isDone { get { Finish (); return true; } }
-		public float progress { get { return isDone ? 1 : 0; } }
 		public override bool keepWaiting { get { return !isDone; } }
 		public string error { get { Finish (); return err; } }
 		public byte[] bytes { get { Finish (); return body ?? new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString (bytes); } }
 		public Texture2D texture { get { Texture2D t = new Texture2D (2, 2); t.LoadImage (bytes); return t; } }
-		public void LoadImageIntoTexture (Texture2D t) { t.LoadImage (bytes); }
 		public void Dispose () { }
 	}
 
@@ -327,9 +250,7 @@ namespace UnityEngine
 		public T Get<T> (string field) { return Answer<T> (className, field, null); }
 		public T GetStatic<T> (string field) { return Answer<T> (className, field, null); }
 		public T Call<T> (string method, params object[] args) { return Answer<T> (className, method, args); }
-		public void Call (string method, params object[] args) { Answer<object> (className, method, args); }
 		public T CallStatic<T> (string method, params object[] args) { return Answer<T> (className, method, args); }
-		public void CallStatic (string method, params object[] args) { Answer<object> (className, method, args); }
 		public void Dispose () { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass (string className) : base (className) { } }

@@ -11,34 +11,26 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad, fixedTime;
+		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad;
 		public static float timeScale = 1, fixedDeltaTime = StandIn.FrameTime;
-		public static int frameCount { get { return StandIn.Frame; } }
-		internal static void Reset () { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = fixedTime = 0; timeScale = 1; }
+		internal static void Reset () { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; }
 		internal static void Advance (float step)
 		{
 			unscaledDeltaTime = step; unscaledTime += step; realtimeSinceStartup += step;
-			deltaTime = step * timeScale; time += deltaTime; fixedTime = time; timeSinceLevelLoad += deltaTime;
+			deltaTime = step * timeScale; time += deltaTime; timeSinceLevelLoad += deltaTime;
 		}
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch { public Vector2 position, deltaPosition; public TouchPhase phase; public int fingerId; }
-
 	public static class Input
 	{
 		public static bool GetKeyDown (KeyCode k) { return StandIn.keysDown.Contains (k); }
-		public static bool GetKeyUp (KeyCode k) { return StandIn.keysDown.Contains (k); }
-		public static bool GetKey (KeyCode k) { return StandIn.keysDown.Contains (k); }
 		public static bool GetMouseButton (int b) { return b == 0 && StandIn.mouseHeld; }
 		public static bool GetMouseButtonDown (int b) { return b == 0 && StandIn.mouseHeld && !StandIn.mouseWasHeld; }
 		public static bool GetMouseButtonUp (int b) { return b == 0 && !StandIn.mouseHeld && StandIn.mouseWasHeld; }
 		public static Vector3 mousePosition { get { return StandIn.mousePosition; } }
 		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch (int i) { throw new ArgumentException ("Index out of bounds."); }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -52,21 +44,15 @@ namespace UnityEngine
 			Application.RaiseLog (text, stack, type);
 		}
 		public static void Log (object message) { Write (LogType.Log, message, ""); }
-		public static void Log (object message, Object context) { Log (message); }
-		public static void LogWarning (object message) { Write (LogType.Warning, message, ""); }
 		public static void LogError (object message) { Write (LogType.Error, message, ""); }
-		public static void LogError (object message, Object context) { LogError (message); }
 		public static void LogException (Exception e)
 		{
 			string stack = e.StackTrace ?? "";
 			Write (LogType.Exception, e.GetType ().Name + ": " + e.Message + " " + stack.Split ('\n') [0].Trim (), stack);
 		}
-		public static void LogFormat (string format, params object[] args) { Log (string.Format (format, args)); }
-		public static void DrawLine (Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay (Vector3 a, Vector3 d, Color c) { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, Android = 11 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -84,20 +70,13 @@ namespace UnityEngine
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static NetworkReachability internetReachability { get { return StandIn.Reachability; } }
 		public static string persistentDataPath { get { return StandIn.DataPath; } }
-		public static string version = "1.0";
-		public static string identifier = "com.standin.game";
-		public static string bundleIdentifier { get { return identifier; } }
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		public static void OpenURL (string url) { StandIn.OpenedUrls.Add (url); StandIn.AddLog ("[OpenURL] " + url); }
 		public static void Quit () { StandIn.QuitCalled = true; StandIn.AddLog ("[Quit]"); PlayerPrefs.Save (); }
 
 		public static int loadedLevel { get { return SceneManager.GetActiveScene ().buildIndex; } }
-		public static string loadedLevelName { get { return SceneManager.GetActiveScene ().name; } }
 		public static void LoadLevel (string name) { SceneManager.LoadScene (name); }
 		public static void LoadLevel (int index) { SceneManager.LoadScene (index); }
 		public static AsyncOperation LoadLevelAsync (string name) { return SceneManager.LoadSceneAsync (name); }
@@ -105,7 +84,6 @@ namespace UnityEngine
 		public static void LoadLevelAdditive (string name) { SceneManager.LoadScene (name, LoadSceneMode.Additive); }
 		public static void LoadLevelAdditive (int index) { SceneManager.LoadScene (index, LoadSceneMode.Additive); }
 		public static AsyncOperation LoadLevelAdditiveAsync (string name) { return SceneManager.LoadSceneAsync (name, LoadSceneMode.Additive); }
-		public static AsyncOperation LoadLevelAdditiveAsync (int index) { return SceneManager.LoadSceneAsync (index, LoadSceneMode.Additive); }
 	}
 
 	/// <summary>A key/value store kept in a file under persistentDataPath, read at start and written on Save.</summary>
@@ -129,8 +107,6 @@ namespace UnityEngine
 			File.WriteAllText (FilePath, JsonSerializer.Serialize (doc));
 		}
 		public static bool HasKey (string key) { return values.ContainsKey (key); }
-		public static void DeleteKey (string key) { values.Remove (key); }
-		public static void DeleteAll () { values.Clear (); }
 		public static int GetInt (string key) { return GetInt (key, 0); }
 		public static int GetInt (string key, int def) { object v; return values.TryGetValue (key, out v) && v is int ? (int)v : def; }
 		public static float GetFloat (string key) { return GetFloat (key, 0); }
@@ -142,16 +118,11 @@ namespace UnityEngine
 		public static void SetString (string key, string value) { values [key] = value ?? ""; }
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public static class Screen
 	{
 		public static int width, height;
-		public static float dpi;
-		public static ScreenOrientation orientation;
-		public static int sleepTimeout;
-		internal static void Reset () { width = 1920; height = 1080; dpi = 420; orientation = ScreenOrientation.LandscapeLeft; }
+		internal static void Reset () { width = 1920; height = 1080; }
 	}
 
 	public class YieldInstruction { }
@@ -163,7 +134,6 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -176,12 +146,6 @@ namespace UnityEngine
 		Func<bool> predicate;
 		public WaitUntil (Func<bool> predicate) { this.predicate = predicate; }
 		public override bool keepWaiting { get { return !predicate (); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-		public WaitWhile (Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate (); } }
 	}
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -198,19 +162,14 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	[AttributeUsage (AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage (AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage (AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
-	[AttributeUsage (AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute () { } public SpaceAttribute (float height) { } }
+	[AttributeUsage (AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute (float height) { } }
 	[AttributeUsage (AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
-	[AttributeUsage (AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
-	[AttributeUsage (AttributeTargets.Field)] public class TextAreaAttribute : Attribute { }
 	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public Type m_Type0; public RequireComponent (Type type) { m_Type0 = type; } }
 	[AttributeUsage (AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
-	[AttributeUsage (AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage (AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 	[AttributeUsage (AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string _name;
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID () { return id; }
 		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 
 		static bool IsNull (Object o) { return (object)o == null || o.destroyed; }
@@ -40,10 +38,7 @@ namespace UnityEngine
 		}
 
 		public static T Instantiate<T> (T original) where T : Object { return (T)StandIn.Clone (original, null, null, null); }
-		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)StandIn.Clone (original, null, null, parent); }
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object { return (T)StandIn.Clone (original, position, rotation, null); }
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)StandIn.Clone (original, position, rotation, parent); }
-		public static Object Instantiate (Object original) { return StandIn.Clone (original, null, null, null); }
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return StandIn.Clone (original, position, rotation, null); }
 
 		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType (typeof (T)); }
@@ -51,8 +46,6 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T> () where T : Object { return StandIn.FindObjects (typeof (T)).Cast<T> ().ToArray (); }
 		public static Object[] FindObjectsOfType (Type t) { Object[] found = StandIn.FindObjects (t).ToArray (); Object[] a = (Object[])Array.CreateInstance (t, found.Length); found.CopyTo (a, 0); return a; }
 	}
-
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class ScriptableObject : Object
 	{
@@ -68,7 +61,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name) : this (name, new Type[0]) { }
 		public GameObject (string name, params Type[] types)
 		{
@@ -86,7 +78,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components [0]; } }
-		public Scene scene { get { return sceneRef; } }
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy {
 			get { return !destroyed && !isPrefab && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -99,7 +90,6 @@ namespace UnityEngine
 			bool now = activeInHierarchy;
 			if (was != now) StandIn.ActiveChanged (this, now);
 		}
-		public bool CompareTag (string t) { return tag == t; }
 
 		public Component AddComponent (Type t)
 		{
@@ -118,7 +108,6 @@ namespace UnityEngine
 			return components.FirstOrDefault (c => t.IsInstanceOfType (c) && !c.destroyed);
 		}
 		public T GetComponent<T> () { return (T)(object)GetComponent (typeof (T)); }
-		public Component GetComponent (string type) { return components.FirstOrDefault (c => c.GetType ().Name == type && !c.destroyed); }
 		public T[] GetComponents<T> () { return components.Where (c => c is T && !c.destroyed).Cast<T> ().ToArray (); }
 		public T GetComponentInChildren<T> () { return GetComponentInChildren<T> (false); }
 		public T GetComponentInChildren<T> (bool includeInactive) { return GetComponentsInChildren<T> (includeInactive).FirstOrDefault (); }
@@ -143,7 +132,6 @@ namespace UnityEngine
 			}
 			return default (T);
 		}
-		public void SendMessage (string method) { foreach (Component c in components.ToArray ()) if (c is MonoBehaviour) StandIn.Send ((MonoBehaviour)c, method); }
 
 		public static GameObject Find (string name)
 		{
@@ -160,9 +148,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
-		public static GameObject FindGameObjectWithTag (string tag) { return FindGameObjectsWithTag (tag).FirstOrDefault (); }
-		public static GameObject[] FindGameObjectsWithTag (string tag) { return StandIn.AllObjects ().Where (g => g.activeInHierarchy && g.tag == tag).ToArray (); }
 	}
 
 	public class Component : Object
@@ -173,16 +158,10 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag (string t) { return go.tag == t; }
-		public Component GetComponent (Type t) { return go.GetComponent (t); }
 		public T GetComponent<T> () { return go.GetComponent<T> (); }
-		public Component GetComponent (string t) { return go.GetComponent (t); }
-		public T[] GetComponents<T> () { return go.GetComponents<T> (); }
 		public T GetComponentInChildren<T> () { return go.GetComponentInChildren<T> (); }
 		public T GetComponentInChildren<T> (bool includeInactive) { return go.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> () { return go.GetComponentsInChildren<T> (); }
-		public T[] GetComponentsInChildren<T> (bool includeInactive) { return go.GetComponentsInChildren<T> (includeInactive); }
-		public T GetComponentInParent<T> () { return go.GetComponentInParent<T> (); }
-		public void SendMessage (string method) { go.SendMessage (method); }
 	}
 
 	public class Behaviour : Component
@@ -202,7 +181,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, enabledCalled;
-		public bool useGUILayout = true;
 		public static void print (object message) { Debug.Log (message); }
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return StandIn.StartCoroutine (this, routine, null); }
@@ -213,17 +191,12 @@ namespace UnityEngine
 			IEnumerator e = (IEnumerator)m.Invoke (this, m.GetParameters ().Length == 0 ? null : new [] { value });
 			return StandIn.StartCoroutine (this, e, methodName);
 		}
-		public void StopCoroutine (IEnumerator routine) { StandIn.StopCoroutines (this, c => c.routine == routine); }
-		public void StopCoroutine (Coroutine routine) { StandIn.StopCoroutines (this, c => c == routine); }
 		public void StopCoroutine (string methodName) { StandIn.StopCoroutines (this, c => c.methodName == methodName); }
 		public void StopAllCoroutines () { StandIn.StopCoroutines (this, c => true); }
 
 		public void Invoke (string methodName, float time) { StandIn.AddInvoke (this, methodName, time, -1); }
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { StandIn.AddInvoke (this, methodName, time, repeatRate); }
-		public void CancelInvoke () { StandIn.CancelInvoke (this, null); }
 		public void CancelInvoke (string methodName) { StandIn.CancelInvoke (this, methodName); }
-		public bool IsInvoking (string methodName) { return StandIn.IsInvoking (this, methodName); }
-		public bool IsInvoking () { return StandIn.IsInvoking (this, null); }
 	}
 
 	public enum Space { World, Self }
@@ -252,9 +225,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children [i]; }
-		public int GetSiblingIndex () { return parentT == null ? 0 : parentT.children.IndexOf (this); }
-		public void SetAsLastSibling () { if (parentT != null) { parentT.children.Remove (this); parentT.children.Add (this); } }
-		public void SetAsFirstSibling () { if (parentT != null) { parentT.children.Remove (this); parentT.children.Insert (0, this); } }
 		public Transform Find (string path)
 		{
 			Transform t = this;
@@ -264,8 +234,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild (string path) { return Find (path); }
-		public bool IsChildOf (Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
 
 		public Vector3 position {
@@ -280,27 +248,11 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public void Translate (Vector3 t) { Translate (t, Space.Self); }
 		public void Translate (Vector3 t, Space s) { position += s == Space.Self ? rotation * t : t; }
-		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z)); }
 		public void Rotate (Vector3 e) { Rotate (e, Space.Self); }
 		public void Rotate (Vector3 e, Space s) { if (s == Space.Self) localRotation = localRotation * Quaternion.Euler (e); else rotation = Quaternion.Euler (e) * rotation; }
 		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
-		public void Rotate (Vector3 axis, float angle) { Rotate (axis * angle); }
-		public void RotateAround (Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.Euler (axis.normalized * angle);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt (Transform target) { LookAt (target.position); }
-		public void LookAt (Vector3 p) { if ((p - position).sqrMagnitude > 0) rotation = Quaternion.LookRotation (p - position); }
-		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Scale (lossyScale, p); }
-		public Vector3 InverseTransformPoint (Vector3 p) { return Scale (Inv (lossyScale), Inverse (rotation) * (p - position)); }
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection (Vector3 d) { return Inverse (rotation) * d; }
 
 		static Quaternion Inverse (Quaternion q) { return new Quaternion (-q.x, -q.y, -q.z, q.w); }
 		static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -309,7 +261,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2 (0.5f, 0.5f), offsetMin, offsetMax;
-		public Rect rect { get { return new Rect (-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+		public Vector2 anchoredPosition, sizeDelta;
 	}
 }

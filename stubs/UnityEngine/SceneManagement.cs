@@ -18,10 +18,8 @@ namespace UnityEngine.SceneManagement
 		public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
 		public bool isLoaded { get { return data != null && data.isLoaded; } }
 		public int handle { get { return data == null ? 0 : data.handle; } }
-		public string path { get { return data == null ? "" : "Assets/Scenes/" + data.name + ".unity"; } }
 		public bool IsValid () { return data != null; }
 		public GameObject[] GetRootGameObjects () { SceneData d = data; return StandIn.objects.Where (g => !g.destroyed && g.sceneRef.data == d && g.transform.parent == null).ToArray (); }
-		public int rootCount { get { return GetRootGameObjects ().Length; } }
 		public static bool operator == (Scene a, Scene b) { return a.data == b.data; }
 		public static bool operator != (Scene a, Scene b) { return a.data != b.data; }
 		public override bool Equals (object o) { return o is Scene && ((Scene)o).data == data; }
@@ -54,11 +52,9 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static int sceneCount { get { return loaded.Count; } }
-		public static int sceneCountInBuildSettings { get { return BuildScenes.Count; } }
 		public static Scene GetActiveScene () { return active; }
 		public static Scene GetSceneAt (int i) { return loaded [i]; }
 		public static Scene GetSceneByName (string name) { return loaded.FirstOrDefault (s => s.name == name); }
-		public static Scene GetSceneByBuildIndex (int i) { return loaded.FirstOrDefault (s => s.buildIndex == i); }
 		public static bool SetActiveScene (Scene s)
 		{
 			if (!s.isLoaded) return false;
@@ -73,17 +69,13 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene (string name, LoadSceneMode mode) { Queue (name, mode, null, false); }
 		public static AsyncOperation LoadSceneAsync (string name) { return LoadSceneAsync (name, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync (int index) { return LoadSceneAsync (NameOf (index), LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync (int index, LoadSceneMode mode) { return LoadSceneAsync (NameOf (index), mode); }
 		public static AsyncOperation LoadSceneAsync (string name, LoadSceneMode mode)
 		{
 			AsyncOperation op = new AsyncOperation ();
 			return Queue (name, mode, op, false) ? op : null;
 		}
 		public static bool UnloadScene (string name) { return Unload (GetSceneByName (name)); }
-		public static bool UnloadScene (int index) { return Unload (GetSceneByBuildIndex (index)); }
-		public static bool UnloadScene (Scene s) { return Unload (s); }
 		public static AsyncOperation UnloadSceneAsync (string name) { return UnloadSceneAsync (GetSceneByName (name)); }
-		public static AsyncOperation UnloadSceneAsync (int index) { return UnloadSceneAsync (GetSceneByBuildIndex (index)); }
 		public static AsyncOperation UnloadSceneAsync (Scene s)
 		{
 			if (!s.isLoaded || loaded.Count < 2) return null;

@@ -327,7 +327,6 @@ namespace UnityEngine
 			invokes.Add (new InvokeEntry { owner = mb, method = method, at = Time.time + time, rate = rate });
 		}
 		internal static void CancelInvoke (MonoBehaviour mb, string method) { invokes.RemoveAll (e => e.owner == (object)mb && (method == null || e.method == method)); }
-		internal static bool IsInvoking (MonoBehaviour mb, string method) { return invokes.Any (e => e.owner == (object)mb && (method == null || e.method == method)); }
 
 		/// <summary>Adds a line to the log (echoed when Echo is set).</summary>
 		public static void AddLog (string line) { Log.Add (line); if (Echo) Console.WriteLine (line); }
