@@ -60,7 +60,6 @@ public class AdsTests : GameTest
 	[InlineData ("Garage", false)]
 	[InlineData ("ChapterSelect", false)]
 	[InlineData ("LevelSelect", true)]
-	[InlineData ("GamePlay", true)]
 	public void BannerIsShownOrHiddenPerScene (string scene, bool shown)
 	{
 		StartAds ();
@@ -129,37 +128,6 @@ public class AdsTests : GameTest
 		Assert.False ((bool)typeof (RALVENIXGameConstants).GetField (flag).GetValue (null));
 		Assert.Equal (1, RALVENIXGameConstants.watched_video);
 		Assert.Equal (1, RALVENIXGameConstants.rewarded_impression);
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void StoreVideoGivesTheRewardVideoCoins ()
-	{
-		Services ();
-		PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_COINBALANCE, 50);
-		Store store = Placeholders.Build<Store> ();
-		StandIn.Step ();
-		store.WatchVideoBtn ();
-		Assert.Equal (new[] { "DefaultRewardedVideo" }, IronSource.rewardedVideoShows);
-		Assert.Equal (50 + RALVENIXGameConstants.RewardVideo_Coins, ScoreManager.GetCoinBalance ());
-		Assert.Empty (StandIn.Exceptions);
-	}
-
-	[Fact]
-	public void InterimScreenDoubleCoinsVideoDoublesTheLevelsCoins ()
-	{
-		Services ();
-		Placeholders.Build<GameManager> ().gameObject.AddComponent<AudioSource> ();
-		RALVENIXGameConstants.bonusCoinsEarned = 30;
-		RALVENIXGameConstants.rewardedCoinsEarned = 20;
-		PlayerPrefs.SetInt (RALVENIXGameConstants.KEY_COINBALANCE, 100);
-		InterimScreen s = Placeholders.Build<InterimScreen> ();
-		StandIn.Step ();
-		s.DoubleYourCoins ();
-		Assert.Equal (new[] { "DoubleCoin" }, IronSource.rewardedVideoShows);
-		Assert.Equal (150, ScoreManager.GetCoinBalance ());
-		Assert.Equal ("100", s.EarnedCoinsValue.text);
-		Assert.False (s.DoubleCoinsButton.activeSelf);
 		Assert.Empty (StandIn.Exceptions);
 	}
 

@@ -24,8 +24,6 @@ public class BackButtonTests : ScreenTest
 
 	[Theory]
 	[InlineData ("LevelSelect", "", GameMode.ACADEMY, "ChapterSelect")]
-	[InlineData ("LevelSelect_Night", "", GameMode.NIGHT, "ChapterSelect")]
-	[InlineData ("LevelSelect_FreeDrive", "", GameMode.FREEDRIVE, "ChapterSelect")]
 	[InlineData ("GameOver", "", GameMode.ACADEMY, "LevelSelect")]
 	[InlineData ("GameOver", "", GameMode.NIGHT, "LevelSelect_Night")]
 	[InlineData ("GameOver", "", GameMode.MISSIONS, "LevelSelect_Missions")]

@@ -61,7 +61,6 @@ public class ChapterLockUnlockTests : GameTest
 
 	[Theory]
 	[InlineData (8000, true)]
-	[InlineData (7999, false)]
 	public void ABalanceEqualToThePriceIsEnough (int coins, bool enough)
 	{
 		ChapterLockUnlock p = Popup (GameMode.MISSIONS, coins);

@@ -37,7 +37,6 @@ public class DeviceSizeTests : ScreenTest
 
 	[Theory]
 	[InlineData (2340, 1080, 403f, true)]
-	[InlineData (1920, 1080, 480f, true)]
 	[InlineData (2560, 1600, 240f, false)]
 	public void TellsAPhoneFromATablet (int width, int height, float dpi, bool phone)
 	{

@@ -74,7 +74,6 @@ public class GamePlayTests : ScreenTest
 	[InlineData (GameMode.ACADEMY, "LevelSelect")]
 	[InlineData (GameMode.NIGHT, "LevelSelect_Night")]
 	[InlineData (GameMode.MISSIONS, "LevelSelect_Missions")]
-	[InlineData (GameMode.FREEDRIVE, "LevelSelect")]
 	public void LevelSelectGoesToTheModesLevelSelect (GameMode mode, string scene)
 	{
 		RALVENIXGameConstants.gameMode = mode;

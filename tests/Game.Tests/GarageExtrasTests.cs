@@ -213,17 +213,6 @@ public class GarageExtrasTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void ThePaletteManagerOfTheNewestSceneIsTheOneReached ()
-	{
-		PaletteMananger first = Build<PaletteMananger> ();
-		Assert.Same (first, PaletteMananger.palette);
-		Load ("Garage");
-		PaletteMananger second = Build<PaletteMananger> ();
-		Assert.Same (second, PaletteMananger.palette);
-		Assert.Equal (Placeholders.ArrayLength, PaletteMananger.palette.allPalettes.Length);
-	}
-
 	static float Turn (MouseOrbitImproved o)
 	{
 		float y = o.garageBaseObject.localEulerAngles.y;

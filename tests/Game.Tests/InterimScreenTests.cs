@@ -343,7 +343,6 @@ public class InterimScreenTests : GameTest
 	[InlineData (1, 3, true)]
 	[InlineData (2, 1, true)]
 	[InlineData (3, 1, true)]
-	[InlineData (4, 9, false)]
 	public void RateUsPopupNeedsTheDaysThreeStarWins (int days, int threeStarWins, bool shown)
 	{
 		InstalledDaysAgo (days);

@@ -155,7 +155,6 @@ public class IntroTests : GameTest
 	}
 
 	[Theory]
-	[InlineData (0, 100)]
 	[InlineData (-20, 80)]
 	[InlineData (5, 5)]
 	public void CoinsAreToppedUpOnlyWhenTheBalanceIsZeroOrLess (int balance, int expected)

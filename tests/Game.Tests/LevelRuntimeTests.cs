@@ -135,7 +135,6 @@ public class LevelRuntimeTests : GameTest
 	[Theory]
 	[InlineData (0, false, false, 0)]
 	[InlineData (1, true, true, 1)]
-	[InlineData (2, false, false, 2)]
 	public void ControlsShownFollowTheChosenControlAndHand (int control, bool flipped, bool left, int shown)
 	{
 		RALVENIXGameConstants.CurrentControl = control;

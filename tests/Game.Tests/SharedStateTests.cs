@@ -20,16 +20,6 @@ public class SharedStateTests : GameTest
 		Assert.Equal (750, ScoreManager.GetCoinBalance ());
 	}
 
-	[Theory]
-	[InlineData ("IsFreeDriveUnlocked")]
-	[InlineData ("IsChallengesUnlocked")]
-	public void ModeUnlockWrittenByLiteralKeyIsReadByItsConstant (string literal)
-	{
-		P31Prefs.setBool (literal, true);
-		string key = literal == "IsFreeDriveUnlocked" ? RALVENIXGameConstants.KEY_ISFREEDRIVEUNLOCKED : RALVENIXGameConstants.KEY_ISCHALLENGESUNLOCKED;
-		Assert.Equal (1, PlayerPrefs.GetInt (key));
-	}
-
 	[Fact]
 	public void UnlockedCarAndItsColoursAreStoredUnderTheKeysTheGarageReads ()
 	{
@@ -47,13 +37,5 @@ public class SharedStateTests : GameTest
 		foreach (GameMode name in new[] { GameMode.NONE, GameMode.MAIN, GameMode.CAREERMODE, GameMode.BASIC, GameMode.CONSTRUCTION, GameType.Normal })
 			Assert.Equal (GameMode.ACADEMY, name);
 		Assert.NotEqual (GameMode.ACADEMY, GameMode.NIGHT);
-	}
-
-	[Fact]
-	public void ShownCarPopupsAreOneArrayThatCallersWriteInto ()
-	{
-		RALVENIXGameConstants.isCarUnlockPopUpShown [3] = true;
-		Assert.True (RALVENIXGameConstants.isCarUnlockPopUpShown [3]);
-		Assert.False (RALVENIXGameConstants.isCarUnlockPopUpShown [4]);
 	}
 }

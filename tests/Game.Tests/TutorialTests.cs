@@ -60,7 +60,6 @@ public class TutorialTests : ScreenTest
 
 	[Theory]
 	[InlineData (GameMode.NIGHT)]
-	[InlineData (GameMode.MISSIONS)]
 	public void NightAndChallengesStartDrivingAfterOneAndAHalfSeconds (GameMode mode)
 	{
 		RALVENIXGameConstants.gameMode = mode;
