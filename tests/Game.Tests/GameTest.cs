@@ -68,6 +68,17 @@ public abstract class GameTest : IDisposable
 	/// <summary>A screen's root object as its scene holds it: the behaviour with placeholder inspector fields, awake.</summary>
 	protected static T Build<T> () where T : Component { return Placeholders.Build<T> (); }
 
+	/// <summary>The daily rewards screen the persistent services keep, its canvas hidden; returns the canvas.</summary>
+	protected static Canvas DailyRewardsCanvas ()
+	{
+		NiobiumStudios.DailyRewardsInterface rewards = Build<NiobiumStudios.DailyRewardsInterface> ();
+		UnityEngine.Object.DontDestroyOnLoad (rewards.gameObject);
+		rewards.canvas = new GameObject ("RewardsCanvas").AddComponent<Canvas> ();
+		rewards.canvas.transform.SetParent (rewards.transform, false);
+		rewards.canvas.gameObject.SetActive (false);
+		return rewards.canvas;
+	}
+
 	/// <summary>Loads a scene and runs the frame that finishes the load.</summary>
 	protected static void Load (string scene) { UnityEngine.SceneManagement.SceneManager.LoadScene (scene); StandIn.Step (); }
 

@@ -496,15 +496,11 @@ public class InterimScreenTests : GameTest
 	[Fact]
 	public void DailyRewardShowsTheRewardsCanvasWithoutTheBanner ()
 	{
-		NiobiumStudios.DailyRewardsInterface rewards = Build<NiobiumStudios.DailyRewardsInterface> ();
-		UnityEngine.Object.DontDestroyOnLoad (rewards.gameObject);
-		rewards.canvas = new GameObject ("RewardsCanvas").AddComponent<Canvas> ();
-		rewards.canvas.transform.SetParent (rewards.transform, false);
-		rewards.canvas.gameObject.SetActive (false);
+		Canvas canvas = DailyRewardsCanvas ();
 		Won ();
 		IronSource.bannerVisible = true;
 		screen.DailyRewardButton ();
-		Assert.True (rewards.canvas.gameObject.activeSelf);
+		Assert.True (canvas.gameObject.activeSelf);
 		Assert.False (IronSource.bannerVisible);
 		Assert.True (RALVENIXGameConstants.isRewardedScreenOpen && RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift);
 	}

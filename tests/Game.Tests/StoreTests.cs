@@ -157,11 +157,9 @@ public class StoreTests : GameTest
 	public void TheDailyRewardButtonShowsTheDailyRewardsAndHoldsBack ()
 	{
 		Store s = Open ();
-		NiobiumStudios.DailyRewardsInterface daily = Build<NiobiumStudios.DailyRewardsInterface> ();
-		daily.canvas = new GameObject ("DailyRewardsCanvas").AddComponent<Canvas> ();
-		daily.canvas.gameObject.SetActive (false);
+		Canvas canvas = DailyRewardsCanvas ();
 		s.DailyRewardButton ();
-		Assert.True (daily.canvas.gameObject.activeSelf);
+		Assert.True (canvas.gameObject.activeSelf);
 		Assert.True (RALVENIXGameConstants.DailyRewardOpen && RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift);
 		s.BackButton ();
 		StandIn.Step ();
