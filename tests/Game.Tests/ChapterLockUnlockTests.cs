@@ -7,7 +7,6 @@ public class ChapterLockUnlockTests : GameTest
 {
 	public ChapterLockUnlockTests () { IronSource.rewardedVideoShows.Clear (); }
 
-	static string[] Loaded { get { return Enumerable.Range (0, SceneManager.sceneCount).Select (i => SceneManager.GetSceneAt (i).name).ToArray (); } }
 
 	// The lock popup as ChapterSelect opens it: its scene loaded on top, every panel hidden until Start picks one.
 	static ChapterLockUnlock Popup (GameMode mode, int coins)
@@ -105,7 +104,7 @@ public class ChapterLockUnlockTests : GameTest
 		RALVENIXGameConstants.GarageFromFreeDrive = true;
 		Popup (GameMode.FREEDRIVE, 0).Back ();
 		StandIn.Frames (2);
-		Assert.Equal (new[] { "ChapterSelect" }, Loaded);
+		Assert.Equal (new[] { "ChapterSelect" }, LoadedScenes);
 		Assert.Null (Object.FindObjectOfType<ChapterLockUnlock> ());
 		Assert.False (RALVENIXGameConstants.GarageFromFreeDrive);
 	}
@@ -118,7 +117,7 @@ public class ChapterLockUnlockTests : GameTest
 	{
 		Popup (mode, 0).DriveNow ();
 		StandIn.Step ();
-		Assert.Equal (new[] { scene }, Loaded);
+		Assert.Equal (new[] { scene }, LoadedScenes);
 		Assert.Equal (GameStates.LEVEL_SELECT, RALVENIXGameConstants.gameState);
 	}
 

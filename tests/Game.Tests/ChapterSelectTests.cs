@@ -8,7 +8,6 @@ public class ChapterSelectTests : GameTest
 {
 	public ChapterSelectTests () { EtceteraAndroid.grantedPermissions.Clear (); PlayGameServices.shownScreens.Clear (); }
 
-	static string[] Loaded { get { return Enumerable.Range (0, SceneManager.sceneCount).Select (i => SceneManager.GetSceneAt (i).name).ToArray (); } }
 
 	// The chapter menu with the persistent services it reads (the car catalogue, the message popup).
 	static ChapterSelect Screen ()
@@ -54,13 +53,13 @@ public class ChapterSelectTests : GameTest
 		if (key != null) {
 			Call (s, button);
 			StandIn.Step ();
-			Assert.Equal (new[] { "ChapterSelect", "ChapterLockUnlock" }, Loaded);
+			Assert.Equal (new[] { "ChapterSelect", "ChapterLockUnlock" }, LoadedScenes);
 			Assert.Equal (mode, RALVENIXGameConstants.gameMode);
 			PlayerPrefs.SetInt (key, 1);
 		}
 		Call (s, button);
 		StandIn.Step ();
-		Assert.Equal (new[] { scene }, Loaded);
+		Assert.Equal (new[] { scene }, LoadedScenes);
 		Assert.Equal (mode, RALVENIXGameConstants.gameMode);
 		Assert.Equal (GameStates.LEVEL_SELECT, RALVENIXGameConstants.gameState);
 	}
@@ -99,7 +98,7 @@ public class ChapterSelectTests : GameTest
 	{
 		Call (Screen (), button);
 		StandIn.Step ();
-		Assert.Equal (additive ? new[] { "ChapterSelect", scene } : new[] { scene }, Loaded);
+		Assert.Equal (additive ? new[] { "ChapterSelect", scene } : new[] { scene }, LoadedScenes);
 	}
 
 	[Fact]
@@ -141,7 +140,7 @@ public class ChapterSelectTests : GameTest
 		s.OpenMission ();
 		s.OpenFreeDrive ();
 		StandIn.Run (0.2f);
-		Assert.Equal (new[] { "ChapterSelect" }, Loaded);
+		Assert.Equal (new[] { "ChapterSelect" }, LoadedScenes);
 		s.UnlockNowUnlocked ();
 		s.ChallengeUnlockedNowUnlocked ();
 		Assert.Equal ("2000", s.coinBalance.text);
@@ -149,9 +148,9 @@ public class ChapterSelectTests : GameTest
 		Assert.True (P31Prefs.getBool ("IsChallengesUnlocked"));
 		s.OpenFreeDrive ();
 		StandIn.Step ();
-		Assert.Equal (new[] { "ChapterSelect", "Loading" }, Loaded);
+		Assert.Equal (new[] { "ChapterSelect", "Loading" }, LoadedScenes);
 		StandIn.Run (0.12f);
-		Assert.Equal (new[] { "roadsigns", "Level_free" }, Loaded);
+		Assert.Equal (new[] { "roadsigns", "Level_free" }, LoadedScenes);
 		Assert.Equal (GameStates.GAME_PLAY, RALVENIXGameConstants.gameState);
 	}
 
@@ -164,7 +163,7 @@ public class ChapterSelectTests : GameTest
 		P31Prefs.setBool ("IsChallengesUnlocked", true);
 		Call (Screen (), button);
 		StandIn.Run (0.14f);
-		Assert.Equal (scenes.Split (','), Loaded);
+		Assert.Equal (scenes.Split (','), LoadedScenes);
 	}
 
 	[Fact]
@@ -175,7 +174,7 @@ public class ChapterSelectTests : GameTest
 		StandIn.Frames (2);
 		ChapterLockUnlock.instance.BuyCoins ();
 		StandIn.Step ();
-		Assert.Equal (new[] { "ChapterSelect", "Store" }, Loaded);
+		Assert.Equal (new[] { "ChapterSelect", "Store" }, LoadedScenes);
 		Assert.Null (Object.FindObjectOfType<ChapterLockUnlock> ());
 		Assert.Equal (GameStates.STORE, RALVENIXGameConstants.gameState);
 	}

@@ -79,7 +79,6 @@ public class GameOverTests : GameTest
 	void LostLevel (int number = 4, int next = 5) { Lose (Level (number, next)); }
 
 	static bool Unlocked (string key) { return PlayerPrefs.GetInt (RALVENIXGameConstants.KEY_ISLEVELUNLOCKED + key, 0) == 1; }
-	static bool Loaded (string scene) { return SceneManager.GetSceneByName (scene).isLoaded; }
 
 	[Theory]
 	[InlineData (0, "WELL DONE!", 3)]

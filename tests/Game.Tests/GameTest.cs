@@ -82,6 +82,11 @@ public abstract class GameTest : IDisposable
 	/// <summary>Loads a scene and runs the frame that finishes the load.</summary>
 	protected static void Load (string scene) { UnityEngine.SceneManagement.SceneManager.LoadScene (scene); StandIn.Step (); }
 
+	protected static bool Loaded (string scene) { return UnityEngine.SceneManagement.SceneManager.GetSceneByName (scene).isLoaded; }
+
+	/// <summary>The loaded scenes' names, in load order.</summary>
+	protected static string[] LoadedScenes { get { return Enumerable.Range (0, UnityEngine.SceneManagement.SceneManager.sceneCount).Select (i => UnityEngine.SceneManagement.SceneManager.GetSceneAt (i).name).ToArray (); } }
+
 	protected static string ActiveScene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name; } }
 
 	/// <summary>Reads or sets a private field, as the inspector or the running game would have it.</summary>

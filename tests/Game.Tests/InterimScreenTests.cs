@@ -70,7 +70,6 @@ public class InterimScreenTests : GameTest
 
 	static void InstalledDaysAgo (int days) { PlayerPrefs.SetString ("InstallDate", DateTime.Now.AddDays (-days).ToString ("yyyy-MM-dd")); }
 
-	static bool Loaded (string scene) { return SceneManager.GetSceneByName (scene).isLoaded; }
 	static int InterimOption { get { return PlayerPrefs.GetInt ("InterimOption", 2); } set { PlayerPrefs.SetInt ("InterimOption", value); } }
 	static string Shown () { return UnityEngine.Object.FindObjectsOfType<Cars> ().Single ().carName; }
 

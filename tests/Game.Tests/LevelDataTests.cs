@@ -6,7 +6,6 @@ using Xunit;
 
 public class LevelDataTests : GameTest
 {
-	static bool Loaded (string scene) { return SceneManager.GetSceneByName (scene).isLoaded; }
 
 	// The persistent LevelDataManager from the first scene, called from a level's end screen.
 	static LevelDataManager Manager ()

@@ -15,7 +15,6 @@ public class LevelSelectTests : GameTest
 		return s;
 	}
 
-	static string[] Loaded { get { return Enumerable.Range (0, SceneManager.sceneCount).Select (i => SceneManager.GetSceneAt (i).name).ToArray (); } }
 
 	[Fact]
 	public void ScreenShowsCoinsBlipAndTheWelcomePanelUntilItIsClosed ()
@@ -43,10 +42,10 @@ public class LevelSelectTests : GameTest
 		RALVENIXGameConstants.gameMode = mode;
 		Screen ().StartLevel ("Level_1_2");
 		StandIn.Step ();
-		Assert.Equal (new[] { "LevelSelect", "Loading" }, Loaded);
+		Assert.Equal (new[] { "LevelSelect", "Loading" }, LoadedScenes);
 		StandIn.Run (0.12f);
 		Assert.Contains (ActiveScene, roads.Split (','));
-		Assert.Equal ("Level_1_2", Loaded [1]);
+		Assert.Equal ("Level_1_2", LoadedScenes [1]);
 		Assert.Equal (2, RALVENIXGameConstants.startLevelNo);
 		Assert.Equal (GameStates.GAME_PLAY, RALVENIXGameConstants.gameState);
 		Assert.Empty (StandIn.Exceptions);
@@ -76,9 +75,9 @@ public class LevelSelectTests : GameTest
 	{
 		Screen ().OpenFreeDrive (driveMode);
 		StandIn.Step ();
-		Assert.Equal ("Loading", Loaded [1]);
+		Assert.Equal ("Loading", LoadedScenes [1]);
 		StandIn.Run (0.12f);
-		Assert.Equal (new[] { road, "Level_free" }, Loaded);
+		Assert.Equal (new[] { road, "Level_free" }, LoadedScenes);
 		Assert.Equal (expected, RALVENIXGameConstants.CurFreeDriveMode);
 		Assert.Equal (driveMode, LevelSelect.FreeDriveRestartNumber);
 	}
@@ -120,7 +119,7 @@ public class LevelSelectTests : GameTest
 		RALVENIXGameConstants.gameMode = GameMode.NIGHT;
 		Call (Screen (), button);
 		StandIn.Step ();
-		Assert.Equal (additive ? new[] { "LevelSelect", scene } : new[] { scene }, Loaded);
+		Assert.Equal (additive ? new[] { "LevelSelect", scene } : new[] { scene }, LoadedScenes);
 		if (button == "BackButton") Assert.Equal (GameMode.NONE, RALVENIXGameConstants.gameMode);
 		if (button == "GarageBtn") Assert.True (RALVENIXGameConstants.GarageFromLevelSelect);
 		if (button == "OpenStore") Assert.Equal (GameStates.STORE, RALVENIXGameConstants.gameState);

@@ -39,5 +39,4 @@ public abstract class ScreenTest : GameTest
 	}
 
 	protected static T Find<T> () where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T> (); }
-	protected static bool Loaded (string scene) { return SceneManager.GetSceneByName (scene).isLoaded; }
 }
