@@ -14,40 +14,42 @@ public static class Placeholders
 	/// <summary>GameObject fields (panels, popups) start hidden, as a screen's scene holds them until the code shows them.</summary>
 	public static bool ObjectsStartHidden;
 
-	/// <summary>Creates a root object holding T, fills its inspector fields with placeholders, then activates it (Awake, OnEnable).</summary>
-	public static T Build<T> (string name = null) where T : Component { return (T)Build (typeof (T), name); }
-	public static Component Build (Type type, string name = null)
+	/// <summary>Creates a root object holding T, sets the inspector values given, fills the other inspector fields with
+	/// placeholders, then activates it (Awake, OnEnable).</summary>
+	public static T Build<T> (string name = null, Action<T> inspector = null) where T : Component { return (T)Build (typeof (T), name, c => { if (inspector != null) inspector ((T)c); }); }
+	public static Component Build (Type type, string name = null, Action<Component> inspector = null)
 	{
 		GameObject go = new GameObject (name ?? type.Name);
 		go.SetActive (false);
 		Component c = go.AddComponent (type);
+		if (inspector != null) inspector (c);
 		Fill (c);
 		go.SetActive (true);
 		return c;
 	}
 
 	/// <summary>Gives every empty inspector field (public or [SerializeField]) of c a blank object of its type; as Unity
-	/// serializes them, other arrays are empty and strings "".</summary>
-	public static void Fill (Component c) { Fill (c, 0); }
-	static void Fill (Component c, int depth)
+	/// serializes them, other arrays are empty and strings "". The fields named in leftEmpty stay empty, as the scene leaves them.</summary>
+	public static void Fill (Component c, params string[] leftEmpty) { Fill (c, c, 0, leftEmpty); }
+	static void Fill (object c, Component owner, int depth, string[] leftEmpty = null)
 	{
 		for (Type t = c.GetType (); t != null && t.Namespace != "UnityEngine" && t.Namespace != "UnityEngine.UI" && t.Namespace != "UnityEngine.EventSystems"; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-				if (!f.IsPublic && f.GetCustomAttribute<SerializeField> () == null) continue;
+				if (!f.IsPublic && f.GetCustomAttribute<SerializeField> () == null || leftEmpty != null && leftEmpty.Contains (f.Name)) continue;
 				object v = f.GetValue (c);
 				Type ft = f.FieldType;
-				if (ft.IsArray && Blank (ft.GetElementType (), c, f.Name, true, depth) != null && (v == null || ((Array)v).Length == 0)) {
+				if (ft.IsArray && Blank (ft.GetElementType (), owner, f.Name, true, depth) != null && (v == null || ((Array)v).Length == 0)) {
 					int n;
 					if (!ArrayLengths.TryGetValue (c.GetType ().Name + "." + f.Name, out n)) n = ArrayLength;
 					Array a = Array.CreateInstance (ft.GetElementType (), n);
-					for (int i = 0; i < n; i++) a.SetValue (Blank (ft.GetElementType (), c, f.Name + i, false, depth), i);
+					for (int i = 0; i < n; i++) a.SetValue (Blank (ft.GetElementType (), owner, f.Name + i, false, depth), i);
 					f.SetValue (c, a);
 				} else if (v == null && ft.IsArray) {
 					f.SetValue (c, Array.CreateInstance (ft.GetElementType (), 0));
 				} else if (v == null && ft == typeof (string)) {
 					f.SetValue (c, "");
 				} else if (v == null || (v is UnityEngine.Object && !(UnityEngine.Object)v)) {
-					object b = Blank (ft, c, f.Name, false, depth);
+					object b = Blank (ft, owner, f.Name, false, depth);
 					if (b != null) f.SetValue (c, b);
 				}
 			}
@@ -58,6 +60,7 @@ public static class Placeholders
 		if (t == typeof (GameObject)) {
 			if (probe) return t;
 			GameObject go = Ui (Child (owner, name));
+			if (name.EndsWith ("Button", StringComparison.OrdinalIgnoreCase)) go.AddComponent<UnityEngine.UI.Button> ();
 			if (ObjectsStartHidden) go.SetActive (false);
 			return go;
 		}
@@ -69,12 +72,20 @@ public static class Placeholders
 			if (t == typeof (RectTransform)) return go.GetComponent<RectTransform> ();
 			if (typeof (UnityEngine.UI.Selectable).IsAssignableFrom (t)) Ui (go);
 			Component made = go.AddComponent (t);
-			if (depth < 2) Fill (made, depth + 1);
+			if (depth < 2) Fill (made, made, depth + 1);
 			return made;
+		}
+		// An asset (a ScriptableObject) as the editor makes it: its own fields serialized as a component's are.
+		if (typeof (ScriptableObject).IsAssignableFrom (t)) {
+			if (probe) return t;
+			ScriptableObject asset = (ScriptableObject)Activator.CreateInstance (t, true);
+			asset.name = name;
+			if (depth < 2) Fill (asset, owner, depth + 1);
+			return asset;
 		}
 		if (t.IsClass && t.IsSerializable && t != typeof (string) && !typeof (UnityEngine.Object).IsAssignableFrom (t) && t.GetConstructor (Type.EmptyTypes) != null && !typeof (Delegate).IsAssignableFrom (t))
 			return probe ? (object)t : Activator.CreateInstance (t);
-		if (t == typeof (Sprite) || t == typeof (Texture2D) || t == typeof (Texture) || t == typeof (AudioClip) || t == typeof (Material) || t == typeof (TextAsset) || typeof (ScriptableObject).IsAssignableFrom (t))
+		if (t == typeof (Sprite) || t == typeof (Texture2D) || t == typeof (Texture) || t == typeof (AudioClip) || t == typeof (Material) || t == typeof (TextAsset))
 			return probe ? (object)t : t == typeof (TextAsset) ? new TextAsset ("") : t == typeof (Texture) || t == typeof (Texture2D) ? new Texture2D (8, 8) { name = name } : Resources.Load ("placeholder/" + name, t);
 		return null;
 	}

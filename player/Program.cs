@@ -28,7 +28,7 @@ public static class Program
 		{ "LevelSelect_Missions", new [] { typeof (LevelSelect) } },
 		{ "LevelSelect_FreeDrive", new [] { typeof (LevelSelect) } },
 		{ "Loading", new [] { typeof (LoadingScene), typeof (LoadingTips) } },
-		{ "Loader", new [] { typeof (Loader) } },
+		{ "Loader", new Type[0] },
 		{ "Garage", new [] { typeof (BaseGarage) } },
 		{ "Deals", new [] { typeof (Deals) } },
 		{ "DealsCarsView", new [] { typeof (DealsCarView) } },
@@ -66,39 +66,60 @@ public static class Program
 	public static void BuildScene (string name)
 	{
 		Type[] types;
-		bool level = LevelPrefixes.Any (p => name.StartsWith (p));
-		if (Camera.main == null || name == "Garage" || level) {
-			GameObject cam = new GameObject ("Main Camera") { tag = "MainCamera" };
-			cam.SetActive (false);
-			cam.AddComponent<Camera> ();
-			cam.AddComponent<AudioListener> ();
-			if (name == "Garage") Placeholders.Fill (cam.AddComponent<MouseOrbitImproved> ());
-			if (level) Placeholders.Fill (cam.AddComponent<CarCameras> ());
-			cam.SetActive (true);
-		}
+		bool level = LevelPrefixes.Any (p => name.StartsWith (p)), garage = name == "Garage" || name == "DealsCarsView";
+		// The camera that a level follows the car with comes with the level (BuildLevel): the road scene under it has none.
+		if (Camera.main == null && !level && !name.StartsWith ("roadsigns") || garage)
+			MainCamera (cam => {
+				if (!garage) return;
+				// The garage's turntable turns, and finds the shown car itself.
+				MouseOrbitImproved turntable = cam.AddComponent<MouseOrbitImproved> ();
+				turntable.canRotate = true;
+				Placeholders.Fill (turntable, "curCar");
+			});
 		if (name == "Intro") foreach (Type t in Services) if (UnityEngine.Object.FindObjectOfType (t) == null) Placeholders.Build (t);
+		if (name == "GameOver") new GameObject ("GameOverCanvas").AddComponent<Canvas> ();
 		if (Screens.TryGetValue (name, out types)) foreach (Type t in types) Placeholders.Build (t);
 		string prefix = LevelPrefixes.FirstOrDefault (p => name.StartsWith (p));
 		if (prefix != null) BuildLevel (int.Parse (name.Substring (prefix.Length)));
 		else if (Roads.Contains (name)) Placeholders.Build<GamePlay> ();
 	}
 
-	/// <summary>A level: its GameManager and UIManager, the player's car with its colliders two levels below, and the HUD.</summary>
+	static void MainCamera (Action<GameObject> holds)
+	{
+		GameObject cam = new GameObject ("Main Camera") { tag = "MainCamera" };
+		cam.SetActive (false);
+		cam.AddComponent<Camera> ();
+		cam.AddComponent<AudioListener> ();
+		holds (cam);
+		cam.SetActive (true);
+	}
+
+	/// <summary>A level: the player's car with its tagged collider two levels below, its GameManager (with the level's
+	/// AudioSource) and UIManager, the camera following the car, and the HUD.</summary>
 	static void BuildLevel (int number)
 	{
 		GameObject car = new GameObject ("PlayerCar");
 		car.SetActive (false);
-		car.AddComponent<Rigidbody> ();
+		Rigidbody body = car.AddComponent<Rigidbody> ();
 		foreach (Type t in new [] { typeof (Cars), typeof (VehicleControl), typeof (CustomPlayerController) }) Placeholders.Fill (car.AddComponent (t));
-		GameObject body = new GameObject ("Body"), collider = new GameObject ("Collider");
-		body.transform.SetParent (car.transform, false);
-		collider.transform.SetParent (body.transform, false);
+		GameObject bodyObject = new GameObject ("Body"), collider = new GameObject ("Collider") { tag = "Car" };
+		bodyObject.transform.SetParent (car.transform, false);
+		collider.transform.SetParent (bodyObject.transform, false);
 		collider.AddComponent<BoxCollider> ();
 		car.SetActive (true);
-		GameManager gm = Placeholders.Build<GameManager> ();
+		GameManager gm = Placeholders.Build<GameManager> (null, g => {
+			g.gameObject.AddComponent<AudioSource> ();
+			g.myCar = car.GetComponent<VehicleControl> ();
+			g.myCarRigidbody = body;
+		});
 		gm.thisLevelNumber = number;
 		gm.nextLevelNumber = number + 1;
 		Placeholders.Build<UIManager> ();
+		MainCamera (cam => {
+			CarCameras follow = cam.AddComponent<CarCameras> ();
+			follow.target = car.transform;
+			Placeholders.Fill (follow);
+		});
 		Placeholders.Build<InGameHUD> ();
 	}
 
