@@ -66,10 +66,10 @@ public class LevelStatus : MonoBehaviour
 
 			if (RALVENIXGameConstants.gameMode					== GameMode.MISSIONS) {
 				// Levels 5 to 45 scroll 90 units per level. Example: level 10 in missions gives
-				// 865 - 6 * 90 = 325. Level 4 matches no branch and leaves the list where it was.
+				// 865 - 6 * 90 = 325.
 				if (CurrentLevelNumber > 4 && CurrentLevelNumber < 46) {
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform>().anchoredPosition = new Vector3 (865 - ((CurrentLevelNumber - 4) * 90), -6, 0);
-				} else if (CurrentLevelNumber < 4) {
+				} else if (CurrentLevelNumber <= 4) {
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform>().anchoredPosition = new Vector3 (865, -6, 0);
 				} else if (CurrentLevelNumber > 45) {
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform>().anchoredPosition = new Vector3 (-865, -6, 0);
@@ -80,7 +80,7 @@ public class LevelStatus : MonoBehaviour
 				{
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform>().anchoredPosition = new Vector3 (845 - ((CurrentLevelNumber - 4) * 90), -6, 0);
 				}
-				else if (CurrentLevelNumber < 4)
+				else if (CurrentLevelNumber <= 4)
 				{
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform>().anchoredPosition = new Vector3 (845, -6, 0);
 				}
@@ -93,7 +93,7 @@ public class LevelStatus : MonoBehaviour
 			{
 				if (CurrentLevelNumber > 4 && CurrentLevelNumber < 46) {
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform> ().anchoredPosition = new Vector3 (1963 - ((CurrentLevelNumber - 4) * 90), 23, 0);
-				} else if (CurrentLevelNumber < 4) {
+				} else if (CurrentLevelNumber <= 4) {
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform> ().anchoredPosition = new Vector3 (1963, 23, 0);
 				} else if (CurrentLevelNumber > 45) {
 					GameObject.Find ("LevelSelectContainer").GetComponent<RectTransform> ().anchoredPosition = new Vector3 (-1963, 23, 0);

@@ -161,18 +161,21 @@ public class LevelSelectTests : GameTest
 	}
 
 	[Theory]
-	[InlineData (GameMode.ACADEMY, "Level_1_", 1423, 23)]
-	[InlineData (GameMode.MISSIONS, "Mission_1_", 325, -6)]
-	[InlineData (GameMode.NIGHT, "Night_1_", 305, -6)]
-	public void TheUnlockedLevelWithNoStarsAnimatesAndTheListScrollsToIt (GameMode mode, string prefix, float x, float y)
+	[InlineData (GameMode.ACADEMY, "Level_1_", "10", 1423, 23)]
+	[InlineData (GameMode.MISSIONS, "Mission_1_", "10", 325, -6)]
+	[InlineData (GameMode.NIGHT, "Night_1_", "10", 305, -6)]
+	[InlineData (GameMode.ACADEMY, "Level_1_", "4", 1963, 23)]
+	[InlineData (GameMode.MISSIONS, "Mission_1_", "4", 865, -6)]
+	[InlineData (GameMode.NIGHT, "Night_1_", "4", 845, -6)]
+	public void TheUnlockedLevelWithNoStarsAnimatesAndTheListScrollsToIt (GameMode mode, string prefix, string level, float x, float y)
 	{
 		RALVENIXGameConstants.gameMode = mode;
-		PlayerPrefs.SetInt ("IsLevelUnlocked_" + prefix + "10", 1);
+		PlayerPrefs.SetInt ("IsLevelUnlocked_" + prefix + level, 1);
 		RectTransform list = (RectTransform)new GameObject ("LevelSelectContainer", typeof (RectTransform)).transform;
-		LevelStatus ten = LevelButton ("10");
+		LevelStatus button = LevelButton (level);
 		StandIn.Step ();
-		Assert.Equal ("ooo", Stars (ten));
-		Assert.True (ten.GetComponent<Animator> ().enabled);
+		Assert.Equal ("ooo", Stars (button));
+		Assert.True (button.GetComponent<Animator> ().enabled);
 		Assert.Equal (new Vector2 (x, y), list.anchoredPosition);
 	}
 }
