@@ -258,6 +258,7 @@ public class BaseGarage : MonoBehaviour
 
 	private IEnumerator _PreInitializing ()
 	{
+		LocalGarageOrder.Clear ();
 		for (int i = 0; i < CarDynamicData.carDynamicData.DynamicCars.Length; i++) {
 			LocalGarageOrder.Add (CarDynamicData.carDynamicData.DynamicCars [i]);
 		}

@@ -300,4 +300,16 @@ public class GarageTests : GameTest
 		Assert.Equal (!paid, g.ComboButton.activeSelf);
 		Assert.Empty (StandIn.Exceptions);
 	}
+
+	[Fact]
+	public void BackInTheGarageEachPlaceShowsItsCar ()
+	{
+		BaseGarage.DealsFromGarage = true;
+		BaseGarage.CarNumberFromGarageToDeals = 5;
+		BaseGarage g = Garage ();
+		g.PreInit ();
+		StandIn.Step ();
+		Assert.Equal ("SuzukiMarutiSX4", Shown (g));
+		Assert.Empty (StandIn.Exceptions);
+	}
 }
