@@ -149,7 +149,7 @@ public class AdsTests : GameTest
 		var e = Firebase.Analytics.FirebaseAnalytics.loggedEvents.Last ();
 		Assert.Equal ("rewarded", e.name);
 		Assert.Equal (popup, e.parameters.Last ().Value);
-		Assert.True (RALVENIXGameConstants.isDoubleCoin);
+		Assert.False (RALVENIXGameConstants.isDoubleCoin);
 		Assert.Empty (StandIn.Exceptions);
 	}
 }
