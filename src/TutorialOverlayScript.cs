@@ -67,5 +67,11 @@ public class TutorialOverlayScript : MonoBehaviour {
 		rightBrakeImage.SetActive (false);
 		rightSteeringImage.SetActive (false);
 		rightDriveImage.SetActive (false);
+		leftHandSteeringOverlay.SetActive (false);
+		rightHandSteeringOverlay.SetActive (false);
+		leftHandArrowOverlay.SetActive (false);
+		rightHandArrowOverlay.SetActive (false);
+		leftHandTiltOverlay.SetActive (false);
+		rightHandTiltOverlay.SetActive (false);
 	}
 }

@@ -150,6 +150,7 @@ public class TutorialTests : ScreenTest
 
 		Assert.True (IronSource.bannerVisible);
 		Assert.False (t.rightSteeringImage.activeSelf || t.rightDriveImage.activeSelf);
+		Assert.False (t.rightHandSteeringOverlay.activeSelf);
 	}
 
 	[Theory]
