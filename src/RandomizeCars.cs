@@ -11,8 +11,8 @@ public class RandomizeCars : MonoBehaviour {
 
 	void Start()
 	{
-		// The integer overload of Random.Range excludes its upper bound, so i runs from 0 to 13.
-		int i = Random.Range(0,14);
+		// The integer overload of Random.Range excludes its upper bound, so i runs from 0 to 14.
+		int i = Random.Range(0,15);
 		string carName = string.Empty;
 		if(i == 0)
 		{

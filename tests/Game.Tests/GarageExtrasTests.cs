@@ -164,8 +164,8 @@ public class GarageExtrasTests : GameTest
 		StandIn.Step ();
 		Assert.Equal (100, ground.childCount);
 		string[] names = ground.GetComponentsInChildren<Cars> ().Select (c => c.carName).Distinct ().ToArray ();
-		Assert.Equal (14, names.Length);
-		Assert.Contains ("Hummer_H3", names);
+		Assert.Equal (15, names.Length);
+		Assert.Contains ("SuzukiMarutiSX4", names);
 		Assert.Empty (StandIn.Exceptions);
 	}
 
