@@ -32,6 +32,7 @@ public class Blinkers : MonoBehaviour {
 			myChild.SetActive (true);
 			// Only one indicator may be on at a time, so the other side is stopped first.
 			otherBlinker.StopBlinker();
+			otherBlinker.CancelInvoke("StopBlinker");
 			otherBlinker.blinkerOn = false;
 			blinkerOn = false;
 			// The indicator switches itself off after eight seconds unless toggled off sooner.
@@ -52,12 +53,11 @@ public class Blinkers : MonoBehaviour {
                 car.StartBlinker();
 				GAHelper.LogFirebaseEvent("screen_button_tap", new object[] {"button_name", "indicator_left","source","ingame_screen"});
 			}
-			// Turning off from the button leaves the pending eight-second StopBlinker call in
-			// place.
 			print ("Blinker On if");
 		} else {
 			print ("Blinker On else");
 			myChild.SetActive (false);
+			CancelInvoke("StopBlinker");
 			blinkerOn = true;
 			if(myType == BlinkerType.Right)
 			{

@@ -64,7 +64,7 @@ public class OneWay : MonoBehaviour {
 			CustomPlayerController cc = GameManager.gameManager.myCar.GetComponent<CustomPlayerController> ();
 			if(!isTurnRestriction)
 			rewarded = true;
-			GameManager.gameManager.ignoredRule = true;
+			if (!isTurnRestriction || myTurnDetector.isActive) GameManager.gameManager.ignoredRule = true;
 			// Runs after gameManager has already been used two lines earlier.
 			if (GameManager.gameManager == null)return;
 			if (!isTurnRestriction) 
@@ -79,7 +79,7 @@ public class OneWay : MonoBehaviour {
 					Damage ();	
 				}
 			}
-			GameConstants.signaldemage++;
+			if (!isTurnRestriction || myTurnDetector.isActive) GameConstants.signaldemage++;
 			print ("taking signal damage");
 			// Marks the player controller even when a turn restriction did not charge.
 			cc.noDamage = true;		

@@ -19,8 +19,8 @@ public class Tag : MonoBehaviour
 		this.cam.target = base.transform;
 		base.StartCoroutine(this.LerpHeight(this.cam.height, 10f));
 		float speed = 1f;
-		// Ends when both points are within 0.25 of the same distance from the world origin.
-		while (Mathf.Abs(base.transform.position.magnitude - to.position.magnitude) >= 0.25f)
+		// Ends when the two points are within 0.25 of each other.
+		while (Vector3.Distance(base.transform.position, to.position) >= 0.25f)
 		{
 			base.transform.position = Vector3.Lerp(base.transform.position, to.position, speed * Time.deltaTime);
 			base.transform.rotation = Quaternion.Lerp(base.transform.rotation, to.rotation, speed * Time.deltaTime);

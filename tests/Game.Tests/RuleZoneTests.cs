@@ -166,6 +166,8 @@ public class RuleZoneTests : GameTest
 		Assert.Equal (turned, detector.isActive);
 		Assert.Equal (lives, Lives);
 		Assert.Equal (3 - lives, RALVENIXGameConstants.noOfRulesNotFollowed);
+		Assert.Equal (3 - lives, GameConstants.signaldemage);
+		Assert.False (GameManager.gameManager.ignoredRule);
 	}
 
 	[Theory]
@@ -345,12 +347,11 @@ public class RuleZoneTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void BlinkerButtonFlashesTheCarsLightsForEightSeconds ()
+	// The level's left and right blinker buttons, each with its lit child; the car gets a left lamp.
+	static Blinkers[] BlinkerButtons ()
 	{
-		Collider car = Level ();
-		Cars model = GameManager.gameManager.myCar.GetComponent<Cars> ();
-		model.leftBlinkerLights = new[] { new GameObject ("LeftLamp") };
+		Level ();
+		GameManager.gameManager.myCar.GetComponent<Cars> ().leftBlinkerLights = new[] { new GameObject ("LeftLamp") };
 		Blinkers leftButton = Zone<Blinkers> (), rightButton = Zone<Blinkers> ();
 		rightButton.myType = Blinkers.BlinkerType.Right;
 		foreach (Blinkers b in new[] { leftButton, rightButton }) {
@@ -361,6 +362,14 @@ public class RuleZoneTests : GameTest
 		leftButton.otherBlinker = rightButton;
 		rightButton.otherBlinker = leftButton;
 		StandIn.Step ();
+		return new[] { leftButton, rightButton };
+	}
+
+	[Fact]
+	public void BlinkerButtonFlashesTheCarsLightsForEightSeconds ()
+	{
+		Blinkers leftButton = BlinkerButtons () [0];
+		Cars model = GameManager.gameManager.myCar.GetComponent<Cars> ();
 		leftButton.StartBlinker ();
 		Assert.True (GameManager.gameManager.myCar.isLeftBlinkerOn);
 		Assert.True (leftButton.myChild.activeSelf);
@@ -599,5 +608,39 @@ public class RuleZoneTests : GameTest
 		Assert.True (tick.gameObject.activeSelf);
 		StandIn.Run (0.2f);
 		Assert.False (tick.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ASwitchedBlinkerIsNotStoppedByTheEarlierPress ()
+	{
+		Blinkers[] b = BlinkerButtons ();
+		GameObject lamp = GameManager.gameManager.myCar.GetComponent<Cars> ().leftBlinkerLights [0];
+		b [1].StartBlinker ();
+		StandIn.Run (3);
+		b [0].StartBlinker ();
+		StandIn.Run (1);
+		b [0].StartBlinker ();
+		StandIn.Run (1);
+		b [0].StartBlinker ();
+		StandIn.Run (6.5f);
+		bool lit = lamp.activeSelf;
+		StandIn.Run (0.5f);
+		Assert.NotEqual (lit, lamp.activeSelf);
+		Assert.True (b [0].myChild.activeSelf);
+	}
+
+	[Fact]
+	public void TagSwoopsToACarAsFarFromTheOriginAsItself ()
+	{
+		Tag tag = Zone<Tag> ();
+		tag.cam = Zone<CarCameras> ();
+		tag.transform.position = new Vector3 (20, 0, 0);
+		Transform car = new GameObject ("Car").transform;
+		car.position = new Vector3 (0, 0, 20);
+		tag.StartCoroutine (tag.LerpToVehicle (car));
+		Assert.Same (tag.transform, tag.cam.target);
+		StandIn.Run (2);
+		Assert.Same (car, tag.cam.target);
+		Assert.InRange (Vector3.Distance (tag.transform.position, car.position), 0f, 0.25f);
 	}
 }
