@@ -13,6 +13,8 @@ public static class Placeholders
 	public static Dictionary<string, int> ArrayLengths = new Dictionary<string, int> ();
 	/// <summary>GameObject fields (panels, popups) start hidden, as a screen's scene holds them until the code shows them.</summary>
 	public static bool ObjectsStartHidden;
+	/// <summary>Inspector values set on a built object after its placeholders and before it wakes (the player's; none in tests).</summary>
+	public static Action<Component> Inspector;
 
 	/// <summary>Creates a root object holding T, fills its inspector fields with placeholders, then activates it (Awake, OnEnable).</summary>
 	public static T Build<T> (string name = null) where T : Component { return (T)Build (typeof (T), name); }
@@ -22,6 +24,7 @@ public static class Placeholders
 		go.SetActive (false);
 		Component c = go.AddComponent (type);
 		Fill (c);
+		if (Inspector != null) Inspector (c);
 		go.SetActive (true);
 		return c;
 	}

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -27,6 +28,8 @@ public static class Program
 		{ "LevelSelect_Night", new [] { typeof (LevelSelect) } },
 		{ "LevelSelect_Missions", new [] { typeof (LevelSelect) } },
 		{ "LevelSelect_FreeDrive", new [] { typeof (LevelSelect) } },
+		{ "LevelSelect_fog", new [] { typeof (LevelSelect) } },
+		{ "LevelSelect_snow", new [] { typeof (LevelSelect) } },
 		{ "Loading", new [] { typeof (LoadingScene), typeof (LoadingTips) } },
 		{ "Loader", new [] { typeof (Loader) } },
 		{ "Garage", new [] { typeof (BaseGarage) } },
@@ -40,6 +43,16 @@ public static class Program
 		{ "Rewards", new [] { typeof (RewardInterface) } },
 		{ "CarUnlocked", new [] { typeof (NewCarUnlocked) } },
 	};
+	/// <summary>The other behaviours a screen's scene holds, built after its screen.</summary>
+	public static readonly Dictionary<string, Type[]> ScreenParts = new Dictionary<string, Type[]> {
+		{ "ChapterSelect", new [] { typeof (CalculateXP), typeof (DynamicAlsoPlay), typeof (UpdatePopupScript) } },
+		{ "Garage", new [] { typeof (GarageManager), typeof (GarageColors), typeof (PaletteMananger), typeof (PurchaseButtons) } },
+		{ "InterimScreen", new [] { typeof (InterimScreenXPManager), typeof (InterimTester) } },
+		{ "GameOver", new [] { typeof (CalculateXP), typeof (StarsRequired), typeof (RateUsButton) } },
+	};
+	static readonly string[] ShowroomCars = { "SuzukiMaruti", "FordEcosport", "Ferrari_Enzo" }, ParkedCars = { "TataSafari", "Jeep_Compass" };
+	/// <summary>The build index SeamlessLevelManager adds after "cityday".</summary>
+	const int CityAddedIndex = 140;
 	static readonly string[] LevelPrefixes = { "Level_1_", "Night_1_", "Mission_1_" };
 	static readonly string[] Roads = { "roadsigns", "roadsigns_dusk", "roadsigns_night", "roadsignsnight", "cityday", "Level_free", "GamePlay" };
 	public const int LevelsPerMode = 30;
@@ -51,6 +64,8 @@ public static class Program
 		list.AddRange (Screens.Keys.Where (k => k != "Intro"));
 		list.AddRange (Roads);
 		foreach (string p in LevelPrefixes) for (int i = 1; i <= LevelsPerMode; i++) list.Add (p + i);
+		list.Add ("HS_TunnelPart");
+		while (list.Count <= CityAddedIndex) list.Add ("Scene_" + list.Count);
 		return list;
 	}
 
@@ -59,6 +74,8 @@ public static class Program
 	{
 		SceneManager.BuildScenes = SceneList ();
 		Placeholders.ObjectsStartHidden = true;
+		Placeholders.Inspector = Inspector;
+		Placeholders.ArrayLengths ["RewardInterface.giftGlows"] = 5;
 		SceneManager.sceneLoaded += (scene, mode) => BuildScene (scene.name);
 		EventManager.PopupEvent += (show, title, message) => { if (show) StandIn.AddLog ("[Popup] " + title + ": " + message); };
 	}
@@ -81,6 +98,7 @@ public static class Program
 		string prefix = LevelPrefixes.FirstOrDefault (p => name.StartsWith (p));
 		if (prefix != null) BuildLevel (int.Parse (name.Substring (prefix.Length)));
 		else if (Roads.Contains (name)) Placeholders.Build<GamePlay> ();
+		BuildParts (name);
 	}
 
 	/// <summary>A level: its GameManager and UIManager, the player's car with its colliders two levels below, and the HUD.</summary>
@@ -100,6 +118,87 @@ public static class Program
 		gm.nextLevelNumber = number + 1;
 		Placeholders.Build<UIManager> ();
 		Placeholders.Build<InGameHUD> ();
+		BuildLevelParts ();
+	}
+
+	/// <summary>A scene's other parts: the screens' other behaviours, the daily rewards screen the services keep, the
+	/// level buttons, the garage button, the roads' parked cars, and a music and a sound-effect source on each screen.</summary>
+	static void BuildParts (string name)
+	{
+		Type[] types;
+		if (ScreenParts.TryGetValue (name, out types)) foreach (Type t in types) Placeholders.Build (t);
+		if (name == "Intro" && UnityEngine.Object.FindObjectOfType<NiobiumStudios.DailyRewardsInterface> () == null)
+			UnityEngine.Object.DontDestroyOnLoad (Placeholders.Build<NiobiumStudios.DailyRewardsInterface> ().gameObject);
+		if (name.StartsWith ("LevelSelect")) {
+			GameObject container = new GameObject ("LevelSelectContainer", typeof (RectTransform));
+			for (int i = 1; i <= LevelsPerMode; i++) LevelButton (i.ToString ()).transform.SetParent (container.transform, false);
+		}
+		if (name == "Garage") GarageButton ();
+		if (Roads.Contains (name)) foreach (Type t in new [] { typeof (ParkedCarsContainer), typeof (GenerateRandomCars), typeof (RandomizeCars) }) Placeholders.Build (t);
+		if (Screens.ContainsKey (name)) Sources ();
+	}
+
+	/// <summary>A level's other parts: the win/lose panel in the UI's level-end panel, and its sound sources.</summary>
+	static void BuildLevelParts ()
+	{
+		Placeholders.Fill (UIManager.ui.levelEndPanel.AddComponent<LevelEnd> ());
+		Sources ();
+	}
+
+	static void Sources ()
+	{
+		new GameObject ("Music", typeof (AudioSource)).AddComponent<ControlMusic> ();
+		new GameObject ("SFX", typeof (AudioSource)).AddComponent<ControlSFX> ();
+	}
+
+	/// <summary>A level button: named after its number, with a Button, an Animator, a "lock" child and three star images.</summary>
+	static LevelStatus LevelButton (string number)
+	{
+		GameObject go = new GameObject (number, typeof (Button), typeof (Animator));
+		go.SetActive (false);
+		new GameObject ("lock").transform.SetParent (go.transform, false);
+		LevelStatus s = go.AddComponent<LevelStatus> ();
+		s.star = new GameObject[3];
+		for (int i = 0; i < 3; i++) { s.star [i] = new GameObject ("star" + i, typeof (Image)); s.star [i].transform.SetParent (go.transform, false); }
+		Placeholders.Fill (s);
+		go.SetActive (true);
+		return s;
+	}
+
+	/// <summary>The garage button: the car picture button inside its background button.</summary>
+	static void GarageButton ()
+	{
+		GameObject bg = new GameObject ("GarageButton", typeof (Button)), go = new GameObject ("Car", typeof (Image), typeof (Button));
+		go.SetActive (false);
+		go.transform.SetParent (bg.transform, false);
+		GarageButtons g = go.AddComponent<GarageButtons> ();
+		Placeholders.Fill (g);
+		UnityEngine.Object.DestroyImmediate (g.SpawnerBlip);
+		g.SpawnerBlip = null;
+		go.SetActive (true);
+	}
+
+	/// <summary>The inspector values the code reads, set before the object wakes.</summary>
+	static void Inspector (Component c)
+	{
+		if (c is Settings || c is Pause)
+			foreach (Slider s in c.gameObject.GetComponentsInChildren<Slider> (true))
+				if (s.name.ToLower ().Contains ("sensitivity")) { s.minValue = 1; s.maxValue = 10; s.wholeNumbers = true; }
+		RewardInterface rewards = c as RewardInterface;
+		if (rewards != null) {
+			rewards.BoxesPanel.SetActive (true);
+			for (int i = 0; i < 5; i++) Placeholders.Build<RewardBox> ("Box" + i).transform.SetParent (rewards.BoxesPanel.transform, false);
+		}
+		if (c is NiobiumStudios.DailyRewardsInterface) ((NiobiumStudios.DailyRewardsInterface)c).canvas.gameObject.SetActive (false);
+		if (c is InterimScreenXPManager) ((InterimScreenXPManager)c).okButton.AddComponent<Button> ();
+		if (c is GameOver) ((GameOver)c).RateUsPanel.AddComponent<RateUsPopup> ();
+		GarageColors garages = c as GarageColors;
+		if (garages != null) {
+			foreach (GameObject g in new [] { garages.garage1, garages.garage2, garages.garage3, garages.garage4 }) g.AddComponent<MeshRenderer> ();
+			c.gameObject.AddComponent<AudioSource> ();
+		}
+		if (c is GarageManager) ((GarageManager)c).allCars = ShowroomCars.Select (n => (GameObject)Resources.Load ("CarsPrefab/" + n)).ToArray ();
+		if (c is ParkedCarsContainer) ((ParkedCarsContainer)c).allCars = ParkedCars.Select (n => (GameObject)Resources.Load ("CarsPrefab/" + n)).ToArray ();
 	}
 
 	public static int Main (string[] args)
@@ -117,7 +216,7 @@ public static class Program
 			Console.WriteLine ("> " + line.Trim ());
 			string arg = words.Length > 1 ? words [1] : null;
 			switch (words [0]) {
-			case "quit": return 0;
+			case "quit": PlayerPrefs.Save (); return 0;
 			case "wait": StandIn.Run (float.Parse (arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "key": StandIn.PressKey ((KeyCode)Enum.Parse (typeof (KeyCode), arg, true)); StandIn.Step (); break;
 			case "alert": Prime31.EtceteraAndroidManager.clickAlertButton (arg); StandIn.Step (); break;
@@ -125,21 +224,25 @@ public static class Program
 			case "online": StandIn.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
 			case "scenes": Console.WriteLine ("[Scenes] " + string.Join (", ", Enumerable.Range (0, SceneManager.sceneCount).Select (i => SceneManager.GetSceneAt (i).name))); break;
 			case "press": Press (arg); StandIn.Step (); break;
-			default: Console.WriteLine ("commands: press METHOD [ARG], key KEY, wait SECONDS, alert BUTTON, offline, online, scenes, quit"); break;
+			case "push": Firebase.Messaging.FirebaseMessaging.DeliverMessage (new Dictionary<string, string> { { "open_url", arg } }, true); StandIn.Step (); break;
+			default: Console.WriteLine ("commands: press METHOD [ARG], key KEY, wait SECONDS, alert BUTTON, offline, online, scenes, push URL, quit"); break;
 			}
 		}
 		// With no input: the start-up runs until it waits for the player.
 		if (!typed) StandIn.Run (6);
+		PlayerPrefs.Save ();
 		return 0;
 	}
 
-	/// <summary>Presses a button: calls a public method of the current screen (the newest scene's first behaviour that has it).</summary>
+	/// <summary>Presses a button: calls a public method of the current screen (the newest scene's first behaviour that has it;
+	/// failing that, the first shown object below a screen's root that has it, such as a gift box).</summary>
 	static void Press (string arg)
 	{
 		string[] parts = (arg ?? "").Split (new [] { ' ' }, 2);
+		foreach (bool below in new [] { false, true })
 		for (int i = SceneManager.sceneCount - 1; i >= 0; i--)
 			foreach (GameObject root in SceneManager.GetSceneAt (i).GetRootGameObjects ())
-				foreach (MonoBehaviour mb in root.GetComponents<MonoBehaviour> ()) {
+				foreach (MonoBehaviour mb in below ? root.GetComponentsInChildren<MonoBehaviour> () : root.GetComponents<MonoBehaviour> ()) {
 					MethodInfo m = mb.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
 						.FirstOrDefault (x => x.Name == parts [0] && x.GetParameters ().Length == (parts.Length > 1 ? 1 : 0));
 					if (m == null) continue;

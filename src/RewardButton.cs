@@ -12,4 +12,10 @@ public class RewardButton : MonoBehaviour
 		instance = this;
 		isGameOver = SceneManager.GetActiveScene ().name == "GameOver";
 	}
+
+	// Its press: the free-gift screen opens over the current one.
+	public void OpenRewards ()
+	{
+		SceneManager.LoadScene ("Rewards", LoadSceneMode.Additive);
+	}
 }

@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
 		StandIn.Reset (dataPath);
 		Placeholders.ArrayLengths.Clear ();
 		Placeholders.ObjectsStartHidden = false;
+		Placeholders.Inspector = null;
 		RestoreStatics ();
 	}
 

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -17,5 +18,27 @@ public class PlayerTests : GameTest
 		StandIn.Run (5);
 		Assert.True (intro.RALVENIXPermisssionPopup.activeSelf);
 		Assert.NotNull (Object.FindObjectOfType<PopupScript> ());
+	}
+
+	[Fact]
+	public void TheScenesTheScriptsLoadAreInTheSceneList ()
+	{
+		SceneManager.BuildScenes = Program.SceneList ();
+		Build<LevelSelect> ().OpenFreeDrive (5);
+		Build<SeamlessLevelManager> ();
+		StandIn.Frames (2);
+		Application.LoadLevelAdditive (140);
+		StandIn.Step ();
+		Assert.Equal (new[] { "LevelSelect_snow", "HS_TunnelPart", SceneManager.BuildScenes [140] }, LoadedScenes);
+	}
+
+	[Fact]
+	public void AModeUnlockedBeforeQuitIsStillUnlockedAfterARestart ()
+	{
+		StandIn.Reachability = NetworkReachability.NotReachable;
+		System.Console.SetIn (new StringReader ("wait 5\npress RequestPermission\npress SelectCharacter 1\nwait 1\npress OpenNightLevels\nwait 1\npress UnlockChapter\nquit\n"));
+		Program.Main (null);
+		StandIn.Reset (dataPath);
+		Assert.Equal (1, PlayerPrefs.GetInt (RALVENIXGameConstants.KEY_ISNIGHTMODEUNLOCKED));
 	}
 }
