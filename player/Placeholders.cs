@@ -13,6 +13,8 @@ public static class Placeholders
 	public static Dictionary<string, int> ArrayLengths = new Dictionary<string, int> ();
 	/// <summary>GameObject fields (panels, popups) start hidden, as a screen's scene holds them until the code shows them.</summary>
 	public static bool ObjectsStartHidden;
+	/// <summary>Inspector values set on a built object after its placeholders and before it wakes (the player's; none in tests).</summary>
+	public static Action<Component> Inspector;
 
 	/// <summary>Creates a root object holding T, sets the inspector values given, fills the other inspector fields with
 	/// placeholders, then activates it (Awake, OnEnable).</summary>
@@ -24,6 +26,7 @@ public static class Placeholders
 		Component c = go.AddComponent (type);
 		if (inspector != null) inspector (c);
 		Fill (c);
+		if (Inspector != null) Inspector (c);
 		go.SetActive (true);
 		return c;
 	}
