@@ -75,7 +75,7 @@ public static class Placeholders
 		if (t.IsClass && t.IsSerializable && t != typeof (string) && !typeof (UnityEngine.Object).IsAssignableFrom (t) && t.GetConstructor (Type.EmptyTypes) != null && !typeof (Delegate).IsAssignableFrom (t))
 			return probe ? (object)t : Activator.CreateInstance (t);
 		if (t == typeof (Sprite) || t == typeof (Texture2D) || t == typeof (Texture) || t == typeof (AudioClip) || t == typeof (Material) || t == typeof (TextAsset) || typeof (ScriptableObject).IsAssignableFrom (t))
-			return probe ? (object)t : t == typeof (TextAsset) ? new TextAsset ("") : t == typeof (Texture) || t == typeof (Texture2D) ? new Texture2D (8, 8) { name = name } : Resources.Load ("placeholder/" + name, t);
+			return probe ? (object)t : t == typeof (TextAsset) ? new TextAsset ("") : t == typeof (Texture) || t == typeof (Texture2D) ? new Texture2D (8, 8) { name = name } : typeof (ScriptableObject).IsAssignableFrom (t) ? Activator.CreateInstance (t) : Resources.Load ("placeholder/" + name, t);
 		return null;
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Prime31;
 using UnityEngine;
 
@@ -26,5 +27,30 @@ public class CarAndLevelUnlockManager : MonoBehaviour
 				latest = Math.Max (latest, car._CarNumbInGarage);
 		}
 		return latest;
+	}
+
+	// The car a lost level's end screen offers for coins, by the rule of InterimScreen.ShowingCarUnlockPoupup (whose
+	// copy there needs a won level and its own popup): of the cars the player can afford and has not unlocked, the
+	// dearest, when it is bought with coins, is not the current car and was not offered yet. It is marked offered in
+	// shown (the saved flags, garage order) and its garage number kept for the "CarUnlocked" popup; false when none.
+	public static bool OfferCarForCoins (List<bool> shown)
+	{
+		List<_DynamicCarProperties> cars = CarDynamicData.carDynamicData.SortedDynamicCars;
+		int coins = ScoreManager.GetCoinBalance (), highest = 0;
+		foreach (_DynamicCarProperties car in cars)
+			if (coins >= car._CoinValue && !P31Prefs.getBool ("CarIsUnlock_" + car._CarName))
+				highest = Math.Max (highest, car._CoinValue);
+		for (int i = 0; i < cars.Count; i++) {
+			_DynamicCarProperties car = cars [i];
+			if (PlayerPrefs.GetString ("CurrentCar") != car._CarName && car._UnlockByCoin && car._CoinValue != 0 && !P31Prefs.getBool ("CarIsUnlock_" + car._CarName)
+				&& coins >= car._CoinValue && !RALVENIXGameConstants.isCarUnlockPopUpShown [i] && car._CoinValue == highest) {
+				shown [i] = true;
+				PlayerPrefsX.SetBoolArray ("isCarUnlockPopUpShown", shown.ToArray ());
+				PlayerPrefs.Save ();
+				RALVENIXGameConstants.CarUnlockPopUpNumber = car._CarNumbInGarage;
+				return true;
+			}
+		}
+		return false;
 	}
 }

@@ -17,6 +17,8 @@ public class DateMaster : MonoBehaviour
 		}
 		instance = this;
 		DontDestroyOnLoad (gameObject);
+		// A player with saved progress (a coin balance) from before this start is not a new user.
+		RALVENIXGameConstants.isNewUser = !PlayerPrefs.HasKey (RALVENIXGameConstants.KEY_COINBALANCE);
 		if (!PlayerPrefs.HasKey (KEY_INSTALL_DATE)) {
 			PlayerPrefs.SetString (KEY_INSTALL_DATE, DateTime.Now.ToString (FMT, CultureInfo.InvariantCulture));
 			PlayerPrefs.Save ();

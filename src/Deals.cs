@@ -7,6 +7,13 @@ public class Deals : MonoBehaviour
 	public static int LastOpenPack;
 	public static string CarViewin3D;
 
+	// A deal's car button: that car in 3D (DealsCarView, whose back button reopens the deals).
+	public void ViewCarIn3D (string carName)
+	{
+		CarViewin3D = carName;
+		SceneManager.LoadScene ("DealsCarsView");
+	}
+
 	public void BackFromDeals ()
 	{
 		if (SceneManager.GetActiveScene ().name != "Deals") {

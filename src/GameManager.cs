@@ -94,7 +94,7 @@ public class GameManager : MonoBehaviour
 			currentGameState = AllGameStates.GAMEWIN;
 	}
 
-	void EndLevel (bool won)
+	public void EndLevel (bool won)
 	{
 		currentGameState = AllGameStates.OTHER;
 		levelOverTime = DateTime.Now;

@@ -161,9 +161,9 @@ public static class RALVENIXGameConstants
 	public static string storeSource = "", garageSource = "", levelFromSource = "";
 	public static bool IsGooglePlaySignInShown, HasBeenAskedToLogin, isPNSURLOpened, isCarsDynamicDataLoaded;
 	public static string advertising_ID = "";
-	// Every install of this build starts on it, so there is no older-version data to convert.
+	// Whether the player had no saved progress when the app started (DateMaster sets it).
 	public static bool isNewUser = true;
-	public static bool IsRAMMoreThan2GB = true;
+	public static bool IsRAMMoreThan2GB { get { return SystemInfo.systemMemorySize > 2048; } }
 
 	// ---- Remote addresses (settings, so tests can point them at a local server)
 	public static string dynamicDataLink = "https://example.invalid/dynamic_data.json";

@@ -12,4 +12,10 @@ public class RewardButton : MonoBehaviour
 		instance = this;
 		isGameOver = SceneManager.GetActiveScene ().name == "GameOver";
 	}
+
+	// The button: the free-gift boxes open over this screen (RewardInterface unloads them).
+	public void OpenRewards ()
+	{
+		SceneManager.LoadScene ("Rewards", LoadSceneMode.Additive);
+	}
 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The level's on-screen UI: lives, notifications with the instructor's face, rewards, controls, panels.
@@ -121,5 +122,26 @@ public class UIManager : MonoBehaviour
 	public void HideOnScreenUI ()
 	{
 		onScreenUIPanel.SetActive (false);
+	}
+
+	// The pause button: the level stops under the pause screen (Pause.Resume undoes this).
+	public void PauseGame ()
+	{
+		Time.timeScale = 0f;
+		HideOnScreenUI ();
+		SceneManager.LoadScene ("Pause", LoadSceneMode.Additive);
+	}
+
+	// The revive panel's buttons: a rewarded video gives the lives back (RALVENIXAdHelper's reward), or the level is lost.
+	public void ReviveByVideo ()
+	{
+		RALVENIXAdHelper.GA_ReviveUsed = true;
+		RALVENIXAdHelper.ShowRewardedVideo ();
+	}
+
+	public void NoThanks ()
+	{
+		revivePanel.SetActive (false);
+		GameManager.gameManager.EndLevel (false);
 	}
 }

@@ -136,7 +136,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Loads from the Resources folder beside the build: text assets, and a prefab described as plain text
-	/// (a file NAME.prefab, one line a component: its type name, then field=value pairs, "_" for a space, "\_" for an underscore; "child NAME" starts a child). Missing art is a blank placeholder.</summary>
+	/// (a file NAME.prefab, one line a component: its type name, then field=value pairs, "_" for a space, "\_" for an underscore; "child NAME" starts a child). Missing art is a blank placeholder, any other missing asset null.</summary>
 	public static class Resources
 	{
 		static Dictionary<string, Object> cache = new Dictionary<string, Object> ();
@@ -157,6 +157,7 @@ namespace UnityEngine
 			else if (file != null && !prefab && (type == typeof (TextAsset) || type == typeof (Object))) o = new TextAsset (File.ReadAllText (file)) { name = leaf };
 			else if (type == typeof (GameObject) || type == typeof (TextAsset)) o = null;
 			else if (type == typeof (Object) || type == typeof (Texture) || type == typeof (Texture2D)) o = new Texture2D (8, 8) { name = leaf };
+			else if (file == null && !Art (type)) o = null;
 			else {
 				o = (Object)Activator.CreateInstance (type, true);
 				o.name = leaf;
@@ -164,6 +165,8 @@ namespace UnityEngine
 			}
 			return cache [key] = o;
 		}
+		// Art is not written: a missing one loads as a blank placeholder; other missing assets load as null, as in Unity.
+		static bool Art (Type type) { return type == typeof (Sprite) || type == typeof (AudioClip) || type == typeof (Material) || type == typeof (Shader); }
 		static GameObject Prefab (string name, string[] lines)
 		{
 			GameObject go = new GameObject (name, true);

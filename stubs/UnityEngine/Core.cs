@@ -125,6 +125,12 @@ namespace UnityEngine
 		internal static void Reset () { width = 1920; height = 1080; }
 	}
 
+	/// <summary>The device's memory in MB, from StandIn.Device ["systemMemorySize"].</summary>
+	public static class SystemInfo
+	{
+		public static int systemMemorySize { get { return (int)StandIn.Device ["systemMemorySize"]; } }
+	}
+
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds (float seconds) { this.seconds = seconds; } }
 	public class WaitForSecondsRealtime : CustomYieldInstruction

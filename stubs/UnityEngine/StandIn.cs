@@ -54,8 +54,9 @@ namespace UnityEngine
 			Application.ResetEvents (); Screen.Reset ();
 			SceneManager.Reset ();
 			dontDestroyScene = SceneManager.NewScene ("DontDestroyOnLoad", -1);
-			// The device: a phone held in landscape, and its advertising id.
+			// The device: a phone with 4 GB of memory held in landscape, and its advertising id.
 			Device ["widthPixels"] = 2340; Device ["heightPixels"] = 1080; Device ["xdpi"] = 403f; Device ["ydpi"] = 403f;
+			Device ["systemMemorySize"] = 4096;
 			Device ["getId"] = "standin-advertising-id";
 		}
 

@@ -450,4 +450,27 @@ public class GameOverTests : GameTest
 		Assert.False (IronSource.bannerVisible);
 		Assert.True (RALVENIXGameConstants.isRewardedScreenOpen && RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift);
 	}
+
+	[Fact]
+	public void ALostLevelOffersTheDearestCarThePlayerCanAffordOnceAndDriveNowBuysIt ()
+	{
+		CarDynamicData cars = CarDynamicData.carDynamicData;
+		for (int i = 0; i < 3; i++) {
+			cars.DynamicCars [i]._CarNumbInGarage = i;
+			cars.DynamicCars [i]._UnlockByCoin = true;
+			cars.DynamicCars [i]._CoinValue = 1000 * i;
+		}
+		cars.SortedDynamicCars = cars.DynamicCars.ToList ();
+		ScoreManager.UpdateCoinBalance (1500);
+		NewCarUnlocked popup = null;
+		SceneManager.sceneLoaded += (s, m) => { if (s.name == "CarUnlocked") { new GameObject ("GameOverCanvas"); popup = Build<NewCarUnlocked> (); } };
+		LostLevel ();
+		StandIn.Step ();
+		Assert.Equal ("Unlock the car with 1000 coins.", popup.NewCarCoinsText.text);
+		Assert.Equal (new[] { false, true, false }, PlayerPrefsX.GetBoolArray ("isCarUnlockPopUpShown"));
+		popup.DriveNow ();
+		Assert.True (P31Prefs.getBool ("CarIsUnlock_SuzukiMaruti"));
+		Assert.Equal (500, ScoreManager.GetCoinBalance ());
+		Assert.Empty (StandIn.Exceptions);
+	}
 }

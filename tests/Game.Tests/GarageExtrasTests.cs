@@ -38,6 +38,13 @@ public class GarageExtrasTests : GameTest
 		Build<CarDynamicData> ();
 		Build<RALVENIXAdHelper> ();
 		StandIn.Step ();
+		DealsCarView v = CarViewScreen ();
+		StandIn.Frames (3);
+		return v;
+	}
+
+	static DealsCarView CarViewScreen ()
+	{
 		Turntable ();
 		Placeholders.ArrayLengths ["DealsCarView.healthBars"] = Placeholders.ArrayLengths ["DealsCarView.speedBars"] = 6;
 		DealsCarView v = Build<DealsCarView> ();
@@ -46,7 +53,6 @@ public class GarageExtrasTests : GameTest
 		foreach (GameObject bar in v.healthBars)
 			bar.AddComponent<Image> ();
 		v.DemoSlider.maxValue = 5;
-		StandIn.Frames (3);
 		return v;
 	}
 
@@ -260,6 +266,23 @@ public class GarageExtrasTests : GameTest
 		StandIn.Mouse (new Vector3 (920, y, 0), true);
 		StandIn.Frames (3);
 		Assert.Equal (0f, Turn (o), 3);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void ADealsCarButtonShowsItIn3DAndBackReopensTheDeals ()
+	{
+		Build<CarDynamicData> ();
+		Build<RALVENIXAdHelper> ();
+		Load ("Deals");
+		SceneManager.sceneLoaded += (s, m) => { if (s.name == "DealsCarsView") CarViewScreen (); };
+		Build<Deals> ().ViewCarIn3D ("Lamborghini");
+		StandIn.Frames (3);
+		Assert.Equal ("DealsCarsView", ActiveScene);
+		Assert.Equal (new[] { "Lamborghini" }, CarsShown ());
+		DealsCarView._inst.BackToDeals ();
+		StandIn.Step ();
+		Assert.Equal ("Deals", ActiveScene);
 		Assert.Empty (StandIn.Exceptions);
 	}
 }

@@ -300,4 +300,25 @@ public class GarageTests : GameTest
 		Assert.Equal (!paid, g.ComboButton.activeSelf);
 		Assert.Empty (StandIn.Exceptions);
 	}
+
+	[Theory]
+	[InlineData (false)]
+	[InlineData (true)]
+	public void APlayerWithProgressBeforeTheStartGetsTheColoursOfTheCarsTheyOwn (bool progress)
+	{
+		if (progress)
+			ScoreManager.UpdateCoinBalance (100);
+		RALVENIXGameConstants.UnlockCar ("SuzukiMaruti");
+		Garage ();
+		Assert.Equal (progress, P31Prefs.getBool ("SuzukiMaruti" + RALVENIXGameConstants.KEY_ISCOLORUNLOCKED + "1"));
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void WithoutAFramingAssetTheCameraFramesTheCarByDefault ()
+	{
+		Garage ();
+		StandIn.Run (10);
+		Assert.Equal (-11.95f, Camera.main.transform.localPosition.z, 1);
+	}
 }

@@ -42,8 +42,9 @@ public class LevelRuntimeTests : GameTest
 		GameConstants.isReviveOn = true;
 		LoseAllLives (car);
 		StandIn.Step ();
-		RALVENIXAdHelper.ShowRewardedVideo ();
+		UI.ReviveByVideo ();
 		StandIn.Step ();
+		Assert.True (RALVENIXAdHelper.GA_ReviveUsed);
 		Assert.Equal (3, GM.currentDamage);
 		Assert.Equal (GameManager.AllGameStates.PLAYING, GM.currentGameState);
 		Assert.False (UI.revivePanel.activeSelf);
@@ -152,5 +153,20 @@ public class LevelRuntimeTests : GameTest
 		Level ();
 		Assert.Same (UI.happyFaces [2], UI.instructorFace.sprite);
 		Assert.Same (UI.angryFaces [2], UI.angryFace);
+	}
+
+	[Fact]
+	public void NoThanksToTheReviveLosesTheLevel ()
+	{
+		Collider car = Level ();
+		GameConstants.isReviveOn = true;
+		LoseAllLives (car);
+		StandIn.Step ();
+		UI.NoThanks ();
+		StandIn.Run (2.1f);
+		Assert.False (UI.revivePanel.activeSelf);
+		Assert.Equal ("GameOver", ActiveScene);
+		Assert.Equal (GameStates.GAME_LOSE, RALVENIXGameConstants.gameState);
+		Assert.Empty (StandIn.Exceptions);
 	}
 }

@@ -314,4 +314,23 @@ public class PauseTests : ScreenTest
 		Assert.False (Loaded ("Pause"));
 		Assert.False (UIManager.IsEscapePause);
 	}
+
+	[Fact]
+	public void ThePauseButtonOpensPauseOverTheStoppedLevelAndResumeGoesBack ()
+	{
+		RALVENIXGameConstants.gameMode = GameMode.NIGHT;
+		Level ();
+		Holds<Pause> ("Pause");
+		UIManager.ui.PauseGame ();
+		StandIn.Frames (2);
+		Assert.True (Loaded ("Pause") && Pause.inPause);
+		Assert.Equal (0f, Time.timeScale);
+		Assert.False (UIManager.ui.onScreenUIPanel.activeSelf);
+		Pause.pause.Resume ();
+		StandIn.Step ();
+		Assert.False (Loaded ("Pause"));
+		Assert.Equal (1f, Time.timeScale);
+		Assert.True (UIManager.ui.onScreenUIPanel.activeSelf);
+		Assert.Empty (StandIn.Exceptions);
+	}
 }

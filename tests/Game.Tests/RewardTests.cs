@@ -34,7 +34,7 @@ public class RewardTests : GameTest, IDisposable
 		Build<RALVENIXAdHelper> ();
 		StartRewardSystem ();
 		Load ("LevelSelect");
-		Build<RewardButton> ();
+		RewardButton button = Build<RewardButton> ();
 		SceneManager.sceneLoaded += (s, m) => {
 			if (s.name != "Rewards") return;
 			GameObject go = new GameObject ("RewardInterface");
@@ -45,7 +45,7 @@ public class RewardTests : GameTest, IDisposable
 			for (int i = 0; i < 5; i++) Placeholders.Build<RewardBox> ("Box" + i).transform.SetParent (ri.BoxesPanel.transform, false);
 			go.SetActive (true);
 		};
-		SceneManager.LoadScene ("Rewards", LoadSceneMode.Additive);
+		button.OpenRewards ();
 		StandIn.Frames (2);
 		return RewardInterface.instance;
 	}
@@ -209,5 +209,23 @@ public class RewardTests : GameTest, IDisposable
 		Assert.Equal ("LevelSelect", ActiveScene);
 		Assert.True (RewardSystem.instance);
 		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void TheFreeGiftButtonOpensTheBoxesOverItsScreen ()
+	{
+		RewardInterface ri = OpenRewards ();
+		Assert.True (Loaded ("Rewards") && RALVENIXGameConstants.RewardsOpen);
+		Assert.Equal ("LevelSelect", ActiveScene);
+		Assert.Equal (5, Boxes (ri).Length);
+		Assert.True (ri.CoinAnimation.playOnAwake);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void ALowMemoryDeviceSkipsTheCoinEffect ()
+	{
+		StandIn.Device ["systemMemorySize"] = 2048;
+		Assert.False (OpenRewards ().CoinAnimation.playOnAwake);
 	}
 }

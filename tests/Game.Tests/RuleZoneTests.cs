@@ -600,4 +600,16 @@ public class RuleZoneTests : GameTest
 		StandIn.Run (0.2f);
 		Assert.False (tick.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void HittingACrossingPedestrianLosesTheLevelByThePedestrian ()
+	{
+		Collider car = Level ();
+		Send (Zone<SmartPedestrian> (), "OnTriggerEnter", car);
+		Assert.Equal (0, Lives);
+		StandIn.Run (2.1f);
+		Assert.True (RALVENIXGameConstants.gameOverByPedestrian);
+		Assert.Equal ("GameOver", ActiveScene);
+		Assert.Empty (StandIn.Exceptions);
+	}
 }

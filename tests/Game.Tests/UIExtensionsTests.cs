@@ -41,16 +41,15 @@ public class UIExtensionsTests : GameTest
 	}
 
 	[Fact]
-	public void SoftMaskCutOffFollowsTheCooldownEachFrame ()
+	public void APressStartsTheCooldownAndTheSoftMaskFollowsItEachFrame ()
 	{
 		CooldownEffect_SAUIM effect = Build<CooldownEffect_SAUIM> ();
-		effect.cooldown.CooldownTimeout = 4;
-		effect.cooldown.CooldownTimeElapsed = 1;
-		StandIn.Step ();
-		Assert.Equal (0.25f, effect.GetComponent<SoftMaskScript> ().CutOff);
-		effect.cooldown.CooldownTimeElapsed = 3;
-		StandIn.Step ();
-		Assert.Equal (0.75f, effect.GetComponent<SoftMaskScript> ().CutOff);
+		effect.cooldown.CooldownTimeout = 4 * StandIn.FrameTime;
+		effect.cooldown.OnPointerDown (new PointerEventData (EventSystem.current));
+		StandIn.Frames (2);
+		Assert.InRange (effect.GetComponent<SoftMaskScript> ().CutOff, 0.25f, 0.5f);
+		StandIn.Frames (4);
+		Assert.Equal (1f, effect.GetComponent<SoftMaskScript> ().CutOff);
 		Assert.Empty (StandIn.Exceptions);
 	}
 
@@ -69,7 +68,7 @@ public class UIExtensionsTests : GameTest
 	}
 
 	[Theory]
-	[InlineData (typeof (Example01Scene), typeof (Example01Cell))]
+	[InlineData (typeof (Example01Scene), typeof (Example01ScrollViewCell))]
 	[InlineData (typeof (Example02Scene), typeof (Example02ScrollViewCell))]
 	[InlineData (typeof (Example03Scene), typeof (Example03ScrollViewCell))]
 	public void ExampleSceneFillsItsScrollViewWithTwentyCells (Type scene, Type cell)
@@ -83,13 +82,5 @@ public class UIExtensionsTests : GameTest
 		Assert.Equal (Enumerable.Range (0, 20).Select (i => "Cell " + i), Get<IList> (view, "cellData").Cast<object> ().Select (d => Get<string> (d, "Message")));
 		Assert.Equal (20, Get<ScrollPositionController> (view, "scrollPositionController").DataCount);
 		Assert.Empty (StandIn.Exceptions);
-	}
-
-	// The library's Example01 cell prefab (its class is not among the game's scripts).
-	public class Example01Cell : FancyScrollViewCell<Example01CellDto>
-	{
-		public Text message;
-		public override void UpdateContent (Example01CellDto itemData) { message.text = itemData.Message; }
-		public override void UpdatePosition (float position) { }
 	}
 }
