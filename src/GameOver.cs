@@ -85,6 +85,9 @@ public class GameOver : MonoBehaviour
 			for (int i = 0; i < CarDynamicData.carDynamicData.DynamicCars.Length; i++) {
 				_CarPopUpshown.Add (RALVENIXGameConstants.isCarUnlockPopUpShown [i]);
 			}
+			// A car the player can now afford is offered once, in its own popup scene.
+			if (CarAndLevelUnlockManager.OfferCarForCoins (_CarPopUpshown))
+				SceneManager.LoadScene ("CarUnlocked", LoadSceneMode.Additive);
 		}
     }
     // Use this for initialization
@@ -458,8 +461,6 @@ public class GameOver : MonoBehaviour
 		if (!RALVENIXGameConstants.Level_win_lose) {
 			GAHelper.LogFirebaseEvent ("end_level", "chapter_name", RALVENIXGameConstants.GetCurrentChapterNameForFirebase (),"current_level_played", RALVENIXGameConstants.isPlayingFreeDrive ? RALVENIXGameConstants.CurFreeDriveMode.ToString ().ToLower () : RALVENIXGameConstants.lastPlayedLevel,"closing_coin_balance", ScoreManager.GetCoinBalance(),"closing_xp_balance", RALVENIXGameConstants.totalXPCount + RALVENIXGameConstants.XPEarned, "end_reason", RALVENIXGameConstants.Level_win_lose ? "win" : "lose", "coin_earned", GameManager.gameManager.totalCoinEarned, "stars", RALVENIXGameConstants.currentStarCount, "xp_earned", RALVENIXGameConstants.XPEarned, "coin_deducted", GameManager.gameManager.totalCreditsDeducted, "level_time", (int)(DateTime.Now - GameManager.gameManager.levelStartTime).TotalSeconds, "revive_video_watched",RALVENIXGameConstants.reviveVideoWatched);
 		}
-		if (!RALVENIXGameConstants.ComboPurchased && CarAndLevelUnlockManager.OfferCarForCoins (_CarPopUpshown))
-			SceneManager.LoadScene ("CarUnlocked", LoadSceneMode.Additive);
 
     }
 
