@@ -1,4 +1,4 @@
-// Stands in for the UI Extensions library's CooldownButton (its timeout and elapsed cooldown time).
+// Stands in for the UI Extensions library's CooldownButton (its timeout, and the cooldown time elapsed since a press).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
