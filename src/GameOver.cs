@@ -85,6 +85,9 @@ public class GameOver : MonoBehaviour
 			for (int i = 0; i < CarDynamicData.carDynamicData.DynamicCars.Length; i++) {
 				_CarPopUpshown.Add (RALVENIXGameConstants.isCarUnlockPopUpShown [i]);
 			}
+			// A car the player can now afford is offered once, in its own popup scene.
+			if (CarAndLevelUnlockManager.OfferCarForCoins (_CarPopUpshown))
+				SceneManager.LoadScene ("CarUnlocked", LoadSceneMode.Additive);
 		}
     }
     // Use this for initialization

@@ -13,7 +13,7 @@ public class RewardButton : MonoBehaviour
 		isGameOver = SceneManager.GetActiveScene ().name == "GameOver";
 	}
 
-	// Its press: the free-gift screen opens over the current one.
+	// The button: the free-gift boxes open over this screen (RewardInterface unloads them).
 	public void OpenRewards ()
 	{
 		SceneManager.LoadScene ("Rewards", LoadSceneMode.Additive);

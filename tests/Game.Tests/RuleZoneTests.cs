@@ -643,4 +643,16 @@ public class RuleZoneTests : GameTest
 		Assert.Same (car, tag.cam.target);
 		Assert.InRange (Vector3.Distance (tag.transform.position, car.position), 0f, 0.25f);
 	}
+
+	[Fact]
+	public void HittingACrossingPedestrianLosesTheLevelByThePedestrian ()
+	{
+		Collider car = Level ();
+		Send (Zone<SmartPedestrian> (), "OnTriggerEnter", car);
+		Assert.Equal (0, Lives);
+		StandIn.Run (2.1f);
+		Assert.True (RALVENIXGameConstants.gameOverByPedestrian);
+		Assert.Equal ("GameOver", ActiveScene);
+		Assert.Empty (StandIn.Exceptions);
+	}
 }
