@@ -173,7 +173,7 @@ public static class Program
 	}
 
 	/// <summary>A level button: named after its number, with a Button, an Animator, a "lock" child and three star images.</summary>
-	static LevelStatus LevelButton (string number)
+	public static LevelStatus LevelButton (string number)
 	{
 		GameObject go = new GameObject (number, typeof (Button), typeof (Animator));
 		go.SetActive (false);

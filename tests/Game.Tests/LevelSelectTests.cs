@@ -125,19 +125,8 @@ public class LevelSelectTests : GameTest
 		if (button == "OpenStore") Assert.Equal (GameStates.STORE, RALVENIXGameConstants.gameState);
 	}
 
-	// A level button as the level list holds it: named after its number, with a Button, an Animator, a "lock" child and three star images.
-	static LevelStatus LevelButton (string name)
-	{
-		GameObject go = new GameObject (name, typeof (Button), typeof (Animator));
-		go.SetActive (false);
-		new GameObject ("lock").transform.SetParent (go.transform, false);
-		LevelStatus s = go.AddComponent<LevelStatus> ();
-		s.star = new GameObject[3];
-		for (int i = 0; i < 3; i++) { s.star [i] = new GameObject ("star" + i, typeof (Image)); s.star [i].transform.SetParent (go.transform, false); }
-		Placeholders.Fill (s);
-		go.SetActive (true);
-		return s;
-	}
+	// A level button as the level list holds it (the player's).
+	static LevelStatus LevelButton (string name) { return Program.LevelButton (name); }
 
 	static string Stars (LevelStatus s) { return string.Concat (s.star.Select (g => !g.activeSelf ? "-" : g.GetComponent<Image> ().sprite == s.StarON ? "*" : "o")); }
 
