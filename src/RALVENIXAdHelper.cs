@@ -414,7 +414,7 @@ public class RALVENIXAdHelper : MonoBehaviour
                             : RALVENIXGameConstants.lastPlayedLevel),
                         "popup", "no_ads");
                 }
-                RALVENIXGameConstants.isRewardFromStore = RALVENIXGameConstants.isDoubleCoin = RALVENIXGameConstants.isWatchVideoForRewardScreen = RALVENIXGameConstants.isWatchVideoForRewardDoubleCoin = RALVENIXGameConstants.isWatchVideoForCarUnlock = RALVENIXGameConstants.isWatchVideoForCarColorUnlock = RALVENIXGameConstants.isWatchVideoForCarColorPickerUnlock = RALVENIXGameConstants.isWatchVideoForModeUnlock = false;
+                RALVENIXGameConstants.ClearRewardFlags ();
 			}
 		}//If (Application.internetReachability != NetworkReachability.NotReachable)
 		else
@@ -480,7 +480,7 @@ public class RALVENIXAdHelper : MonoBehaviour
                         ? RALVENIXGameConstants.CurFreeDriveMode.ToString().ToLower()
                         : RALVENIXGameConstants.lastPlayedLevel), "popup", "no_internet");
             }
-            RALVENIXGameConstants.isRewardFromStore = RALVENIXGameConstants.isDoubleCoin = RALVENIXGameConstants.isWatchVideoForRewardScreen = RALVENIXGameConstants.isWatchVideoForRewardDoubleCoin = RALVENIXGameConstants.isWatchVideoForCarUnlock = RALVENIXGameConstants.isWatchVideoForCarColorUnlock = RALVENIXGameConstants.isWatchVideoForCarColorPickerUnlock = RALVENIXGameConstants.isWatchVideoForModeUnlock = false;
+            RALVENIXGameConstants.ClearRewardFlags ();
         }
 
     }

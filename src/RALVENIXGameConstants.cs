@@ -153,6 +153,12 @@ public static class RALVENIXGameConstants
 	public static bool isWatchVideoForCarUnlock, isWatchVideoForCarColorUnlock, isWatchVideoForCarColorPickerUnlock;
 	public static bool isWatchVideoForModeUnlock, isWatchVideoForRewardDoubleCoin, isWatchVideoForRewardScreen;
 	public static bool isDoubleCoin, isRewardFromStore, isRewardedScreenOpen, ShowingDailyRewardsFromFreeGift;
+	// What a rewarded video pays is set by its caller before the video; where no video is shown, nothing is owed.
+	public static void ClearRewardFlags ()
+	{
+		isRewardFromStore = isDoubleCoin = isWatchVideoForRewardScreen = isWatchVideoForRewardDoubleCoin = false;
+		isWatchVideoForCarUnlock = isWatchVideoForCarColorUnlock = isWatchVideoForCarColorPickerUnlock = isWatchVideoForModeUnlock = false;
+	}
 	public static bool isInterstitialLoaded, isInterstitialRequested;
 	public static bool isStoreLoaded, SettingsOpen, DailyRewardOpen, RewardsOpen, isExitGamePopupActive, noInternetPopupShown;
 	public static bool GarageFromLevelSelect, GarageFromLevelEnd, GarageFromFreeDrive, GarageGApopUp;
