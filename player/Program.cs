@@ -51,6 +51,8 @@ public static class Program
 		{ "GameOver", new [] { typeof (CalculateXP), typeof (StarsRequired), typeof (RateUsButton) } },
 	};
 	static readonly string[] ParkedCars = { "TataSafari", "Jeep_Compass" };
+	/// <summary>The root object each of these scenes holds, which SeamlessLevelManager looks for before loading it.</summary>
+	static readonly Dictionary<string, string> SceneRoots = new Dictionary<string, string> { { "HS_TunnelPart", "HS_Tunnel_Part" }, { "cityday", "City" }, { "roadsigns", "RoadSigns" } };
 	/// <summary>The build index SeamlessLevelManager adds after "cityday".</summary>
 	const int CityAddedIndex = 140;
 	static readonly string[] LevelPrefixes = { "Level_1_", "Night_1_", "Mission_1_" };
@@ -85,6 +87,8 @@ public static class Program
 		Type[] types;
 		bool level = LevelPrefixes.Any (p => name.StartsWith (p)), garage = name == "Garage" || name == "DealsCarsView";
 		// The camera that a level follows the car with comes with the level (BuildLevel): the road scene under it has none.
+		// The garage's camera, with its turntable, is the main one over whatever scene is below it.
+		if (garage) foreach (Camera other in UnityEngine.Object.FindObjectsOfType<Camera> ()) other.tag = "Untagged";
 		if (Camera.main == null && !level && !name.StartsWith ("roadsigns") || garage)
 			MainCamera (cam => {
 				if (!garage) return;
@@ -95,6 +99,10 @@ public static class Program
 			});
 		if (name == "Intro") foreach (Type t in Services) if (UnityEngine.Object.FindObjectOfType (t) == null) Placeholders.Build (t);
 		if (name == "GameOver") new GameObject ("GameOverCanvas").AddComponent<Canvas> ();
+		// The level-end panel that the car-unlock popup's Home hands on to: off, so it shows nothing and keeps no back key.
+		if (name == "GameOver") Placeholders.Build<LevelEnd> (null, l => l.enabled = false);
+		string root;
+		if (SceneRoots.TryGetValue (name, out root)) new GameObject (root);
 		if (Screens.TryGetValue (name, out types)) foreach (Type t in types) Placeholders.Build (t);
 		string prefix = LevelPrefixes.FirstOrDefault (p => name.StartsWith (p));
 		if (prefix != null) BuildLevel (int.Parse (name.Substring (prefix.Length)));
@@ -132,7 +140,7 @@ public static class Program
 		});
 		gm.thisLevelNumber = number;
 		gm.nextLevelNumber = number + 1;
-		Placeholders.Build<UIManager> ();
+		Indicators (Placeholders.Build<UIManager> ().transform);
 		MainCamera (cam => {
 			CarCameras follow = cam.AddComponent<CarCameras> ();
 			follow.target = car.transform;
@@ -140,6 +148,21 @@ public static class Program
 		});
 		Placeholders.Build<InGameHUD> ();
 		BuildLevelParts ();
+	}
+
+	/// <summary>The HUD's indicator buttons "Left" and "Right" (press Left.StartBlinker), each switching the other off.</summary>
+	static void Indicators (Transform hud)
+	{
+		Blinkers[] b = new Blinkers[2];
+		for (int i = 0; i < 2; i++) {
+			GameObject go = new GameObject (((Blinkers.BlinkerType)i).ToString (), typeof (Button));
+			go.transform.SetParent (hud, false);
+			b [i] = go.AddComponent<Blinkers> ();
+			b [i].myType = (Blinkers.BlinkerType)i;
+		}
+		b [0].otherBlinker = b [1];
+		b [1].otherBlinker = b [0];
+		foreach (Blinkers blinker in b) Placeholders.Fill (blinker);
 	}
 
 	/// <summary>A scene's other parts: the screens' other behaviours, the daily rewards screen the services keep, the
@@ -208,8 +231,13 @@ public static class Program
 		RewardInterface rewards = c as RewardInterface;
 		if (rewards != null) {
 			rewards.BoxesPanel.SetActive (true);
-			for (int i = 0; i < 5; i++) Placeholders.Build<RewardBox> ("Box" + i).transform.SetParent (rewards.BoxesPanel.transform, false);
+			for (int i = 0; i < 5; i++) Placeholders.Build<RewardBox> ("Box" + i, b => b.BoxButton = b.gameObject.AddComponent<Button> ()).transform.SetParent (rewards.BoxesPanel.transform, false);
 		}
+		// The colour and demo sliders run through five colours.
+		if (c is BaseGarage || c is DealsCarView)
+			foreach (Slider s in c.gameObject.GetComponentsInChildren<Slider> (true))
+				if (s.name == "ColorSlider" || s.name == "DemoSlider") s.maxValue = 5;
+		if (c is Settings) Placeholders.Fill (((Settings)c).tutorialsPanel.AddComponent<TutorialOverlayScript> ());
 		if (c is NiobiumStudios.DailyRewardsInterface) ((NiobiumStudios.DailyRewardsInterface)c).canvas.gameObject.SetActive (false);
 		if (c is InterimScreenXPManager) ((InterimScreenXPManager)c).okButton.AddComponent<Button> ();
 		if (c is GameOver) ((GameOver)c).RateUsPanel.AddComponent<RateUsPopup> ();
@@ -244,8 +272,9 @@ public static class Program
 			case "online": StandIn.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
 			case "scenes": Console.WriteLine ("[Scenes] " + string.Join (", ", Enumerable.Range (0, SceneManager.sceneCount).Select (i => SceneManager.GetSceneAt (i).name))); break;
 			case "press": Press (arg); StandIn.Step (); break;
+			case "slide": Slide (arg); StandIn.Step (); break;
 			case "push": Firebase.Messaging.FirebaseMessaging.DeliverMessage (new Dictionary<string, string> { { "open_url", arg } }, true); StandIn.Step (); break;
-			default: Console.WriteLine ("commands: press METHOD [ARG], key KEY, wait SECONDS, alert BUTTON, offline, online, scenes, push URL, quit"); break;
+			default: Console.WriteLine ("commands: press [OBJECT.]METHOD [ARG], slide NAME VALUE, key KEY, wait SECONDS, alert BUTTON, offline, online, scenes, push URL, quit"); break;
 			}
 		}
 		// With no input: the start-up runs until it waits for the player.
@@ -254,18 +283,32 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Presses a button: calls a public method of the current screen (the newest scene's first behaviour that has it;
-	/// failing that, the first shown object below a screen's root that has it, such as a gift box).</summary>
-	static void Press (string arg)
+	/// <summary>Drags a shown slider to a value, as a finger does.</summary>
+	static void Slide (string arg)
 	{
 		string[] parts = (arg ?? "").Split (new [] { ' ' }, 2);
+		Slider slider = UnityEngine.Object.FindObjectsOfType<Slider> ().FirstOrDefault (s => s.name == parts [0]);
+		if (slider == null || parts.Length < 2) { Console.WriteLine ("[Player] no slider " + parts [0] + " on this screen"); return; }
+		slider.value = float.Parse (parts [1], System.Globalization.CultureInfo.InvariantCulture);
+		Console.WriteLine ("[Player] " + parts [0] + " = " + slider.value);
+	}
+
+	/// <summary>Presses a button: calls a public method of the current screen (the newest scene's first enabled behaviour that has
+	/// it; failing that, the first shown object below a screen's root that has it, such as a gift box; OBJECT. picks the object
+	/// by name). A behaviour whose object is a greyed button is not pressed.</summary>
+	public static void Press (string arg)
+	{
+		string[] parts = (arg ?? "").Split (new [] { ' ' }, 2), target = parts [0].Split ('.');
+		parts [0] = target [target.Length - 1];
 		foreach (bool below in new [] { false, true })
 		for (int i = SceneManager.sceneCount - 1; i >= 0; i--)
 			foreach (GameObject root in SceneManager.GetSceneAt (i).GetRootGameObjects ())
 				foreach (MonoBehaviour mb in below ? root.GetComponentsInChildren<MonoBehaviour> () : root.GetComponents<MonoBehaviour> ()) {
 					MethodInfo m = mb.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
 						.FirstOrDefault (x => x.Name == parts [0] && x.GetParameters ().Length == (parts.Length > 1 ? 1 : 0));
-					if (m == null) continue;
+					if (m == null || !mb.enabled || target.Length > 1 && mb.name != target [0]) continue;
+					Button button = mb.GetComponent<Button> ();
+					if (button != null && !button.interactable) { Console.WriteLine ("[Player] " + parts [0] + " not interactable"); return; }
 					object[] a = parts.Length > 1 ? new [] { Convert.ChangeType (parts [1], m.GetParameters () [0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : null;
 					try { m.Invoke (mb, a); } catch (TargetInvocationException e) { Debug.LogException (e.InnerException); }
 					return;

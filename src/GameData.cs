@@ -1,10 +1,7 @@
-// The finished level's result for the level-end panel; the same value GameOver and InterimScreen read.
+// The finished level's result for the level-end panel, set where the level ends; cleared once the panel has read it.
 public static class GameData
 {
-	public static bool levelWon {
-		get { return RALVENIXGameConstants.Level_win_lose; }
-		set { RALVENIXGameConstants.Level_win_lose = value; }
-	}
+	public static bool levelWon;
 
 	public static void ClearLevelData ()
 	{

@@ -118,6 +118,7 @@ public class GameManager : MonoBehaviour
 			else if (day == 3) RALVENIXGameConstants.RateUs_3_StarCountDay_3++;
 		}
 		RALVENIXGameConstants.Level_win_lose = won;
+		GameData.levelWon = won;
 		RALVENIXGameConstants.currentStarCount = stars;
 		RALVENIXGameConstants.rewardedCoinsEarned = reward;
 		RALVENIXGameConstants.isLevelRewarded = reward > 0;
@@ -129,6 +130,8 @@ public class GameManager : MonoBehaviour
 		if (UIManager.ui != null) {
 			UIManager.ui.bGameWon = won;
 			UIManager.ui.HideOnScreenUI ();
+			// The win/lose panel stands until the end screen loads.
+			UIManager.ui.levelEndPanel.SetActive (true);
 		}
 		StartCoroutine (LoadEndScreen (won ? "InterimScreen" : "GameOver"));
 	}

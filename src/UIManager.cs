@@ -135,7 +135,8 @@ public class UIManager : MonoBehaviour
 	// The revive panel's buttons: a rewarded video gives the lives back (RALVENIXAdHelper's reward), or the level is lost.
 	public void ReviveByVideo ()
 	{
-		RALVENIXAdHelper.GA_ReviveUsed = true;
+		// A revive is used only where its video is shown: not offline, nor with no video available.
+		RALVENIXAdHelper.GA_ReviveUsed = Application.internetReachability != NetworkReachability.NotReachable && IronSource.Agent.isRewardedVideoAvailable ();
 		RALVENIXAdHelper.ShowRewardedVideo ();
 	}
 
