@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -92,6 +93,98 @@ public class PlayerTests : GameTest
 		GameOver screen = Object.FindObjectOfType<GameOver> ();
 		Assert.Equal ("OOPS! YOU CRASHED!", screen.LevelStatusText.text);
 		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void AWonLessonShowsItsWinPanelAndStaysWonForTheEndScreen ()
+	{
+		Lesson ().LevelWon ();
+		StandIn.Frames (2);
+		Assert.True (Object.FindObjectOfType<LevelEnd> ().winScreen.activeSelf);
+		StandIn.Run (3);
+		Assert.Equal ("InterimScreen", ActiveScene);
+		Assert.True (RALVENIXGameConstants.Level_win_lose);
+	}
+
+	[Fact]
+	public void AnEndedLevelShowsItsPanelWhoseBackKeyOpensTheGarage ()
+	{
+		Lesson ().currentDamage = 0;
+		StandIn.Frames (2);
+		Assert.True (UIManager.ui.levelEndPanel.activeSelf && Object.FindObjectOfType<LevelEnd> ().loseScreen.activeSelf);
+		StandIn.PressKey (KeyCode.Escape);
+		StandIn.Step ();
+		Assert.Equal (new[] { "Intro", "Garage" }, LoadedScenes);
+	}
+
+	/// <summary>The garage added over scene 0 shows the car on its own camera's turntable.</summary>
+	static void AssertTheGarageShowsTheCar ()
+	{
+		StandIn.Frames (3);
+		Assert.Equal (new[] { "Intro", "Garage" }, LoadedScenes);
+		Assert.Same (Camera.main.GetComponent<MouseOrbitImproved> ().garageBaseObject, Object.FindObjectOfType<BaseGarage> ().CurrentVisibleCar.transform.parent);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void HomeOnTheLevelEndPanelShowsTheCarInTheGarage ()
+	{
+		Lesson ().LevelWon ();
+		StandIn.Frames (2);
+		Object.FindObjectOfType<LevelEnd> ().Home ();
+		AssertTheGarageShowsTheCar ();
+	}
+
+	[Fact]
+	public void HomeOnTheCarUnlockPopupOverGameOverShowsTheCarInTheGarage ()
+	{
+		Prime31.P31Prefs.setInt (RALVENIXGameConstants.KEY_COINBALANCE, 1500);
+		Lesson ().currentDamage = 0;
+		StandIn.Run (3);
+		Assert.Equal (new[] { "GameOver", "CarUnlocked" }, LoadedScenes);
+		NewCarUnlocked.instance.Home ();
+		AssertTheGarageShowsTheCar ();
+	}
+
+	[Fact]
+	public void AnOfflineReviveTapIsNoRevive ()
+	{
+		Lesson ();
+		StandIn.Reachability = NetworkReachability.NotReachable;
+		UIManager.ui.ReviveByVideo ();
+		Assert.False (RALVENIXAdHelper.GA_ReviveUsed);
+	}
+
+	[Fact]
+	public void AGreyedGiftBoxIsNotPressed ()
+	{
+		Started ();
+		Build<RewardButton> ();
+		SceneManager.LoadScene ("Rewards", LoadSceneMode.Additive);
+		StandIn.Frames (2);
+		int before = ScoreManager.GetCoinBalance ();
+		Program.Press ("OpenBox");
+		int paid = ScoreManager.GetCoinBalance ();
+		Assert.True (paid > before);
+		RewardInterface.instance.CloseCoinsWonPanel ();
+		Assert.False (RewardInterface.instance.BoxesPanel.GetComponentInChildren<RewardBox> ().BoxButton.interactable);
+		Program.Press ("OpenBox");
+		Assert.Equal (paid, ScoreManager.GetCoinBalance ());
+	}
+
+	[Fact]
+	public void SeamlessLevelManagersLoadTheTunnelAndTheRoadOnce ()
+	{
+		Program.Install ();
+		Load ("roadsigns");
+		Collider car = new GameObject ("Collider") { tag = "Car" }.AddComponent<BoxCollider> ();
+		for (int i = 0; i < 3; i++) {
+			SeamlessLevelManager zone = Placeholders.Build<SeamlessLevelManager> (null, z => z.createRoadSigns = true);
+			StandIn.Frames (2);
+			StandIn.Trigger (zone.gameObject, "OnTriggerEnter", car);
+			StandIn.Frames (2);
+		}
+		Assert.Equal (new[] { "roadsigns", "HS_TunnelPart" }, LoadedScenes);
 	}
 
 	/// <summary>The garage after the first scene's services, as the player reaches it.</summary>
