@@ -87,8 +87,6 @@ public static class Program
 		Type[] types;
 		bool level = LevelPrefixes.Any (p => name.StartsWith (p)), garage = name == "Garage" || name == "DealsCarsView";
 		// The camera that a level follows the car with comes with the level (BuildLevel): the road scene under it has none.
-		// The garage's camera, with its turntable, is the main one over whatever scene is below it.
-		if (garage) foreach (Camera other in UnityEngine.Object.FindObjectsOfType<Camera> ()) other.tag = "Untagged";
 		if (Camera.main == null && !level && !name.StartsWith ("roadsigns") || garage)
 			MainCamera (cam => {
 				if (!garage) return;
@@ -98,9 +96,11 @@ public static class Program
 				Placeholders.Fill (turntable, "curCar");
 			});
 		if (name == "Intro") foreach (Type t in Services) if (UnityEngine.Object.FindObjectOfType (t) == null) Placeholders.Build (t);
-		if (name == "GameOver") new GameObject ("GameOverCanvas").AddComponent<Canvas> ();
-		// The level-end panel that the car-unlock popup's Home hands on to: off, so it shows nothing and keeps no back key.
-		if (name == "GameOver") Placeholders.Build<LevelEnd> (null, l => l.enabled = false);
+		if (name == "GameOver") {
+			new GameObject ("GameOverCanvas").AddComponent<Canvas> ();
+			// The level-end panel that the car-unlock popup's Home hands on to: off, so it shows nothing and keeps no back key.
+			Placeholders.Build<LevelEnd> (null, l => l.enabled = false);
+		}
 		string root;
 		if (SceneRoots.TryGetValue (name, out root)) new GameObject (root);
 		if (Screens.TryGetValue (name, out types)) foreach (Type t in types) Placeholders.Build (t);
@@ -110,8 +110,10 @@ public static class Program
 		BuildParts (name);
 	}
 
+	/// <summary>A scene's own main camera, which is then Camera.main over whatever scene is below (the garage's over scene 0).</summary>
 	static void MainCamera (Action<GameObject> holds)
 	{
+		foreach (Camera other in UnityEngine.Object.FindObjectsOfType<Camera> ()) other.tag = "Untagged";
 		GameObject cam = new GameObject ("Main Camera") { tag = "MainCamera" };
 		cam.SetActive (false);
 		cam.AddComponent<Camera> ();
