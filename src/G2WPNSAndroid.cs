@@ -69,7 +69,10 @@ public class G2WPNSAndroid : MonoBehaviour
 	void OnApplicationFocus(bool focus)
 	{
 		if (!focus) {
+			// Removed first, so the handlers stay subscribed once however often focus is lost.
 			Action firebaseHandler = () => {
+				FirebaseMessaging.TokenReceived -= onRegistrationReceived;
+				FirebaseMessaging.MessageReceived -= onNotificationReceived;
 				FirebaseMessaging.TokenReceived += onRegistrationReceived;
 				FirebaseMessaging.MessageReceived += onNotificationReceived;
 			};

@@ -96,7 +96,10 @@ public class RALVENIXAdHelper : MonoBehaviour
         instance = this;
 		DontDestroyOnLoad(gameObject);
 
-        Ad_ID();
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            Ad_ID();
+        }
 
 
         if (Application.platform == RuntimePlatform.OSXEditor)

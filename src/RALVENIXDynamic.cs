@@ -53,7 +53,7 @@ public class RALVENIXDynamic : MonoBehaviour {
 				//Deserialize the WWW object to be hastable for MiniJSON
 				Hashtable jsonObj = MiniJSON.jsonDecode (req.text) as Hashtable;
 
-				Hashtable result = jsonObj ["result"] as Hashtable;
+				Hashtable result = jsonObj?["result"] as Hashtable;
 
 				if (result != null) {
 
@@ -93,8 +93,8 @@ public class RALVENIXDynamic : MonoBehaviour {
 					int tempGracePlays = RALVENIXGameConstants.Grace_plays;
 					int tempLatestVersion = RALVENIXGameConstants.updatedVersion;
 
-					// Unlike the extras keys below, this key is null-checked first, so it may be
-					// absent.
+					// This key and each extras key below may be absent; a missing one keeps its
+					// current value.
 					if (result["interstitial_timer"] != null) {
 						bool success = int.TryParse (result["interstitial_timer"].ToString().Trim(), out tempInterstitial);
 						if (success) {
@@ -117,31 +117,31 @@ public class RALVENIXDynamic : MonoBehaviour {
 						}
 
                         //F2P Prices, Unlock Levels, Start Coins (Free Drive mode)
-                        bool success1 = int.TryParse(extras["coin_pack_1"].ToString().Trim(), out tempCointPack1);                       
+                        bool success1 = int.TryParse(extras["coin_pack_1"]?.ToString().Trim(), out tempCointPack1);                       
                         if (success1)
                         {
                             RALVENIXGameConstants.CoinPack_1 = tempCointPack1;
                         }
 
-                        bool success2 = int.TryParse(extras["coin_pack_2"].ToString().Trim(), out tempCointPack2);
+                        bool success2 = int.TryParse(extras["coin_pack_2"]?.ToString().Trim(), out tempCointPack2);
                         if (success2)
                         {
                             RALVENIXGameConstants.CoinPack_2 = tempCointPack2;
                         }
 
-                        bool success3 = int.TryParse(extras["coin_pack_3"].ToString().Trim(), out tempCointPack3);
+                        bool success3 = int.TryParse(extras["coin_pack_3"]?.ToString().Trim(), out tempCointPack3);
                         if (success3)
                         {
                             RALVENIXGameConstants.CoinPack_3 = tempCointPack3;
                         }
 
-                        bool success4 = int.TryParse(extras["colorsliderunlock_coins"].ToString().Trim(), out tempUnlockPack);
+                        bool success4 = int.TryParse(extras["colorsliderunlock_coins"]?.ToString().Trim(), out tempUnlockPack);
                         if (success4)
                         {
                             RALVENIXGameConstants.colorsliderunlock_coins = tempUnlockPack;
                         }
 
-                        bool success5 = int.TryParse(extras["DefaultCoins_balance"].ToString().Trim(), out tempDefaultBalance);
+                        bool success5 = int.TryParse(extras["DefaultCoins_balance"]?.ToString().Trim(), out tempDefaultBalance);
                         if (success5)
                         {
                             // The remote value can only raise the give-away coins, never lower
@@ -152,155 +152,155 @@ public class RALVENIXDynamic : MonoBehaviour {
                             }
                         }
 
-                        bool success6 = int.TryParse(extras["RewardVideo_coins"].ToString().Trim(), out tempRewardVideoCoins);
+                        bool success6 = int.TryParse(extras["RewardVideo_coins"]?.ToString().Trim(), out tempRewardVideoCoins);
                         if (success6)
                         {
                             RALVENIXGameConstants.RewardVideo_Coins = tempRewardVideoCoins;
                         }
 
-                        bool success7 = int.TryParse(extras["UnlockFreeDrive_coins"].ToString().Trim(), out tempFreeDriveCoins);
+                        bool success7 = int.TryParse(extras["UnlockFreeDrive_coins"]?.ToString().Trim(), out tempFreeDriveCoins);
                         if (success7)
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Coins = tempFreeDriveCoins;
                         }
 
-                        bool success8 = int.TryParse(extras["UnlockChallenges_coins"].ToString().Trim(), out tempChallengesModeCoins);
+                        bool success8 = int.TryParse(extras["UnlockChallenges_coins"]?.ToString().Trim(), out tempChallengesModeCoins);
                         if (success8)
                         {
                             RALVENIXGameConstants.UnlockChallenges_Coins = tempChallengesModeCoins;
                         }
 
-                        bool success9 = int.TryParse(extras["UnlockNight_coins"].ToString().Trim(), out tempNightModeCoins);
+                        bool success9 = int.TryParse(extras["UnlockNight_coins"]?.ToString().Trim(), out tempNightModeCoins);
                         if (success9)
                         {
                             RALVENIXGameConstants.UnlockNightMode_Coins = tempNightModeCoins;
                         }
 
                         
-                        bool success10 = int.TryParse(extras["UnlockNight_Video"].ToString().Trim(), out tempNightModeVideos);
+                        bool success10 = int.TryParse(extras["UnlockNight_Video"]?.ToString().Trim(), out tempNightModeVideos);
                         if (success10)
                         {
                             RALVENIXGameConstants.UnlockNightMode_Video = tempNightModeVideos;
                         }
 
-                        bool success11 = int.TryParse(extras["UnlockChallenges_Video"].ToString().Trim(), out tempChallengesModeVideos);
+                        bool success11 = int.TryParse(extras["UnlockChallenges_Video"]?.ToString().Trim(), out tempChallengesModeVideos);
                         if (success11)
                         {
                             RALVENIXGameConstants.UnlockChallengesMode_Video = tempChallengesModeVideos;
                         }
 
-                        bool success12 = int.TryParse(extras["UnlockFreeDrive_Video"].ToString().Trim(), out tempFreeDriveVideos);
+                        bool success12 = int.TryParse(extras["UnlockFreeDrive_Video"]?.ToString().Trim(), out tempFreeDriveVideos);
                         if (success12)
                         {
                             RALVENIXGameConstants.UnlockFreeDrive_Video = tempFreeDriveVideos;
                         }
 
-                        bool success13 = int.TryParse(extras["UnlockNight_XP"].ToString().Trim(), out tempReachXPForNightMode);
+                        bool success13 = int.TryParse(extras["UnlockNight_XP"]?.ToString().Trim(), out tempReachXPForNightMode);
                         if (success13)
                         {
                             RALVENIXGameConstants.reachXPForNightMode = tempReachXPForNightMode;
                         }
 
-                        bool success14 = int.TryParse(extras["UnlockChallenges_XP"].ToString().Trim(), out tempReachXPForChallengeMode);
+                        bool success14 = int.TryParse(extras["UnlockChallenges_XP"]?.ToString().Trim(), out tempReachXPForChallengeMode);
                         if (success14)
                         {
                             RALVENIXGameConstants.reachXPForChallengeMode = tempReachXPForChallengeMode;
                         }
 
-                        bool success15 = int.TryParse(extras["UnlockFreeDrive_XP"].ToString().Trim(), out tempReachXPForFreeDriveMode);
+                        bool success15 = int.TryParse(extras["UnlockFreeDrive_XP"]?.ToString().Trim(), out tempReachXPForFreeDriveMode);
                         if (success15)
                         {
                             RALVENIXGameConstants.reachXPForFreeDriveMode = tempReachXPForFreeDriveMode;
                         }
 
-                        // Parsed with the device's current culture, so a value such as "1.5" is
-                        // read with the locale's decimal separator.
-                        bool success16 = float.TryParse(extras["XPBonusMultiplier"].ToString().Trim(), out tempXPBonusMultiplier);
+                        // Parsed with the invariant culture, so a value such as "1.5" reads the same
+                        // whatever the device's locale.
+                        bool success16 = float.TryParse(extras["XPBonusMultiplier"]?.ToString().Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tempXPBonusMultiplier);
                         if (success16)
                         {
                             RALVENIXGameConstants.XPBonusMultiplier = tempXPBonusMultiplier;
                         }
 
-                        bool success17 = float.TryParse(extras["RewardInterval"].ToString().Trim(), out tempRewardInterval);
+                        bool success17 = float.TryParse(extras["RewardInterval"]?.ToString().Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tempRewardInterval);
                         if (success17)
                         {
                             RALVENIXGameConstants.RewardInterval = tempRewardInterval;
                         }
 
-                        bool success18 = int.TryParse(extras["ColorPickerUnlockVideosCount"].ToString().Trim(), out tempColorPickerVideos);
+                        bool success18 = int.TryParse(extras["ColorPickerUnlockVideosCount"]?.ToString().Trim(), out tempColorPickerVideos);
                         if (success18)
                         {
                             RALVENIXGameConstants.ColorPickerUnlockVideosCount = tempColorPickerVideos;
                         }
 
-                        bool success19 = int.TryParse(extras["isUnlockingCarUnlockColors"].ToString().Trim(), out tempUnlockColors);
+                        bool success19 = int.TryParse(extras["isUnlockingCarUnlockColors"]?.ToString().Trim(), out tempUnlockColors);
                         if (success19)
                         {
                             RALVENIXGameConstants.isUnlockingCarUnlockColors = tempUnlockColors;
                         }
 
 
-                        bool success20 = int.TryParse(extras["RoadSignsReward_coins"].ToString().Trim(), out tempRoadSignsReward);
+                        bool success20 = int.TryParse(extras["RoadSignsReward_coins"]?.ToString().Trim(), out tempRoadSignsReward);
                         if (success20)
                         {
                             RALVENIXGameConstants.RoadSignsCoinsReward = tempRoadSignsReward;
                         }
 
-                        bool success21 = int.TryParse(extras["RoadSignsPenalty_coins"].ToString().Trim(), out tempRoadSignsPenalty);
+                        bool success21 = int.TryParse(extras["RoadSignsPenalty_coins"]?.ToString().Trim(), out tempRoadSignsPenalty);
                         if (success21)
                         {
                             RALVENIXGameConstants.RoadSignsCoinsPenalty = tempRoadSignsPenalty;
                         }
 
-                        bool success22 = int.TryParse(extras["TrafficSignalReward_coins"].ToString().Trim(), out tempTrafficSignalsReward);
+                        bool success22 = int.TryParse(extras["TrafficSignalReward_coins"]?.ToString().Trim(), out tempTrafficSignalsReward);
                         if (success22)
                         {
                             RALVENIXGameConstants.TrafficSignalsCoinsReward = tempTrafficSignalsReward;
                         }
 
-                        bool success23 = int.TryParse(extras["TrafficSignalPenalty_coins"].ToString().Trim(), out tempTrafficSignalsPenalty);
+                        bool success23 = int.TryParse(extras["TrafficSignalPenalty_coins"]?.ToString().Trim(), out tempTrafficSignalsPenalty);
                         if (success23)
                         {
                             RALVENIXGameConstants.TrafficSignalsCoinsPenalty = tempTrafficSignalsPenalty;
                         }
 
-                        bool success24 = int.TryParse(extras["BlinkersReward_coins"].ToString().Trim(), out tempBlinkersReward);
+                        bool success24 = int.TryParse(extras["BlinkersReward_coins"]?.ToString().Trim(), out tempBlinkersReward);
                         if (success24)
                         {
                             RALVENIXGameConstants.BlinkersCoinsReward = tempBlinkersReward;
                         }
 
-                        bool success25 = int.TryParse(extras["BlinkersPenalty_coins"].ToString().Trim(), out tempGBlinkersPenalty);
+                        bool success25 = int.TryParse(extras["BlinkersPenalty_coins"]?.ToString().Trim(), out tempGBlinkersPenalty);
                         if (success25)
                         {
                             RALVENIXGameConstants.BlinkersCoinsPenalty = tempGBlinkersPenalty;
                         }
 
-                        bool success26 = int.TryParse(extras["SeatBeltReward_coins"].ToString().Trim(), out tempPutSeatBeltReward);
+                        bool success26 = int.TryParse(extras["SeatBeltReward_coins"]?.ToString().Trim(), out tempPutSeatBeltReward);
                         if (success26)
                         {
                             RALVENIXGameConstants.PutSeatBeltCoinsReward = tempPutSeatBeltReward;
                         }
 
-                        bool success27 = int.TryParse(extras["SeatBeltPenalty_coins"].ToString().Trim(), out tempPutSeatBeltPenalty);
+                        bool success27 = int.TryParse(extras["SeatBeltPenalty_coins"]?.ToString().Trim(), out tempPutSeatBeltPenalty);
                         if (success27)
                         {
                             RALVENIXGameConstants.PutSeatBeltCoinsPenalty = tempPutSeatBeltPenalty;
                         }
 
-                        bool success28 = int.TryParse(extras["EngineStartReward_coins"].ToString().Trim(), out tempEngineStartReward);
+                        bool success28 = int.TryParse(extras["EngineStartReward_coins"]?.ToString().Trim(), out tempEngineStartReward);
                         if (success28)
                         {
                             RALVENIXGameConstants.EngineStartReward = tempEngineStartReward;
                         }
 
-                        bool success29 = int.TryParse(extras["InGameBanner"].ToString().Trim(), out tempInGameBannerOn);
+                        bool success29 = int.TryParse(extras["InGameBanner"]?.ToString().Trim(), out tempInGameBannerOn);
                         if (success29)
                         {
                             RALVENIXGameConstants.IsInGameBannerOn = tempInGameBannerOn;
                         }
 
-                        bool success30 = int.TryParse(extras["revive_coins"].ToString().Trim(), out tempReviveCoins);
+                        bool success30 = int.TryParse(extras["revive_coins"]?.ToString().Trim(), out tempReviveCoins);
                         if (success30)
                         {
                             RALVENIXGameConstants.revive_Coins = tempReviveCoins;
@@ -308,16 +308,16 @@ public class RALVENIXDynamic : MonoBehaviour {
 
 
                         //F2P Dynamic links
-                        string cityDrivingDynamicDataURL = extras["city_driving_dynamic_level_data_url"].ToString();
-                        // ToString never returns null here, so the URL is always assigned once the
-                        // key exists.
+                        string cityDrivingDynamicDataURL = extras["city_driving_dynamic_level_data_url"]?.ToString();
+                        // A missing key gives null and keeps the current URL; any present value,
+                        // even an empty one, replaces it.
                         if (cityDrivingDynamicDataURL != null)
                         {
                             UnityEngine.Debug.Log("cityDrivingDynamicDataURL " + cityDrivingDynamicDataURL);
                             RALVENIXGameConstants.CityDrivingDynamicLevelDataURL = cityDrivingDynamicDataURL;
                         }
 
-                        string missiondrivingDynamicDataURL = extras["mission_dynamic_level_data_url"].ToString();
+                        string missiondrivingDynamicDataURL = extras["mission_dynamic_level_data_url"]?.ToString();
                         if (missiondrivingDynamicDataURL != null)
                         {
                             UnityEngine.Debug.Log("missionDrivingDynamicDataURL " + missiondrivingDynamicDataURL);
@@ -325,7 +325,7 @@ public class RALVENIXDynamic : MonoBehaviour {
                         }
 
 
-                        string nightDynamicDataURL = extras["night_dynamic_level_data_url"].ToString();
+                        string nightDynamicDataURL = extras["night_dynamic_level_data_url"]?.ToString();
                         if (nightDynamicDataURL != null)
                         {
                             UnityEngine.Debug.Log("nightDynamicDataURL " + nightDynamicDataURL);
@@ -333,22 +333,22 @@ public class RALVENIXDynamic : MonoBehaviour {
                         }
 
 
-                        bool success32 = int.TryParse(extras["grace_plays"].ToString().Trim(), out tempGracePlays);
+                        bool success32 = int.TryParse(extras["grace_plays"]?.ToString().Trim(), out tempGracePlays);
                         if (success32)
                         {
                             RALVENIXGameConstants.Grace_plays = tempGracePlays;
                     
                         }
                         
-                        bool success33 = int.TryParse(extras["latest_version"].ToString().Trim(), out tempLatestVersion);
+                        bool success33 = int.TryParse(extras["latest_version"]?.ToString().Trim(), out tempLatestVersion);
                         if (success33)
                         {
                             RALVENIXGameConstants.updatedVersion = tempLatestVersion;
                         }
 
-                        // Same as the URLs: any present value, including an empty string, replaces
-                        // the message.
-                        string grace_message = extras["grace_message"].ToString();
+                        // Same as the URLs: a missing key keeps the message, and any present value,
+                        // including an empty string, replaces it.
+                        string grace_message = extras["grace_message"]?.ToString();
                         if (grace_message != null)
                         {
                             RALVENIXGameConstants.Grace_plays_message = grace_message;
@@ -357,21 +357,21 @@ public class RALVENIXDynamic : MonoBehaviour {
 
                         //Star and Challenge satus
                         int tempStarRespawnTime = RALVENIXGameConstants.starRespawnTime;
-                        bool success34 = int.TryParse(extras["free_drive_star_respawn_time"].ToString().Trim(), out tempStarRespawnTime);
+                        bool success34 = int.TryParse(extras["free_drive_star_respawn_time"]?.ToString().Trim(), out tempStarRespawnTime);
                         if (success34)
                         {
                             RALVENIXGameConstants.starRespawnTime = tempStarRespawnTime;
                         }
 
                         int tempStarSelfDestructTime = RALVENIXGameConstants.starSelfDestructTime;
-                        bool success35 = int.TryParse(extras["free_drive_star_self_destruct_time"].ToString().Trim(), out tempStarSelfDestructTime);
+                        bool success35 = int.TryParse(extras["free_drive_star_self_destruct_time"]?.ToString().Trim(), out tempStarSelfDestructTime);
                         if (success35)
                         {
                             RALVENIXGameConstants.starSelfDestructTime = tempStarSelfDestructTime;
                         }
 
                         int tempUnlockOnRetries = RALVENIXGameConstants.unlockOnRetries;
-                        bool success36 = int.TryParse(extras["unlock_on_retries"].ToString().Trim(), out tempUnlockOnRetries);
+                        bool success36 = int.TryParse(extras["unlock_on_retries"]?.ToString().Trim(), out tempUnlockOnRetries);
                         if (success36)
                         {
                             RALVENIXGameConstants.unlockOnRetries = tempUnlockOnRetries;
@@ -379,21 +379,21 @@ public class RALVENIXDynamic : MonoBehaviour {
 
 
                         int tempUnlockNightMode = RALVENIXGameConstants.unlockLevelForNightMode;
-                        bool success37 = int.TryParse(extras["unlock_level_for_night_mode"].ToString().Trim(), out tempUnlockNightMode);
+                        bool success37 = int.TryParse(extras["unlock_level_for_night_mode"]?.ToString().Trim(), out tempUnlockNightMode);
                         if (success37)
                         {
                             RALVENIXGameConstants.unlockLevelForNightMode = tempUnlockNightMode;
                         }
 
                         int tempUnlockChallengeMode = RALVENIXGameConstants.unlockLevelForChallengeMode;
-                        bool success38 = int.TryParse(extras["unlock_level_for_challenges_mode"].ToString().Trim(), out tempUnlockChallengeMode);
+                        bool success38 = int.TryParse(extras["unlock_level_for_challenges_mode"]?.ToString().Trim(), out tempUnlockChallengeMode);
                         if (success38)
                         {
                             RALVENIXGameConstants.unlockLevelForChallengeMode = tempUnlockChallengeMode;
                         }
 
                         int tempUnlockFreeDrive = RALVENIXGameConstants.unlockLevelForFreeDriveMode;
-                        bool success39 = int.TryParse(extras["unlock_level_for_freedrive_mode"].ToString().Trim(), out tempUnlockFreeDrive);
+                        bool success39 = int.TryParse(extras["unlock_level_for_freedrive_mode"]?.ToString().Trim(), out tempUnlockFreeDrive);
                         if (success39)
                         {
                             RALVENIXGameConstants.unlockLevelForFreeDriveMode = tempUnlockFreeDrive;
@@ -401,14 +401,14 @@ public class RALVENIXDynamic : MonoBehaviour {
 
 
                         int tempStartCoins = RALVENIXGameConstants.freeDriveStartCoins;
-                        bool success40 = int.TryParse(extras["freedrive_start_coins"].ToString().Trim(), out tempStartCoins);
+                        bool success40 = int.TryParse(extras["freedrive_start_coins"]?.ToString().Trim(), out tempStartCoins);
                         if (success40)
                         {
                             RALVENIXGameConstants.freeDriveStartCoins = tempStartCoins;
                         }
 
                         int tempendCoins = RALVENIXGameConstants.freeDriveEndCoins;
-                        bool success41 = int.TryParse(extras["freedrive_end_coins"].ToString().Trim(), out tempendCoins);
+                        bool success41 = int.TryParse(extras["freedrive_end_coins"]?.ToString().Trim(), out tempendCoins);
                         if (success41)
                         {
                             RALVENIXGameConstants.freeDriveEndCoins = tempendCoins;
@@ -423,12 +423,12 @@ public class RALVENIXDynamic : MonoBehaviour {
 					if (prizes != null)
 					{
 						Hashtable dRewards = prizes ["dailyrewards"] as Hashtable;
-						// Sized to the local reward table, so the server must supply day1 through
-						// dayN for exactly that many days; a missing day stops the coroutine.
-						string[] drewards = new string[RALVENIXGameConstants.dailyRewards.Length];
+						// Starts from the local reward table, so a day (or the table) the server
+						// leaves out keeps its local value.
+						string[] drewards = (string[])RALVENIXGameConstants.dailyRewards.Clone();
 						for(int i = 0; i < RALVENIXGameConstants.dailyRewards.Length; i++)
 						{
-							string tempdailyrewards = dRewards ["day" + (i + 1)].ToString();
+							string tempdailyrewards = dRewards?["day" + (i + 1)]?.ToString();
 							if (tempdailyrewards != null) 
 							{
 								drewards [i] = tempdailyrewards;
@@ -441,10 +441,10 @@ public class RALVENIXDynamic : MonoBehaviour {
 
 						// Alternate Daily Rewards
 						Hashtable dRewardsAlternate = prizes ["dailyrewards_alternate"] as Hashtable;
-						string[] drewardsAlternate = new string[RALVENIXGameConstants.dailyRewards_alternate.Length];
+						string[] drewardsAlternate = (string[])RALVENIXGameConstants.dailyRewards_alternate.Clone();
 						for (int i = 0; i < RALVENIXGameConstants.dailyRewards_alternate.Length; i++)
 						{
-							string tempdailyrewardsAlternate = dRewardsAlternate["day" + (i + 1)].ToString();
+							string tempdailyrewardsAlternate = dRewardsAlternate?["day" + (i + 1)]?.ToString();
 							if (tempdailyrewardsAlternate != null)
 							{
 								drewardsAlternate[i] = tempdailyrewardsAlternate;
@@ -478,6 +478,7 @@ public class RALVENIXDynamic : MonoBehaviour {
 			} else {
 				Debug.Log (req.error);
 			}
+			req.Dispose ();
 		}
 	}
 

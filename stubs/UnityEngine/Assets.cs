@@ -236,11 +236,15 @@ namespace UnityEngine
 		public void Dispose () { }
 	}
 
-	/// <summary>The Android device: a class or object answers from StandIn.Device ("class.member" or "member"); an unknown member answers its default.</summary>
+	/// <summary>The Android device: a class or object answers from StandIn.Device ("class.member" or "member"); an unknown member answers its default. Off Android there is no Java bridge, and creating one throws.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public string className { get; private set; }
-		public AndroidJavaObject (string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject (string className, params object[] args)
+		{
+			if (Application.platform != RuntimePlatform.Android) throw new Exception ("AndroidJavaObject is not supported on " + Application.platform);
+			this.className = className;
+		}
 		static T Answer<T> (string cls, string member, object[] args)
 		{
 			object v;

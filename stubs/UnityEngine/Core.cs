@@ -52,7 +52,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, IPhonePlayer = 8, Android = 11 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -69,7 +69,7 @@ namespace UnityEngine
 			try { logMessageReceived (text, stack, type); } finally { inLogCallback = false; }
 		}
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static RuntimePlatform platform { get { return StandIn.Platform; } }
 		public static NetworkReachability internetReachability { get { return StandIn.Reachability; } }
 		public static string persistentDataPath { get { return StandIn.DataPath; } }
 		public static int targetFrameRate = -1;

@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception> ();
 		public static bool QuitCalled;
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static string DataPath;
 		/// <summary>Answers of the Android device stand-in: "class.member" (or "member") to a value.</summary>
 		public static readonly Dictionary<string, object> Device = new Dictionary<string, object> ();
@@ -49,7 +50,7 @@ namespace UnityEngine
 			Log.Clear (); OpenedUrls.Clear (); Exceptions.Clear (); Device.Clear ();
 			keysQueued.Clear (); keysDown.Clear (); mouseHeld = mouseWasHeld = false;
 			QuitCalled = false; Frame = 0; Echo = false;
-			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; Platform = RuntimePlatform.Android;
 			Time.Reset (); Random.Reset (); PlayerPrefs.Reload (); Resources.Reset ();
 			Application.ResetEvents (); Screen.Reset ();
 			SceneManager.Reset ();

@@ -24,6 +24,16 @@ public class AdsTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void InTheMacEditorTheAdvertisingIdIsTheTestOneAndIronSourceStarts ()
+	{
+		StandIn.Platform = RuntimePlatform.OSXEditor;
+		StartAds ();
+		Assert.Equal ("macbook", RALVENIXAdHelper.advertisingID);
+		Assert.Equal ("macbook", IronSource.userId);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
 	[Theory]
 	[InlineData ("NoAdsPurchased")]
 	[InlineData ("ComboPurchased")]

@@ -131,6 +131,54 @@ public class RemoteDataTests : GameTest, IDisposable
 		Assert.Empty (StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void AMissingExtrasKeyKeepsItsDefaultAndTheRestStillLoads ()
+	{
+		string before = RALVENIXGameConstants.CityDrivingDynamicLevelDataURL;
+		server.Put ("dynamic_data.json", Config ().Replace ("\"coin_pack_2\":\"7000\",", "").Replace ("\"city_driving_dynamic_level_data_url\":\"" + server.Url + "city.json\",", ""));
+		Placeholders.Build<RALVENIXDynamic> ();
+		StandIn.Frames (10);
+		Assert.Equal (2500, RALVENIXGameConstants.CoinPack_1);
+		Assert.Equal (6000, RALVENIXGameConstants.CoinPack_2);
+		Assert.Equal (before, RALVENIXGameConstants.CityDrivingDynamicLevelDataURL);
+		Assert.Equal (60, RALVENIXGameConstants.freeDriveEndCoins);
+		Assert.Equal ("70", PlayerPrefsX.GetStringArray ("DailyRewards") [6]);
+		Assert.Equal ("CAR:Hummer_H3", RALVENIXGameConstants.interimScreenUpsellOrder [0]);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void DecimalsAreReadTheSameWhateverTheDeviceLocale ()
+	{
+		System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone ();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo.CurrentCulture = comma;
+		try {
+			server.Put ("dynamic_data.json", Config (new Dictionary<string, string> { ["RewardInterval"] = "0.5" }));
+			Placeholders.Build<RALVENIXDynamic> ();
+			StandIn.Frames (10);
+		} finally { System.Globalization.CultureInfo.CurrentCulture = was; }
+		Assert.Equal (2.5f, RALVENIXGameConstants.XPBonusMultiplier);
+		Assert.Equal (0.5f, RALVENIXGameConstants.RewardInterval);
+	}
+
+	[Fact]
+	public void DailyRewardsTheServerLeavesOutKeepTheLocalValues ()
+	{
+		string config = Config ();
+		config = config.Replace (",\"day7\":\"70\"", "");
+		config = config.Substring (0, config.IndexOf (",\"dailyrewards_alternate\"")) + config.Substring (config.IndexOf ("}", config.IndexOf ("\"dailyrewards_alternate\"")) + 1);
+		server.Put ("dynamic_data.json", config);
+		Placeholders.Build<RALVENIXDynamic> ();
+		StandIn.Frames (10);
+		Assert.Equal (new[] { "10", "20", "30", "40", "50", "60", "1000" }, PlayerPrefsX.GetStringArray ("DailyRewards"));
+		Assert.Equal (RALVENIXGameConstants.dailyRewards_alternate, PlayerPrefsX.GetStringArray ("DailyRewardsAlternate"));
+		Assert.Equal ("IAP:mustHave", RALVENIXGameConstants.interimScreenUpsellOrder [6]);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
 	[Theory]
 	[InlineData (true)]
 	[InlineData (false)]

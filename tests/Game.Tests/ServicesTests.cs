@@ -86,6 +86,21 @@ public class ServicesTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void APushMessageIsHandledOnceAfterFocusWasLostTwiceAndNotAfterDisable ()
+	{
+		Placeholders.Build<DateMaster> ();
+		G2WPNSAndroid pns = Placeholders.Build<G2WPNSAndroid> ();
+		Firebase ();
+		StandIn.Send (pns, "OnApplicationFocus", false);
+		StandIn.Send (pns, "OnApplicationFocus", false);
+		FirebaseMessaging.DeliverMessage (new Dictionary<string, string> (), true);
+		Assert.Equal (2, StandIn.Log.Count (l => l.StartsWith ("[Log] JSONDict")));
+		pns.gameObject.SetActive (false);
+		FirebaseMessaging.DeliverMessage (new Dictionary<string, string> (), true);
+		Assert.Equal (2, StandIn.Log.Count (l => l.StartsWith ("[Log] JSONDict")));
+	}
+
 	// ---- GAHelper
 
 	[Fact]
