@@ -234,6 +234,7 @@ public class DynamicAlsoPlay : MonoBehaviour
                 // tiles.
                 clickURL01 = promoNo_1["click_url"].ToString();
                 promo01 = promoNo_1["campaign"].ToString();
+                ImageURL01 = imgUrl01;
 
                 // Save URL in player prefs for persistance
                 PlayerPrefs.SetString(string.Format(IMAGE_URL_FORMAT, "1"), imgUrl01);
@@ -259,6 +260,7 @@ public class DynamicAlsoPlay : MonoBehaviour
 
                 clickURL02 = promoNo_2["click_url"].ToString();
                 promo02 = promoNo_2["campaign"].ToString();
+                ImageURL02 = imgUrl02;
 
                 // Save URL in player prefs for persistance
                 PlayerPrefs.SetString(string.Format(IMAGE_URL_FORMAT, "2"), imgUrl02);
@@ -284,6 +286,7 @@ public class DynamicAlsoPlay : MonoBehaviour
 
                 clickURL03 = promoNo_3["click_url"].ToString();
                 promo03 = promoNo_3["campaign"].ToString();
+                ImageURL03 = imgUrl03;
 
                 // Save URL in player prefs for persistance
                 PlayerPrefs.SetString(string.Format(IMAGE_URL_FORMAT, "3"), imgUrl03);
@@ -309,6 +312,7 @@ public class DynamicAlsoPlay : MonoBehaviour
 
                 clickURL04 = promoNo_4["click_url"].ToString();
                 promo04 = promoNo_4["campaign"].ToString();
+                ImageURL04 = imgUrl04;
 
                 // Save URL in player prefs for persistance
                 PlayerPrefs.SetString(string.Format(IMAGE_URL_FORMAT, "4"), imgUrl04);
@@ -334,6 +338,7 @@ public class DynamicAlsoPlay : MonoBehaviour
 
                 clickURL05 = promoNo_5["click_url"].ToString();
                 promo05 = promoNo_5["campaign"].ToString();
+                ImageURL05 = imgUrl05;
 
                 // Save URL in player prefs for persistance
                 PlayerPrefs.SetString(string.Format(IMAGE_URL_FORMAT, "5"), imgUrl05);
@@ -359,6 +364,7 @@ public class DynamicAlsoPlay : MonoBehaviour
 
                 clickURL06 = promoNo_6["click_url"].ToString();
                 promo06 = promoNo_6["campaign"].ToString();
+                ImageURL06 = imgUrl06;
 
                 // Save URL in player prefs for persistance
                 PlayerPrefs.SetString(string.Format(IMAGE_URL_FORMAT, "6"), imgUrl06);

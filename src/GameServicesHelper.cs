@@ -30,6 +30,9 @@ public class GameServicesHelper : MonoBehaviour
 			shouldShowAchievement = achSignal;
 			if (!PlayGameServices.isSignedIn ()) {
 				PlayGameServices.authenticate ();
+			} else {
+				// Already signed in: no event will come, so the success handler runs now.
+				authenticationSucceededEvent (string.Empty);
 			}
 
 		}
@@ -127,11 +130,12 @@ public class GameServicesHelper : MonoBehaviour
 			PlayerPrefs.SetInt(key:"StopAutoSignIn", 1);
 		}
 
-		// Cleanup the sign in failed handler
+		// Cleanup the sign in failed/succeeded handler
+		GPGManager.authenticationSucceededEvent -= authenticationSucceededEvent;
 		GPGManager.authenticationFailedEvent -= authenticationFailedEvent;
-		EtceteraAndroidManager.alertButtonClickedEvent += SignInHandler;
 			if(error.Contains("SERVICE_VERSION_UPDATE_REQUIRED"))
 		{
+				EtceteraAndroidManager.alertButtonClickedEvent += SignInHandler;
 				EventManager.PopupEvent(true, "Update Google Play Services", "Unfortunately your Google Play Services App is not updated. Please update it with the latest version and restart the game.");
 		}
 	}

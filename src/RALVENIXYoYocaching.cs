@@ -80,7 +80,7 @@ public class RALVENIXYoYocaching : MonoBehaviour {
 			if(req.error==null)
 			{
 				Hashtable reqData = (Hashtable)MiniJSON.jsonDecode(req.text);
-				var result = reqData["result"] as Hashtable;
+				var result = reqData?["result"] as Hashtable;
 				if(result!=null)
 				{
 					var yoyo = result["ingame_multi_promo"] as Hashtable;

@@ -66,11 +66,12 @@ public class RewardSystem : MonoBehaviour
             {
                 // Each failure retries recursively until maxRetries. After that it falls back to
                 // device time with zero offset, but still marks itself initialised so any waiters
-                // can carry on.
+                // can carry on. The count starts again after each fetch that ends.
                 if (connectrionRetries < maxRetries)
                 {
                     connectrionRetries++;
                     Debug.LogError("Error Loading World Clock. Retrying connection " + connectrionRetries);
+                    www.Dispose();
                     // The retry runs as a nested coroutine; yield break stops this call from
                     // carrying on with the failed response.
                     yield return StartCoroutine(InitializeDate());
@@ -78,6 +79,7 @@ public class RewardSystem : MonoBehaviour
                 }
                 else
                 {
+                    connectrionRetries = 0;
                     isErrorConnect = true;
                     Debug.LogError("Error Loading World Clock:" + www.error);
                     errorMessage = www.error;
@@ -88,6 +90,7 @@ public class RewardSystem : MonoBehaviour
             }
             else
             {
+                connectrionRetries = 0;
                 string response = www.text;
                 worldClock = JsonUtility.FromJson<WorldClock>(response);
                 string _wordClockDateTime = worldClock.currentDateTime;
@@ -104,7 +107,7 @@ public class RewardSystem : MonoBehaviour
                 Debug.Log("World Clock Time: " + actualDateTime);               
                 isInitialized = true;
             }
-
+            www.Dispose();
         }
         else
         {

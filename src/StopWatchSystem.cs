@@ -48,10 +48,10 @@ public class StopWatchSystem : MonoBehaviour
     {
         //Stop current running stop watch
         var td = W.Elapsed;
-        // TimeSpan.Seconds is only the seconds component (0–59), so 75 s logs 15.
+        // Whole seconds of the total, so 75 s logs 75.
         W.Stop();
         //will print the stopwatch elapsed time
-        print("LoadTime:" + td.Seconds);
+        print("LoadTime:" + (int)td.TotalSeconds);
     }
     #endregion
 }
