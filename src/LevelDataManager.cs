@@ -227,8 +227,8 @@ public class LevelDataManager : MonoBehaviour
 	IEnumerator StartLevelDelayed (int level, string _scenarios)
 	{
 		yield return new WaitForSeconds (0.01f);
-		// The backdrop loads async while the level loads additively straight after.
-		Application.LoadLevelAsync (_scenarios);
+		// The level is added once the backdrop's async load has replaced the scenes, so that load cannot unload it.
+		yield return Application.LoadLevelAsync (_scenarios);
 		Application.LoadLevelAdditive (level);
 	}
 }

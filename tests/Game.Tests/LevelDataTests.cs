@@ -66,6 +66,16 @@ public class LevelDataTests : GameTest
 	}
 
 	[Fact]
+	public void StartNextLevelKeepsTheLevelOverItsRoad ()
+	{
+		SceneManager.BuildScenes = new List<string> { "Intro", "GameOver", "roadsigns", "roadsigns_dusk", "Level_1_4" };
+		Manager ().StartNextLevel (4);
+		StandIn.Run (0.2f);
+		Assert.Contains (ActiveScene, new[] { "roadsigns", "roadsigns_dusk" });
+		Assert.True (Loaded ("Level_1_4"));
+	}
+
+	[Fact]
 	public void ASecondManagerGoesAway ()
 	{
 		LevelDataManager m = Manager ();
