@@ -47,8 +47,8 @@ public class SeamlessLevelManager : MonoBehaviour
                 GameConstants.constants.playerVelocity = col.transform.parent.parent.GetComponent<Rigidbody>().velocity;
 
                 // The async load replaces the scene, and build index 140 is then loaded additively
-                // on top of it.
-                Application.LoadLevelAsync("cityday"); Application.LoadLevelAdditive(140);
+                // on top of it: async too, so it queues behind that load and is not unloaded by it.
+                Application.LoadLevelAsync("cityday"); Application.LoadLevelAdditiveAsync(140);
 
                 return;
             }

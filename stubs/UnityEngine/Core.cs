@@ -84,6 +84,7 @@ namespace UnityEngine
 		public static void LoadLevelAdditive (string name) { SceneManager.LoadScene (name, LoadSceneMode.Additive); }
 		public static void LoadLevelAdditive (int index) { SceneManager.LoadScene (index, LoadSceneMode.Additive); }
 		public static AsyncOperation LoadLevelAdditiveAsync (string name) { return SceneManager.LoadSceneAsync (name, LoadSceneMode.Additive); }
+		public static AsyncOperation LoadLevelAdditiveAsync (int index) { return SceneManager.LoadSceneAsync (index, LoadSceneMode.Additive); }
 	}
 
 	/// <summary>A key/value store kept in a file under persistentDataPath, read at start and written on Save.</summary>

@@ -69,6 +69,7 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene (string name, LoadSceneMode mode) { Queue (name, mode, null, false); }
 		public static AsyncOperation LoadSceneAsync (string name) { return LoadSceneAsync (name, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync (int index) { return LoadSceneAsync (NameOf (index), LoadSceneMode.Single); }
+		public static AsyncOperation LoadSceneAsync (int index, LoadSceneMode mode) { return LoadSceneAsync (NameOf (index), mode); }
 		public static AsyncOperation LoadSceneAsync (string name, LoadSceneMode mode)
 		{
 			AsyncOperation op = new AsyncOperation ();

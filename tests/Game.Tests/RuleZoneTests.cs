@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -310,6 +311,25 @@ public class RuleZoneTests : GameTest
 		Assert.Equal (passedDetector, UI.instructorFace.sprite == UI.angryFace);
 	}
 
+	[Fact]
+	public void RedLightReenteredAfterItsPenaltyCostsNoMore ()
+	{
+		Collider car = Level ();
+		TrafficDetector light = Zone<TrafficDetector> ();
+		TrafficDetector detector = Zone<TrafficDetector> ();
+		detector.detect = true;
+		detector.detector = light.gameObject;
+		StandIn.Step ();
+		Send (detector, "OnTriggerEnter", car);
+		Send (light, "OnTriggerEnter", car);
+		Send (light, "OnTriggerEnter", car);
+		Assert.Equal (1, RALVENIXGameConstants.noOfRulesNotFollowed);
+		Assert.Equal (1, GameConstants.signaldemage);
+		Send (detector, "OnTriggerEnter", car);
+		Send (light, "OnTriggerEnter", car);
+		Assert.Equal (2, GameConstants.signaldemage);
+	}
+
 	// Four arms round a crossing, in turn: an arm's right is the next one, straight the one after, left the last.
 	[Theory]
 	[InlineData (3, true, false, true)]
@@ -504,6 +524,22 @@ public class RuleZoneTests : GameTest
 	}
 
 	[Fact]
+	public void FadeZoneKeepsTheSceneItAddsOverTheCity ()
+	{
+		SceneManager.BuildScenes = Program.SceneList ();
+		Collider car = Level ();
+		new GameObject ("Main Camera") { tag = "MainCamera" }.AddComponent<Camera> ();
+		SeamlessLevelManager fade = Zone<SeamlessLevelManager> ();
+		fade.isFade = true;
+		// Physics sends the trigger within a frame, as a coroutine resumes.
+		IEnumerator Enter () { yield return null; Send (fade, "OnTriggerEnter", car); }
+		fade.StartCoroutine (Enter ());
+		StandIn.Frames (3);
+		Assert.Equal ("cityday", ActiveScene);
+		Assert.True (Loaded (SceneManager.BuildScenes [140]));
+	}
+
+	[Fact]
 	public void GateZoneTogglesItsGates ()
 	{
 		Collider car = Level ();
@@ -607,6 +643,18 @@ public class RuleZoneTests : GameTest
 		StandIn.Run (1.9f);
 		Assert.True (tick.gameObject.activeSelf);
 		StandIn.Run (0.2f);
+		Assert.False (tick.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TickMarkShowsAgainAfterItHid ()
+	{
+		TickmarkScript tick = Build<TickmarkScript> ();
+		tick.showTickMark ();
+		StandIn.Run (2.1f);
+		tick.showTickMark ();
+		Assert.True (tick.gameObject.activeSelf);
+		StandIn.Run (2.1f);
 		Assert.False (tick.gameObject.activeSelf);
 	}
 
