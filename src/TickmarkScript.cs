@@ -11,7 +11,8 @@ public class TickmarkScript : MonoBehaviour
 	public void showTickMark()
 	{
 		// Shows this object for 2 seconds. Overlapping calls each hide it when their own timer
-		// ends.
+		// ends. It is shown first, as a coroutine cannot start on a hidden object.
+		base.gameObject.SetActive(true);
 		base.StartCoroutine("show");
 	}
 
