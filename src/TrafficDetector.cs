@@ -70,6 +70,8 @@ public class TrafficDetector : MonoBehaviour
 				UIManager.ui.ShowNotificationPanel(this.msg, false);
 				UIManager.ui.instructorFace.sprite = UIManager.ui.angryFace;
 				this.causedDamage = true;
+				// The penalty uses up this red: a re-entry is charged only after the detector marks it again.
+				this.isRed = false;
 				UIManager.ui.UpdateDamage();
 				// Same game-over rule as the other penalties: zero lives ends the game unless
 				// revive is on.
