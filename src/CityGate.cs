@@ -31,7 +31,7 @@ public class CityGate : MonoBehaviour {
 			}
 			else
 			{
-				msg1 = texts[Random.Range(0,1)];
+				msg1 = texts[Random.Range(0, texts.Length)];
 				msg2 = "Careful! You’re down to last life.";
 			}
 		}

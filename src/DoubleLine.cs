@@ -25,7 +25,7 @@ public class DoubleLine : MonoBehaviour {
             }
             else
             {
-                msg1 = texts[Random.Range(0, 1)];
+                msg1 = texts[Random.Range(0, texts.Length)];
                 msg2 = "Double line crossed!";
             }
         }
