@@ -61,12 +61,11 @@ public class OneWay : MonoBehaviour {
 		// every entry.
 		if (col.gameObject.tag == "Car" && !isTriggered && !isTrigger && !rewarded) 
 		{
+			if (GameManager.gameManager == null)return;
 			CustomPlayerController cc = GameManager.gameManager.myCar.GetComponent<CustomPlayerController> ();
 			if(!isTurnRestriction)
 			rewarded = true;
 			if (!isTurnRestriction || myTurnDetector.isActive) GameManager.gameManager.ignoredRule = true;
-			// Runs after gameManager has already been used two lines earlier.
-			if (GameManager.gameManager == null)return;
 			if (!isTurnRestriction) 
 			{
 				Damage ();	
@@ -81,8 +80,8 @@ public class OneWay : MonoBehaviour {
 			}
 			if (!isTurnRestriction || myTurnDetector.isActive) GameConstants.signaldemage++;
 			print ("taking signal damage");
-			// Marks the player controller even when a turn restriction did not charge.
-			cc.noDamage = true;		
+			// Marks the player controller only when a charge was made.
+			if (!isTurnRestriction || myTurnDetector.isActive) cc.noDamage = true;		
 		}
 
 
