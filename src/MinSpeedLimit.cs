@@ -42,8 +42,9 @@ public class MinSpeedLimit : MonoBehaviour {
                 msg2 = "Careful! You’re down to last life.";
             }
         }
-        // Assumes gameManager exists here, although the block above checks it for null.
-        car = GameManager.gameManager.myCar;
+        // Without a game manager the car stays null and the trigger looks it up.
+        if (GameManager.gameManager != null)
+            car = GameManager.gameManager.myCar;
     }
 
     // Update is called once per frame

@@ -40,8 +40,9 @@ public class SpeedLimits : MonoBehaviour {
                 msg2 = "Careful! You’re down to last life.";
             }
         }
-        // Assumes gameManager exists here, unlike the null check above.
-        car = GameManager.gameManager.myCar;
+        // Without a game manager the car stays null and the trigger looks it up.
+        if (GameManager.gameManager != null)
+            car = GameManager.gameManager.myCar;
     }
 
     // Update is called once per frame
