@@ -27,7 +27,7 @@ public class ParkCheck : MonoBehaviour
 			{
 				base.StartCoroutine(this.mp.fullParked());
 				base.StopCoroutine("CheckVelo");
-				base.StartCoroutine(this.CheckVelo(this.r));
+				base.StartCoroutine("CheckVelo", this.r);
 			}
 			else if (this.mp.checks == 1 && this.mp._checkpoint)
 			{
@@ -67,7 +67,7 @@ public class ParkCheck : MonoBehaviour
 				this.mp.noVelo = true;
 			}
 			yield return new WaitForSeconds(0.1f);
-			base.StartCoroutine(this.CheckVelo(r));
+			base.StartCoroutine("CheckVelo", r);
 		}
 		yield break;
 	}
