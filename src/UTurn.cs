@@ -66,9 +66,8 @@ public class UTurn : MonoBehaviour
             GameConstants.signaldemage++;
             GameManager.gameManager.notificationTime = 5;
 
-            // The second test reads maxDamage, not currentDamage, so with a max of 4 the milder
-            // message shows on every hit.
-            if (GameManager.gameManager.currentDamage == 3 || GameManager.gameManager.maxDamage == 4)
+            // With 3 or 4 lives left (a max of 4), the milder message shows.
+            if (GameManager.gameManager.currentDamage == 3 || GameManager.gameManager.currentDamage == 4)
             {
                 UIManager.ui.ShowNotificationPanel(msg1, false);
                 UIManager.ui.instructorFace.sprite = UIManager.ui.happyFace;
