@@ -34,7 +34,7 @@ public class Blinkers : MonoBehaviour {
 			otherBlinker.StopBlinker();
 			otherBlinker.CancelInvoke("StopBlinker");
 			otherBlinker.blinkerOn = false;
-			blinkerOn = false;
+			blinkerOn = true;
 			// The indicator switches itself off after eight seconds unless toggled off sooner.
 			Invoke("StopBlinker",8f);
 
@@ -58,7 +58,7 @@ public class Blinkers : MonoBehaviour {
 			print ("Blinker On else");
 			myChild.SetActive (false);
 			CancelInvoke("StopBlinker");
-			blinkerOn = true;
+			blinkerOn = false;
 			if(myType == BlinkerType.Right)
 			{
                 myCar.StartRightBlinker(false);
