@@ -57,14 +57,13 @@ public class NightTutorial : MonoBehaviour
 	}
 
     /// <summary>
-    /// The pivot is computed in pixels (half width and height), while Sprite.Create expects a
-    /// normalised pivot. Example: a 256x128 texture gives a pivot of (128, 64). A missing resource
-    /// leaves tex null, so the width read throws.
+    /// The pivot is the sprite's centre, given normalised as Sprite.Create expects. A missing
+    /// resource leaves tex null, so the width read throws.
     /// </summary>
     public Sprite GetSpriteFromResources(string name)
     {
         Texture2D tex = Resources.Load(name) as Texture2D;
-        Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(tex.width / 2, tex.height / 2), 100.0f);
+        Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f), 100.0f);
         return sprite;
     }
 
