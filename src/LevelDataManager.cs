@@ -144,9 +144,8 @@ public class LevelDataManager : MonoBehaviour
 	
 	IEnumerator StartSceneCo (string levelno)
 	{
-		// Integer Random.Range excludes 1, so this is always 0 and career levels always get the
-		// day backdrop.
-		int tempRandomLevel = Random.Range (0, 1);
+		// Returns 0 or 1: career levels after 15 get the day or dusk backdrop, half the time each.
+		int tempRandomLevel = Random.Range (0, 2);
 		yield return new WaitForSeconds (0.1f);
 		if (RALVENIXGameConstants.gameMode == GameMode.CAREERMODE) {
 			if (levelno == "1" || levelno == "2" || levelno == "3" || levelno == "4" || levelno == "5" || levelno == "6" || levelno == "7" || levelno == "8" || levelno == "9" || levelno == "10" || levelno == "11" || levelno == "12" || levelno == "13" || levelno == "14" || levelno == "15") {
