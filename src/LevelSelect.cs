@@ -84,8 +84,8 @@ public class LevelSelect : MonoBehaviour
 	private Sprite GetSpriteFromResources(string name)
 	{
 		Texture2D texture					= Resources.Load(name) as Texture2D;
-		// Pivot is given in pixels, half the width and height.
-		Sprite sprite						= Sprite.Create(texture, new Rect(0,0,texture.width,texture.height), new Vector2 (texture.width/2, texture.height/2), 100.0f);
+		// Pivot is given as a 0..1 fraction of the rect: the centre.
+		Sprite sprite						= Sprite.Create(texture, new Rect(0,0,texture.width,texture.height), new Vector2 (0.5f, 0.5f), 100.0f);
 		return sprite;
 	}
 
@@ -226,7 +226,8 @@ public class LevelSelect : MonoBehaviour
 	{
 		SceneManager.LoadScene("Loading", LoadSceneMode.Additive);
 		RALVENIXGameConstants.gameState						= GameStates.GAME_PLAY;
-		// Uses tempLevelNo, which this class never assigns.
+		// The level last started, kept in DirectLevel_FromCarUnlock across scene loads.
+		tempLevelNo											= RALVENIXGameConstants.DirectLevel_FromCarUnlock;
 		StartCoroutine ("StartSceneCo",tempLevelNo);
 	}
 
@@ -310,7 +311,7 @@ public class LevelSelect : MonoBehaviour
 				SceneManager.LoadScene ("LevelSelect_fog");
 				break;
 			case 5:
-				GAHelper.LogEvent("Select Fog", "Tapped");
+				GAHelper.LogEvent("Select Snow", "Tapped");
 				SceneManager.LoadScene ("LevelSelect_snow");
 				break;
 			}

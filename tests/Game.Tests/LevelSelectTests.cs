@@ -51,6 +51,16 @@ public class LevelSelectTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void TheCarUnlockedPanelStartsTheLevelLastStarted ()
+	{
+		RALVENIXGameConstants.DirectLevel_FromCarUnlock = "Level_1_2";
+		Screen ().LevelCarUnlockedPanelPopup ();
+		StandIn.Run (0.12f);
+		Assert.Equal ("Level_1_2", LoadedScenes [1]);
+		Assert.Empty (StandIn.Exceptions);
+	}
+
 	[Theory]
 	[InlineData (4, false, false, true)]
 	[InlineData (4, false, true, false)]
