@@ -122,6 +122,13 @@ public class RALVENIXBackButtonHelper : MonoBehaviour {
                                 RALVENIXGameConstants.DailyRewardOpen = false;
                                 Debug.Log("DAILY REWARD UNLOAD 1");
                             }
+                            else if (RALVENIXGameConstants.isRewardedScreenOpen || RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift)
+                            {
+                                // The rewarded screen shown by a DailyRewardButton is closed before leaving.
+                                RALVENIXGameConstants.isRewardedScreenOpen = RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift = false;
+                                if (FindObjectOfType<NiobiumStudios.DailyRewardsInterface>() != null)
+                                    FindObjectOfType<NiobiumStudios.DailyRewardsInterface>().canvas.gameObject.SetActive(false);
+                            }
                             else
                             {
                                 RALVENIXGameConstants.gameState = GameStates.CHAPTER_SELECT;

@@ -140,6 +140,22 @@ public class BackButtonTests : ScreenTest
 	}
 
 	[Fact]
+	public void TheRewardedScreenClosesBeforeLevelSelectIsLeft ()
+	{
+		On ("LevelSelect");
+		Canvas rewards = DailyRewardsCanvas ();
+		rewards.gameObject.SetActive (true);
+		RALVENIXGameConstants.isRewardedScreenOpen = RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift = true;
+
+		Back ();
+		Assert.False (rewards.gameObject.activeSelf);
+		Assert.Equal ("LevelSelect", ActiveScene);
+
+		Back ();
+		Assert.Equal ("ChapterSelect", ActiveScene);
+	}
+
+	[Fact]
 	public void GameOverClosesTheFeedbackPanelThenTheCarUnlockPopup ()
 	{
 		On ("GameOver");
