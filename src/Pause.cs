@@ -56,7 +56,7 @@ public class Pause : MonoBehaviour {
 			} else {
 				musicButton.image.sprite = audioOnButton;
 			}
-			if (PlayerPrefs.GetInt ("SFX_STATE") == 0) {
+			if (PlayerPrefs.GetInt ("SFX_STATE", 1) == 0) {
 				sfxButton.image.sprite = audioMuteButton;
 			} else {
 				sfxButton.image.sprite = audioOnButton;
@@ -599,10 +599,10 @@ public class Pause : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A missing key reads as 0 here, so the first tap stores 1.
+	/// A missing key reads as on (1), as ControlMusic reads it, so the first tap mutes.
 	/// </summary>
 	public void toggleMusic(){
-		if (PlayerPrefs.GetInt ("MUSIC_STATE") == 0) {
+		if (PlayerPrefs.GetInt ("MUSIC_STATE", 1) == 0) {
 			GAHelper.LogEvent ("Music - Off", "Tapped");
 			PlayerPrefs.SetInt ("MUSIC_STATE", 1);
 			PlayerPrefs.Save ();
@@ -623,7 +623,7 @@ public class Pause : MonoBehaviour {
 	}
 
 	public void toggleSFX(){
-		if (PlayerPrefs.GetInt ("SFX_STATE") == 0) {
+		if (PlayerPrefs.GetInt ("SFX_STATE", 1) == 0) {
 			GAHelper.LogEvent ("SFX - On", "Tapped");
 			PlayerPrefs.SetInt ("SFX_STATE", 1);
 			PlayerPrefs.Save ();
@@ -702,7 +702,7 @@ public class Pause : MonoBehaviour {
 
 	/// <summary>
 	/// num 1 marks the right-hand buttons as selected, and anything else marks the left-hand ones.
-	/// "drive" stores num as passed.
+	/// "drive" stores num as passed, and 1 sets ControlsFlipped as FlipControls does.
 	/// </summary>
 	public void SelectControl(int num)
 	{
@@ -727,7 +727,7 @@ public class Pause : MonoBehaviour {
 		if (UIManager.ui != null)
 			UIManager.ui.UpdateDrive();
 			
-		if(num == 2)
+		if(num == 1)
 		{
 			RALVENIXGameConstants.ControlsFlipped = true;
 		}

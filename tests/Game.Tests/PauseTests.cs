@@ -225,7 +225,7 @@ public class PauseTests : ScreenTest
 		p.SelectControl (2);
 		Assert.True (p.lhcSelectedBtn.activeSelf);
 		Assert.False (p.rhcSelectedBtn.activeSelf);
-		Assert.True (RALVENIXGameConstants.ControlsFlipped);
+		Assert.False (RALVENIXGameConstants.ControlsFlipped);
 		Assert.True (UIManager.ui.leftHandControls [0].activeSelf);
 
 		p.flipControlsToggle.isOn = true;
@@ -234,6 +234,20 @@ public class PauseTests : ScreenTest
 		Assert.Same (p.leftSteering, p.steeringCongrolImage.sprite);
 		Assert.True (UIManager.ui.rightHandControls [0].activeSelf);
 		Assert.False (UIManager.ui.leftHandControls [0].activeSelf);
+	}
+
+	[Fact]
+	public void SideOneIsFlippedAsTheFlipToggleStoresIt ()
+	{
+		Level ();
+		Pause p = Open ();
+		p.flipControlsToggle.isOn = true;
+		p.FlipControls ();
+
+		p.SelectControl (1);
+
+		Assert.Equal (1, PlayerPrefs.GetInt ("drive"));
+		Assert.True (RALVENIXGameConstants.ControlsFlipped);
 	}
 
 	[Fact]
