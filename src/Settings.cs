@@ -205,7 +205,7 @@ public class Settings : MonoBehaviour
 
 
 			
-			if (PlayerPrefs.GetInt("SFX_STATE") == 0)
+			if (PlayerPrefs.GetInt("SFX_STATE", 1) == 0)
 			{
 				sfxButton.image.sprite = audioMuteButton;
 
@@ -887,9 +887,9 @@ public void GoBack ()
 
 	public void MuteMusic()
 	{
-		// A missing MUSIC_STATE reads as 0 here, so the first tap on a fresh install turns music
-		// on, even though Start shows the on sprite for a missing key.
-		if (PlayerPrefs.GetInt ("MUSIC_STATE") == 0) {
+		// A missing MUSIC_STATE reads as on (1), as Start shows it and ControlMusic reads it, so the
+		// first tap on a fresh install mutes.
+		if (PlayerPrefs.GetInt ("MUSIC_STATE", 1) == 0) {
 			GAHelper.LogEvent("Music - Off","Tapped");
 			PlayerPrefs.SetInt ("MUSIC_STATE", 1);
 			PlayerPrefs.Save ();	
@@ -915,9 +915,8 @@ public void GoBack ()
 
 	public void MuteSFX()
 	{
-		// Same default as MuteMusic. A missing SFX_STATE reads as 0, so the first tap switches SFX
-		// on.
-		if (PlayerPrefs.GetInt ("SFX_STATE") == 0) {
+		// Same default as MuteMusic. A missing SFX_STATE reads as on (1), so the first tap mutes.
+		if (PlayerPrefs.GetInt ("SFX_STATE", 1) == 0) {
 			GAHelper.LogEvent("SFX - On","Tapped");
 			PlayerPrefs.SetInt ("SFX_STATE", 1);
 			PlayerPrefs.Save ();
