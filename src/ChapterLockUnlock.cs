@@ -463,8 +463,8 @@ public class ChapterLockUnlock : MonoBehaviour {
 
                 //UI/Analytics
                 Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_ISNIGHTMODEUNLOCKED, 1);
-                GAHelper.LogEvent("Unlocked Challenges", RALVENIXGameConstants.GetCurrentChapterName(), "Videos: " + videosToUnlock, 1);
-                GAHelper.LogEvent("Unlocked Challenges", "Source", "Chapter Select", 1);
+                GAHelper.LogEvent("Unlocked Night Mode", RALVENIXGameConstants.GetCurrentChapterName(), "Videos: " + videosToUnlock, 1);
+                GAHelper.LogEvent("Unlocked Night Mode", "Source", "Chapter Select", 1);
                 GAHelper.LogFirebaseEvent("chapter_unlock",
                     "chapter_name", RALVENIXGameConstants.GetCurrentChapterNameForFirebase(),
                     "current_level_played", RALVENIXGameConstants.isPlayingFreeDrive ? RALVENIXGameConstants.CurFreeDriveMode.ToString().ToLower() : RALVENIXGameConstants.lastPlayedLevel,
@@ -504,8 +504,8 @@ public class ChapterLockUnlock : MonoBehaviour {
 
                 //UI/Analytics
                 Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_ISFREEDRIVEUNLOCKED, 1);
-                GAHelper.LogEvent("Unlocked Challenges", RALVENIXGameConstants.GetCurrentChapterName(), "Videos: " + videosToUnlock, 1);
-                GAHelper.LogEvent("Unlocked Challenges", "Source", "Chapter Select", 1);
+                GAHelper.LogEvent("Unlocked Free Drive", RALVENIXGameConstants.GetCurrentChapterName(), "Videos: " + videosToUnlock, 1);
+                GAHelper.LogEvent("Unlocked Free Drive", "Source", "Chapter Select", 1);
                 GAHelper.LogFirebaseEvent("chapter_unlock",
                     "chapter_name", RALVENIXGameConstants.GetCurrentChapterNameForFirebase(),
                     "current_level_played", RALVENIXGameConstants.isPlayingFreeDrive ? RALVENIXGameConstants.CurFreeDriveMode.ToString().ToLower() : RALVENIXGameConstants.lastPlayedLevel,
