@@ -200,13 +200,12 @@ public class ChapterSelect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Builds a sprite from a Resources texture at 100 pixels per unit. The pivot argument is given
-	/// in pixel values, half the width and half the height.
+	/// Builds a sprite from a Resources texture at 100 pixels per unit, pivoted at its centre.
 	/// </summary>
 	private Sprite GetSpriteFromResources(string name)
 	{
 		Texture2D tex = Resources.Load(name) as Texture2D;
-		Sprite NewSprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height),new Vector2(tex.width/2, tex.height/2), 100.0f);
+		Sprite NewSprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height),new Vector2(0.5f, 0.5f), 100.0f);
 		return NewSprite;
 	}
 
@@ -315,7 +314,7 @@ public class ChapterSelect : MonoBehaviour
 	{
 		if (!P31Prefs.getBool("IsChallengesUnlocked"))
 		{
-			if (ScoreManager.GetCoinBalance() > RALVENIXGameConstants.UnlockChallenges_Coins)
+			if (ScoreManager.GetCoinBalance() < RALVENIXGameConstants.UnlockChallenges_Coins)
 			{
 					GAHelper.LogEvent ("Unlock Missions - No Coins", "Tapped");
 			}
@@ -380,7 +379,7 @@ public class ChapterSelect : MonoBehaviour
 	IEnumerator StartSceneCo(string levelno)
 	{
 		int tempRandomLevel = 0;
-		tempRandomLevel = UnityEngine.Random.Range (0, 1);
+		tempRandomLevel = UnityEngine.Random.Range (0, 2);
 		yield return new WaitForSeconds (0.1f);
 		if (tempRandomLevel == 0) {
 			SceneManager.LoadScene ("roadsigns");

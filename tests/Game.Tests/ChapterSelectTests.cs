@@ -150,7 +150,8 @@ public class ChapterSelectTests : GameTest
 		StandIn.Step ();
 		Assert.Equal (new[] { "ChapterSelect", "Loading" }, LoadedScenes);
 		StandIn.Run (0.12f);
-		Assert.Equal (new[] { "roadsigns", "Level_free" }, LoadedScenes);
+		Assert.Contains (ActiveScene, new[] { "roadsigns", "roadsigns_dusk" });
+		Assert.Equal ("Level_free", LoadedScenes [1]);
 		Assert.Equal (GameStates.GAME_PLAY, RALVENIXGameConstants.gameState);
 	}
 
@@ -163,7 +164,8 @@ public class ChapterSelectTests : GameTest
 		P31Prefs.setBool ("IsChallengesUnlocked", true);
 		Call (Screen (), button);
 		StandIn.Run (0.14f);
-		Assert.Equal (scenes.Split (','), LoadedScenes);
+		// Free drive's road is the day or the dusk one at random.
+		Assert.Equal (scenes.Split (','), LoadedScenes.Select (n => n.Replace ("_dusk", "")));
 	}
 
 	[Fact]
