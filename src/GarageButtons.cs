@@ -33,7 +33,7 @@ public class GarageButtons : MonoBehaviour
 		
 		// SpawnerBlip is only created when none exists, so running Start and then OnEnable does
 		// not stack two badges.
-		if (GameConstants.ShowNewxCarBlip && SpawnerBlip == null) { 
+		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2() < 31 && SpawnerBlip == null) { 
 			SpawnerBlip = new GameObject ("SpawnerBlip");
 			SpawnerBlip.AddComponent<RectTransform> ();
 			SpawnerBlip.transform.parent = this.transform;
@@ -55,7 +55,7 @@ public class GarageButtons : MonoBehaviour
 
 	public void OnEnable ()
 	{
-		// Same as in Start, but the badge is also skipped once GetLatestUnlockedCar2 reaches 31.
+		// Same as in Start: the badge is skipped once GetLatestUnlockedCar2 reaches 31.
 		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2() < 31 && SpawnerBlip == null) { 
 			SpawnerBlip = new GameObject ("SpawnerBlip");
 			SpawnerBlip.AddComponent<RectTransform> ();
@@ -76,9 +76,8 @@ public class GarageButtons : MonoBehaviour
 	Sprite GetSpriteFromResources (string name)
 	{
 		Texture2D tex = Resources.Load (name) as Texture2D;
-		// Pivot is passed in pixels here, while Sprite.Create reads it as a 0..1 fraction of the
-		// rect; a 200x100 texture gives (100, 50).
-		Sprite thisSprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 ((tex.width) / 2, (tex.height) / 2), 100);
+		// Sprite.Create reads the pivot as a 0..1 fraction of the rect: the centre.
+		Sprite thisSprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f), 100);
 		return thisSprite;
 	}
 
