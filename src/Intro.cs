@@ -40,14 +40,15 @@ public class Intro : MonoBehaviour
 				Prime31.PlayGameServices.authenticate();
 			}
 		}
-		yield return new WaitForSeconds(1f);
 		// Only a balance of zero or less is topped up, so a player who spent down to 0 gets the
-		// giveaway again on the next intro visit.
+		// giveaway again on the next intro visit. It comes before the wait, which the back key's
+		// StopAllCoroutines may cut short.
 		if(Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE,0) <= 0)
 		{
 			Prime31.P31Prefs.setInt(RALVENIXGameConstants.KEY_COINBALANCE,Prime31.P31Prefs.getInt(RALVENIXGameConstants.KEY_COINBALANCE,0) + RALVENIXGameConstants.AdditionalGiveAwayCoins);
 			PlayerPrefs.Save();
 		}
+		yield return new WaitForSeconds(1f);
 		// Runs after the one second wait, so the coin top-up is saved before the screen can move
 		// on.
 		StartCoroutine (AutomaticTap ());
@@ -223,6 +224,7 @@ public class Intro : MonoBehaviour
 
 	public void ExitGameNo()
 	{
+		RALVENIXGameConstants.isExitGamePopupActive = false;
 		exitGamePanel.SetActive (false);
 		StartCoroutine (AutomaticTap ());
 	}
