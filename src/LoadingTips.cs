@@ -44,7 +44,7 @@ public class LoadingTips : MonoBehaviour
 
 	void ShowOk ()
 	{
-		Destroy (this.gameObject.transform.parent);
+		Destroy (this.gameObject.transform.parent.gameObject);
 		CancelInvoke ("ShowOk");
 	}
 }
