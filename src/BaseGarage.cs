@@ -185,7 +185,7 @@ public class BaseGarage : MonoBehaviour
 	public void PreInit ()
 	{
 		//Clean up
-		Destroy (CurrentVisibleCar);
+		DestroyImmediate (CurrentVisibleCar);
 		StartCoroutine (_PreInitializing ());
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		//Spawn car
@@ -474,7 +474,7 @@ public class BaseGarage : MonoBehaviour
 
 		PoliceCarPackButton.gameObject.SetActive (false);
 
-		Destroy (CurrentVisibleCar);
+		DestroyImmediate (CurrentVisibleCar);
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 
 		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName.ToString ()), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
@@ -553,7 +553,7 @@ public class BaseGarage : MonoBehaviour
 		GAHelper.LogEvent ("View Car " + RALVENIXGameConstants.Last_Current_Index + " : Car Name " + CarDynamicData.carDynamicData.SortedDynamicCars [RALVENIXGameConstants.Last_Current_Index]._CarName, "Tapped");
 		//Cleanup
 		PoliceCarPackButton.gameObject.SetActive (false);
-		Destroy (CurrentVisibleCar);
+		DestroyImmediate (CurrentVisibleCar);
 		//Spawn car
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName.ToString ()), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;

@@ -113,6 +113,20 @@ public class GarageTests : GameTest
 		Assert.Empty (StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void NextAndPreviousOntoALockedCarShowItsOwnStoredPrice ()
+	{
+		BaseGarage g = GarageAt (2);
+		PlayerPrefs.SetString (g.LocalGarageOrder [1]._CarName + "_IAP", "$1.49");
+		PlayerPrefs.SetString (g.LocalGarageOrder [3]._CarName + "_IAP", "$2.49");
+		g._Previous ();
+		Assert.Equal ("$1.49", g.IAPButtonText.text);
+		StandIn.Step ();
+		g._Next ();
+		g._Next ();
+		Assert.Equal ("$2.49", g.IAPButtonText.text);
+	}
+
 	[Theory]
 	[InlineData (1500, true)]
 	[InlineData (500, false)]
