@@ -1080,7 +1080,6 @@ public class BaseGarage : MonoBehaviour
 
 	public void SliderColorApplication (Color SliderVal)
 	{
-		SliderVal = ColorFromSlider;
 		if (FindObjectOfType<Cars> () != null) {
 			FindObjectOfType<Cars> ().myMaterials [4].color = SliderVal;
 			FindObjectOfType<Cars> ().SwitchColor (4);

@@ -72,6 +72,10 @@ public class DealsCarView : MonoBehaviour
 		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + Deals.CarViewin3D), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 		CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved> ().garageBaseObject;
 		currentVehicleType = vehicleType.car;
+		if(Deals.CarViewin3D == "Topsy_Turvy_Bus" || Deals.CarViewin3D == "Monster_Bus")
+			currentVehicleType = vehicleType.bus;
+		else if(Deals.CarViewin3D == "Minibird_Bus")
+			currentVehicleType = vehicleType.miniBus;
 	}
 
 	void Init()
