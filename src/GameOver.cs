@@ -839,8 +839,8 @@ public class GameOver : MonoBehaviour
 	private Sprite GetSpriteFromResources(string  name)
 	{
 		Texture2D spriteTexture = Resources.Load(name) as Texture2D;
-		// The pivot is passed as half the texture size in pixels, with 100 pixels per unit.
-		Sprite result = Sprite.Create (spriteTexture, new Rect (0, 0, spriteTexture.width, spriteTexture.height), new Vector2 (spriteTexture.width / 2, spriteTexture.height / 2), 100);
+		// The pivot is the sprite's centre, with 100 pixels per unit.
+		Sprite result = Sprite.Create (spriteTexture, new Rect (0, 0, spriteTexture.width, spriteTexture.height), new Vector2 (0.5f, 0.5f), 100);
 
 		return result;
 	}
@@ -922,8 +922,8 @@ public class GameOver : MonoBehaviour
 
 	IEnumerator StartSceneCo(string levelno) 
 	{
-		// Random.Range(0, 1) with int bounds always yields 0, so this path loads the day scene.
-		int temRandomLevel = UnityEngine.Random.Range (0, 1);
+		// Random.Range(0, 2) with int bounds yields 0 or 1, so this path loads the day or the dusk scene.
+		int temRandomLevel = UnityEngine.Random.Range (0, 2);
 
 		yield return new WaitForSeconds (0.1f);
 		if(temRandomLevel==0){
@@ -1003,10 +1003,9 @@ public class GameOver : MonoBehaviour
 			GAHelper.LogEvent ("App Rater - Rate", "D - " + (DateMaster.instance.returnDays ()).ToString (), (RALVENIXGameConstants.LastUnlockedLevel).ToString ());
 			GAHelper.LogFirebaseEvent ("screen_button_tap", "button_name", "rateus_now", "source", "end_screen");
 			
+			RALVENIXGameConstants.RateUsDone = true;
 			Application.OpenURL (RALVENIXGameConstants.RateUsLink);
 		} else  {
-			// When offline, rating is marked done even though no store page was opened.
-			RALVENIXGameConstants.RateUsDone = true;
 			EventManager.PopupEvent(true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 		}
 	}

@@ -248,7 +248,6 @@ public class InterimScreen : MonoBehaviour {
 	bool ShowingRateUsPopup()
 	{
 
-		GAHelper.LogEvent ("App Rater - Shown", "Tapped");
 		Debug.Log("ReturnDays " + DateMaster.instance.returnDays());
 		 switch(DateMaster.instance.returnDays ())
 		 {
@@ -259,6 +258,7 @@ public class InterimScreen : MonoBehaviour {
 						if(carCamera.activeInHierarchy)
 							carCamera.SetActive(false);
 						RALVENIXGameConstants.RateUs_3_StarPopupShownDay_1 = true;
+						GAHelper.LogEvent ("App Rater - Shown", "Tapped");
 						GAHelper.LogFirebaseEvent ("rateus", new object[]{
 							"popup","shown"
 						});
@@ -271,6 +271,7 @@ public class InterimScreen : MonoBehaviour {
 					if(carCamera.activeInHierarchy)
 						carCamera.SetActive(false);
 					RALVENIXGameConstants.RateUs_3_StarPopupShownDay_2 = true;
+					GAHelper.LogEvent ("App Rater - Shown", "Tapped");
 					GAHelper.LogFirebaseEvent ("rateus", new object[]{
 						"popup","shown"
 					});
@@ -282,6 +283,7 @@ public class InterimScreen : MonoBehaviour {
 					if(carCamera.activeInHierarchy)
 						carCamera.SetActive(false);
 					RALVENIXGameConstants.RateUs_3_StarPopupShownDay_3 = true;
+					GAHelper.LogEvent ("App Rater - Shown", "Tapped");
 					GAHelper.LogFirebaseEvent ("rateus", new object[]{
 						"popup","shown"
 					});
@@ -316,6 +318,7 @@ public class InterimScreen : MonoBehaviour {
 		else
 		{
 			rateUsPanel.SetActive(false);
+			carCamera.SetActive(true);
 			EventManager.PopupEvent(true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 		}
 	}
@@ -338,7 +341,7 @@ public class InterimScreen : MonoBehaviour {
 		highestCarUnlockPrice = 0;
 		if (RALVENIXGameConstants.Level_win_lose) {
 			for (int i = 0; i < totalCarsInResources; i++) {
-				if (ScoreManager.GetCoinBalance () >= CarDynamicData.carDynamicData.SortedDynamicCars [i]._CoinValue) {
+				if (ScoreManager.GetCoinBalance () >= CarDynamicData.carDynamicData.SortedDynamicCars [i]._CoinValue && RALVENIXGameConstants.isCarUnlockPopUpShown [i] == false && CarDynamicData.carDynamicData.SortedDynamicCars [i]._UnlockByCoin && CarDynamicData.carDynamicData.SortedDynamicCars [i]._CoinValue != 0 && PlayerPrefs.GetString ("CurrentCar") != CarDynamicData.carDynamicData.SortedDynamicCars [i]._CarName) {
 					if (!P31Prefs.getBool ("CarIsUnlock_" + CarDynamicData.carDynamicData.SortedDynamicCars [i]._CarName)) {
 						if(CarDynamicData.carDynamicData.SortedDynamicCars[i]._CoinValue >= highestCarUnlockPrice)
 						{
@@ -1118,12 +1121,12 @@ public class InterimScreen : MonoBehaviour {
 						Debug.Log("purchased car" + chosenCar._IAP_id);
 						GameServicesHelper.UnlockAchievements(RALVENIXGameConstants.ACH_Collector);
 						GameServicesHelper.UnlockAchievements(RALVENIXGameConstants.ACH_Owned_It);
-						GAHelper.LogEvent("Buy Car " + (RALVENIXGameConstants.Last_Current_Index+1).ToString(), "GamePlayCount", RALVENIXGameConstants.GetGameplays().ToString(), 1);
+						GAHelper.LogEvent("Buy Car " + (chosenCar._CarNumbInGarage+1).ToString(), "GamePlayCount", RALVENIXGameConstants.GetGameplays().ToString(), 1);
 						GAHelper.LogEvent("Buy Car " + (chosenCar._CarNumbInGarage+1), "Last Unlocked Level", "-" + RALVENIXGameConstants.GetCurrentChapterName() + ":Level " + RALVENIXGameConstants.GetLastUnlockedLevel().ToString(), 1);
-						GAHelper.LogEvent("Buy Car " + (RALVENIXGameConstants.Last_Current_Index+1).ToString(), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
-						GAHelper.LogRichEvent("Buy Car " + (RALVENIXGameConstants.Last_Current_Index+1).ToString());
-						GAHelper.LogEvent ("Buy Car " + (RALVENIXGameConstants.Last_Current_Index+1).ToString(), "Source", "Upsell Popup", 1);
-						GAHelper.LogEvent ("Buy Car " + (RALVENIXGameConstants.Last_Current_Index+1), chosenCar._CarName, ScoreManager.GetCoinBalance().ToString(), 1);
+						GAHelper.LogEvent("Buy Car " + (chosenCar._CarNumbInGarage+1).ToString(), "Session - " + RALVENIXGameConstants.SessionCounter.ToString(), "Days - " + DateMaster.instance.returnDays().ToString(), 1);
+						GAHelper.LogRichEvent("Buy Car " + (chosenCar._CarNumbInGarage+1).ToString());
+						GAHelper.LogEvent ("Buy Car " + (chosenCar._CarNumbInGarage+1).ToString(), "Source", "Upsell Popup", 1);
+						GAHelper.LogEvent ("Buy Car " + (chosenCar._CarNumbInGarage+1), chosenCar._CarName, ScoreManager.GetCoinBalance().ToString(), 1);
 						GAHelper.LogEvent ("Buy Car Cumulative", "Tapped");
 						randomPopupBtnText.text = "PURCHASED";
 						randomPopupBtn.enabled = false;

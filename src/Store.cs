@@ -484,7 +484,7 @@ public class Store : MonoBehaviour {
     Sprite GetSpriteFromResources(string name) {
         Texture2D tex = Resources.Load(name) as Texture2D;
         Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height),
-            new Vector2(tex.width / 2, tex.height / 2), 100.0f);
+            new Vector2(0.5f, 0.5f), 100.0f);
         return sprite;
     }
 
