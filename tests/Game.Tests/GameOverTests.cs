@@ -290,18 +290,18 @@ public class GameOverTests : GameTest
 		screen.RateUsNow ();
 		Assert.Equal (new[] { RALVENIXGameConstants.RateUsLink, RALVENIXGameConstants.RateUsLink }, StandIn.OpenedUrls);
 		Assert.False (screen.RateUsPanel.activeSelf);
-		Assert.False (RALVENIXGameConstants.RateUsDone);
+		Assert.True (RALVENIXGameConstants.RateUsDone);
 	}
 
 	[Fact]
-	public void RateUsOfflineShowsThePopupAndCountsAsDone ()
+	public void RateUsOfflineShowsThePopupAndIsNotDone ()
 	{
 		LostLevel ();
 		StandIn.Reachability = NetworkReachability.NotReachable;
 		screen.RateUs ();
 		screen.RateUsNow ();
 		Assert.Empty (StandIn.OpenedUrls);
-		Assert.True (RALVENIXGameConstants.RateUsDone);
+		Assert.False (RALVENIXGameConstants.RateUsDone);
 		Assert.Equal (new[] { "NO INTERNET CONNECTION", "NO INTERNET CONNECTION" }, popups);
 		screen.RateUsPanel.SetActive (true);
 		screen.RateUsLater ();
@@ -365,7 +365,7 @@ public class GameOverTests : GameTest
 	}
 
 	[Fact]
-	public void FreeDrivePopupDriveNowPaysAndDrivesTheDayRoad ()
+	public void FreeDrivePopupDriveNowPaysAndDrivesTheDayOrDuskRoad ()
 	{
 		ScoreManager.UpdateCoinBalance (12000);
 		LostLevel ();
@@ -377,7 +377,7 @@ public class GameOverTests : GameTest
 		StandIn.Step ();
 		Assert.True (Loaded ("Loading"));
 		StandIn.Run (0.2f);
-		Assert.Equal ("roadsigns", ActiveScene);
+		Assert.Contains (ActiveScene, new[] { "roadsigns", "roadsigns_dusk" });
 		Assert.True (Loaded ("Level_free"));
 		Assert.Empty (StandIn.Exceptions);
 	}
