@@ -71,6 +71,7 @@ public class CalculateXP : MonoBehaviour {
         {
             RALVENIXGameConstants.previousXPFloat--;
         }
+        XPFillImage.fillAmount = RALVENIXGameConstants.previousXPFloat;
         RALVENIXGameConstants.previousXP = xpLevel;
         Debug.Log("XP previousXPFloat " + RALVENIXGameConstants.previousXPFloat);
         Debug.Log("XP totaltarget " + totaltarget);

@@ -220,13 +220,13 @@ public class RewardInterface : MonoBehaviour
         Title.SetActive(IsRewardAvailable);
         RewardScreenPanel.SetActive(true);
         RewardGlowEnable(IsRewardAvailable);
-        if (SceneManager.GetActiveScene().name == "InterimScreen")
+        if (byvideo && SceneManager.GetActiveScene().name == "InterimScreen")
         {
                 GAHelper.LogFirebaseEvent("freegift_video_watched", "chapter_name", RALVENIXGameConstants.GetCurrentChapterNameForFirebase(),
                         "current_level_played", (RALVENIXGameConstants.isPlayingFreeDrive) ? RALVENIXGameConstants.CurFreeDriveMode.ToString().ToLower() : RALVENIXGameConstants.lastPlayedLevel, "video_type", "resettimer_video_source",
                       "source", "interim_screen");
         }
-        else if (SceneManager.GetActiveScene().name == "GameOver")
+        else if (byvideo && SceneManager.GetActiveScene().name == "GameOver")
         {
                 GAHelper.LogFirebaseEvent("freegift_video_watched", "chapter_name", RALVENIXGameConstants.GetCurrentChapterNameForFirebase(),
                         "current_level_played", (RALVENIXGameConstants.isPlayingFreeDrive) ? RALVENIXGameConstants.CurFreeDriveMode.ToString().ToLower() : RALVENIXGameConstants.lastPlayedLevel, "video_type", "resettimer_video_source",
