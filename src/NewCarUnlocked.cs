@@ -149,8 +149,8 @@ public class NewCarUnlocked : MonoBehaviour
 
 	private IEnumerator StartSceneCo(string levelno)
 	{
-		// Integer Random.Range excludes its max, so this is always 0.
-		int tempRandomLevel = UnityEngine.Random.Range(0, 1);
+		// Integer Random.Range excludes its max, so this is 0 or 1: the day or the dusk road.
+		int tempRandomLevel = UnityEngine.Random.Range(0, 2);
 		yield return new WaitForSeconds(0.1f);
 		if (tempRandomLevel == 0)
 		{
