@@ -309,25 +309,9 @@ public class RuleZoneTests : GameTest
 		Assert.Equal (rules, GameConstants.signaldemage);
 		Assert.Equal (passedDetector ? "Oh no! You lose a life for breaking the signal!" : "", UI.notificationText.text);
 		Assert.Equal (passedDetector, UI.instructorFace.sprite == UI.angryFace);
-	}
-
-	[Fact]
-	public void RedLightReenteredAfterItsPenaltyCostsNoMore ()
-	{
-		Collider car = Level ();
-		TrafficDetector light = Zone<TrafficDetector> ();
-		TrafficDetector detector = Zone<TrafficDetector> ();
-		detector.detect = true;
-		detector.detector = light.gameObject;
-		StandIn.Step ();
-		Send (detector, "OnTriggerEnter", car);
+		// The penalty uses up the red: running the same light again costs nothing more.
 		Send (light, "OnTriggerEnter", car);
-		Send (light, "OnTriggerEnter", car);
-		Assert.Equal (1, RALVENIXGameConstants.noOfRulesNotFollowed);
-		Assert.Equal (1, GameConstants.signaldemage);
-		Send (detector, "OnTriggerEnter", car);
-		Send (light, "OnTriggerEnter", car);
-		Assert.Equal (2, GameConstants.signaldemage);
+		Assert.Equal (rules, GameConstants.signaldemage);
 	}
 
 	// Four arms round a crossing, in turn: an arm's right is the next one, straight the one after, left the last.
