@@ -126,8 +126,9 @@ public class RALVENIXBackButtonHelper : MonoBehaviour {
                             {
                                 // The rewarded screen shown by a DailyRewardButton is closed before leaving.
                                 RALVENIXGameConstants.isRewardedScreenOpen = RALVENIXGameConstants.ShowingDailyRewardsFromFreeGift = false;
-                                if (FindObjectOfType<NiobiumStudios.DailyRewardsInterface>() != null)
-                                    FindObjectOfType<NiobiumStudios.DailyRewardsInterface>().canvas.gameObject.SetActive(false);
+                                NiobiumStudios.DailyRewardsInterface rewards = FindObjectOfType<NiobiumStudios.DailyRewardsInterface>();
+                                if (rewards != null)
+                                    rewards.canvas.gameObject.SetActive(false);
                             }
                             else
                             {
