@@ -11,7 +11,7 @@ public class StopWatchSystem : MonoBehaviour
     /// Set in every Awake, so the last instance to wake wins.
     /// </summary>
     public static StopWatchSystem instance;
-    private System.Diagnostics.Stopwatch W;
+    private System.Diagnostics.Stopwatch stopwatch;
 
     #endregion
 
@@ -20,7 +20,7 @@ public class StopWatchSystem : MonoBehaviour
     void Awake()
     {
         instance = this;
-        W = new System.Diagnostics.Stopwatch();
+        stopwatch = new System.Diagnostics.Stopwatch();
     }
 
     #endregion
@@ -34,9 +34,9 @@ public class StopWatchSystem : MonoBehaviour
     public void StartWatch()
     {
         //Stop the previously running stopwatch and reset the stopwatch
-        W.Reset();
+        stopwatch.Reset();
         //Start current stopwatch to calculate the code execution
-        W.Start();
+        stopwatch.Start();
     }
 
     /// <summary>
@@ -47,9 +47,9 @@ public class StopWatchSystem : MonoBehaviour
     public void StopWatch()
     {
         //Stop current running stop watch
-        var td = W.Elapsed;
+        var td = stopwatch.Elapsed;
         // Whole seconds of the total, so 75 s logs 75.
-        W.Stop();
+        stopwatch.Stop();
         //will print the stopwatch elapsed time
         print("LoadTime:" + (int)td.TotalSeconds);
     }
