@@ -83,24 +83,24 @@ public class RALVENIXYoYocaching : MonoBehaviour {
 				var result = reqData?["result"] as Hashtable;
 				if(result!=null)
 				{
-					var yoyo = result["ingame_multi_promo"] as Hashtable;
-					if(yoyo!=null)
+					var yoyos = result["ingame_multi_promo"] as Hashtable;
+					if(yoyos!=null)
 					{
-						for(int i=0;i<yoyo.Count;i++)
+						for(int i=0;i<yoyos.Count;i++)
 						{
-							var yoyo_ = yoyo[(i+1).ToString()] as Hashtable;
-							if(yoyo_!= null && PlayerPrefs.GetString("yoyo_image_url"+i)!=yoyo_["image_url"].ToString())
+							var yoyoEntry = yoyos[(i+1).ToString()] as Hashtable;
+							if(yoyoEntry!= null && PlayerPrefs.GetString("yoyo_image_url"+i)!=yoyoEntry["image_url"].ToString())
 							{
 
-								WWW www_yoyoImage = new WWW(yoyo_["image_url"].ToString());
+								WWW www_yoyoImage = new WWW(yoyoEntry["image_url"].ToString());
 								yield return www_yoyoImage;
 
 
-								WWW www_yoyoClickurl = new WWW(yoyo_["click_url"].ToString());
+								WWW www_yoyoClickurl = new WWW(yoyoEntry["click_url"].ToString());
 								yield return www_yoyoClickurl;
 
 
-								WWW www_yoyoCampaign = new WWW(yoyo_["campaign"].ToString());
+								WWW www_yoyoCampaign = new WWW(yoyoEntry["campaign"].ToString());
 								yield return www_yoyoCampaign;
 
 
@@ -113,10 +113,10 @@ public class RALVENIXYoYocaching : MonoBehaviour {
 								else
 								{
 									yoyoLoaded = true;
-									PlayerPrefs.SetInt("yoyoCount",yoyo.Count);
-									PlayerPrefs.SetString("yoyo_image_url"+i,yoyo_["image_url"].ToString());
-									PlayerPrefs.SetString("yoyo_click_url"+i,yoyo_["click_url"].ToString());
-									PlayerPrefs.SetString("yoyo_campaign"+i,yoyo_["campaign"].ToString());
+									PlayerPrefs.SetInt("yoyoCount",yoyos.Count);
+									PlayerPrefs.SetString("yoyo_image_url"+i,yoyoEntry["image_url"].ToString());
+									PlayerPrefs.SetString("yoyo_click_url"+i,yoyoEntry["click_url"].ToString());
+									PlayerPrefs.SetString("yoyo_campaign"+i,yoyoEntry["campaign"].ToString());
 									savedYoYos.Clear();
 									savedYoYos.Add(i,www_yoyoImage.texture.EncodeToPNG());
 
