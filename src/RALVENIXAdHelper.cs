@@ -139,8 +139,6 @@ public class RALVENIXAdHelper : MonoBehaviour
         if (RALVENIXGameConstants.IronSourceConsentSetStatus == 2)
         {
             //Advertising ID Actual Code
-            string myAdId;
-            myAdId = advertisingID;
             GAHelper.LogEvent("Advertising ID", "ID", advertisingID, 1);
             PlayerPrefs.SetString("adid", advertisingID);
 
@@ -152,7 +150,7 @@ public class RALVENIXAdHelper : MonoBehaviour
             //IronSource Initialization
             IronSource.Agent.setConsent(true);
             string appKey = RALVENIXGameConstants.SUPERSONIC_APPLICATION_KEY;
-            IronSource.Agent.setUserId(myAdId);
+            IronSource.Agent.setUserId(advertisingID);
             IronSource.Agent.init(appKey, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL, IronSourceAdUnits.BANNER);
 
 
@@ -177,7 +175,7 @@ public class RALVENIXAdHelper : MonoBehaviour
         AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaClass client = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
         AndroidJavaObject adInfo = client.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", currentActivity);
-        advertisingID = (adInfo.Call<string>("getId")).ToString();
+        advertisingID = adInfo.Call<string>("getId");
         limitTracking = adInfo.Call<bool>("isLimitAdTrackingEnabled");
     }
 
@@ -652,7 +650,6 @@ public class RALVENIXAdHelper : MonoBehaviour
     {
         Debug.Log("mylog ---> VideoAvailabilityChangedEvent");
 
-        bool rewardedVideoAvailability = available;
     }
 
 	void VideoStartEvent()
