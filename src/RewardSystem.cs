@@ -91,10 +91,8 @@ public class RewardSystem : MonoBehaviour
             else
             {
                 connectrionRetries = 0;
-                string response = www.text;
-                worldClock = JsonUtility.FromJson<WorldClock>(response);
-                string _wordClockDateTime = worldClock.currentDateTime;
-                now = System.DateTime.Parse(_wordClockDateTime);
+                worldClock = JsonUtility.FromJson<WorldClock>(www.text);
+                now = System.DateTime.Parse(worldClock.currentDateTime);
                 // The offset from the device clock is kept so UpdateNowTime can correct local time
                 // each second without a network call.
                 GlobalTimeOffset = now - System.DateTime.Now;
@@ -138,7 +136,7 @@ public class RewardSystem : MonoBehaviour
         yield return StartCoroutine(InitializeDate());
         if (isErrorConnect == true)
         {
-            onInitialize((true), errorMessage);
+            onInitialize(true, errorMessage);
         }            
         else
         {
@@ -177,8 +175,7 @@ public class RewardSystem : MonoBehaviour
         // The clock fetch only starts here and does not finish in this call, so the saved claim
         // time uses the current value of now.
         StartCoroutine(InitializeDate());
-        var dateTime = now;
-        var nowDateString = dateTime.ToString(FMT);
+        var nowDateString = now.ToString(FMT);
         // The "O" round-trip format pairs with ParseExact in GetRemainingTime and
         // CheckifRewardsAvailable.
         PlayerPrefs.SetString(LAST_REWARD_TIME, nowDateString);
