@@ -87,8 +87,8 @@ public class DeviceSize : MonoBehaviour
     {
         // Pixels divided by DPI gives inches. For example, 1080x1920 at 400 DPI is 2.7 by 4.8
         // inches, a 5.5 inch diagonal, which counts as a phone.
-        screenWidth = DisplayMetricsAndroid.WidthPixels / (DisplayMetricsAndroid.XDPI);
-        screenHeight = DisplayMetricsAndroid.HeightPixels / (DisplayMetricsAndroid.YDPI);
+        screenWidth = DisplayMetricsAndroid.WidthPixels / DisplayMetricsAndroid.XDPI;
+        screenHeight = DisplayMetricsAndroid.HeightPixels / DisplayMetricsAndroid.YDPI;
         devSize = Mathf.Sqrt(Mathf.Pow(screenWidth, 2) + Mathf.Pow(screenHeight, 2));
         // A diagonal of exactly 6.5 inches still counts as a phone.
         if (devSize > 6.5)

@@ -149,7 +149,7 @@ public class DynamicAlsoPlay : MonoBehaviour
         for (int i = 0; i < rawImages.Count; i++)
         {
             // Load image from persistent path
-            string path = string.Format(PERSISTENT_PATH_FORMAT, ((i + 1)).ToString());
+            string path = string.Format(PERSISTENT_PATH_FORMAT, (i + 1).ToString());
             Debug.Log(path);
             // Cache files are PNG data written by the fetch. LoadImage resizes the 1x1 texture to
             // the stored size.
@@ -168,9 +168,9 @@ public class DynamicAlsoPlay : MonoBehaviour
             }
 
             // Fetch URL's from player prefs
-            string urlFromForMatIMG = PlayerPrefs.GetString(string.Format(IMAGE_URL_FORMAT, ((i + 1)).ToString()), string.Empty);
-            string urlFromForMatCLK = PlayerPrefs.GetString(string.Format(CLICK_URL_FORMAT, ((i + 1)).ToString()), string.Empty);
-            string campaignFromForMat = PlayerPrefs.GetString(string.Format(CAMPAIGN_FORMAT, ((i + 1)).ToString()), string.Empty);
+            string urlFromForMatIMG = PlayerPrefs.GetString(string.Format(IMAGE_URL_FORMAT, (i + 1).ToString()), string.Empty);
+            string urlFromForMatCLK = PlayerPrefs.GetString(string.Format(CLICK_URL_FORMAT, (i + 1).ToString()), string.Empty);
+            string campaignFromForMat = PlayerPrefs.GetString(string.Format(CAMPAIGN_FORMAT, (i + 1).ToString()), string.Empty);
 
             if (!string.IsNullOrEmpty(urlFromForMatIMG))
             {
