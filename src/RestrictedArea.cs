@@ -32,9 +32,9 @@ public class RestrictedArea : MonoBehaviour
 				// Set first so the warning and the hiding of relatedObj happen only once per
 				// instance.
 				this.msgDisplayed = true;
-				foreach (GameObject gameObject in this.relatedObj)
+				foreach (GameObject relatedObject in this.relatedObj)
 				{
-					gameObject.SetActive(false);
+					relatedObject.SetActive(false);
 				}
 				GameManager.gameManager.notificationTime = 5;
 				UIManager.ui.ShowNotificationPanel(this.msg, false);
