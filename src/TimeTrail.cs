@@ -35,22 +35,21 @@ public class TimeTrail : MonoBehaviour
 				this.timetoadd = 0;
 				this.cars[j].SetActive(true);
 				this.cars[j].GetComponent<Rigidbody>().isKinematic = false;
-				((VehicleControl)this.cars[j].GetComponent(typeof(VehicleControl))).enabled = true;
-				GameManager.gameManager.myCar = (VehicleControl)this.cars[j].GetComponent(typeof(VehicleControl));
+				this.cars[j].GetComponent<VehicleControl>().enabled = true;
+				GameManager.gameManager.myCar = this.cars[j].GetComponent<VehicleControl>();
 				GameManager.gameManager.myCarRigidbody = this.cars[j].GetComponent<Rigidbody>();
 				GameManager.gameManager.chagecarfortimetrial(this.cars[j]);
 				GameManager.gameManager.timer = 0f;
 				// The time limit grows by this car's bonus; for example, 20 remaining plus
 				// timers[j] of 30 gives 50.
-				int num = GameManager.gameManager.timeRemaining + this.timers[j];
-				GameManager.gameManager.maxTimeInSeconds = num;
+				GameManager.gameManager.maxTimeInSeconds = GameManager.gameManager.timeRemaining + this.timers[j];
 				this.cam.startUpdatingCamera = true;
 				base.StartCoroutine(this.tag.LerpToVehicle(this.cars[i].transform));
 			}
 			else
 			{
 				this.cars[j].GetComponent<Rigidbody>().isKinematic = true;
-				((VehicleControl)this.cars[j].GetComponent(typeof(VehicleControl))).enabled = false;
+				this.cars[j].GetComponent<VehicleControl>().enabled = false;
 				// Only the previous car is hidden, so switches are meant to go in index order.
 				if (j == i - 1)
 				{
