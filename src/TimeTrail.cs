@@ -16,7 +16,7 @@ public class TimeTrail : MonoBehaviour
 
 	private int timetoadd;
 
-	private GameObject carobj;
+	private GameObject previousCar;
 
 	private void Start()
 	{
@@ -53,7 +53,7 @@ public class TimeTrail : MonoBehaviour
 				// Only the previous car is hidden, so switches are meant to go in index order.
 				if (j == i - 1)
 				{
-					this.carobj = this.cars[j];
+					this.previousCar = this.cars[j];
 					base.StartCoroutine("carDisapear");
 				}
 			}
@@ -61,13 +61,13 @@ public class TimeTrail : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads the shared carobj, so a second switch within 2 seconds hides only the newer previous
+	/// Reads the shared previousCar, so a second switch within 2 seconds hides only the newer previous
 	/// car.
 	/// </summary>
 	private IEnumerator carDisapear()
 	{
 		yield return new WaitForSeconds(2f);
-		this.carobj.SetActive(false);
+		this.previousCar.SetActive(false);
 		base.StopCoroutine("carDisapear");
 		yield break;
 	}
