@@ -12,7 +12,7 @@ public class GenerateRandomCars : MonoBehaviour
 		// Leaves the slot empty when no placeholder is assigned.
 		if (myCar != null) {
 			Destroy (myCar);
-			myCar = (GameObject)Instantiate (ParkedCarsContainer.instance.allCars [Random.Range (0, ParkedCarsContainer.instance.allCars.Length)], Vector3.zero, Quaternion.Euler (Vector3.zero));
+			myCar = Instantiate (ParkedCarsContainer.instance.allCars [Random.Range (0, ParkedCarsContainer.instance.allCars.Length)], Vector3.zero, Quaternion.Euler (Vector3.zero));
 			myCar.transform.parent = transform;
 			myCar.transform.localPosition = Vector3.zero;
 			myCar.transform.localEulerAngles = Vector3.zero;

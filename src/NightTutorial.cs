@@ -63,8 +63,7 @@ public class NightTutorial : MonoBehaviour
     public Sprite GetSpriteFromResources(string name)
     {
         Texture2D tex = Resources.Load(name) as Texture2D;
-        Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f), 100.0f);
-        return sprite;
+        return Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f), 100.0f);
     }
 
     /// <summary>
