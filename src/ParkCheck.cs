@@ -9,7 +9,7 @@ public class ParkCheck : MonoBehaviour
 {
 	private void Start()
 	{
-		this.mp = base.gameObject.GetComponentInParent<MainParker>();
+		this.parker = base.gameObject.GetComponentInParent<MainParker>();
 		ParkCheck.count = 0;
 	}
 
@@ -17,21 +17,21 @@ public class ParkCheck : MonoBehaviour
 	{
 		if (c.gameObject.tag == "Car")
 		{
-			if (this.r == null)
+			if (this.carBody == null)
 			{
-				this.r = c.gameObject.GetComponentInParent<Rigidbody>();
+				this.carBody = c.gameObject.GetComponentInParent<Rigidbody>();
 			}
-			this.mp.checks++;
+			this.parker.checks++;
 			// Hitting all four triggers means fully parked. In checkpoint mode, one hit is enough.
-			if (this.mp.checks == 4 && !this.mp._checkpoint)
+			if (this.parker.checks == 4 && !this.parker._checkpoint)
 			{
-				base.StartCoroutine(this.mp.fullParked());
+				base.StartCoroutine(this.parker.fullParked());
 				base.StopCoroutine("CheckVelo");
-				base.StartCoroutine("CheckVelo", this.r);
+				base.StartCoroutine("CheckVelo", this.carBody);
 			}
-			else if (this.mp.checks == 1 && this.mp._checkpoint)
+			else if (this.parker.checks == 1 && this.parker._checkpoint)
 			{
-				base.StartCoroutine(this.mp.fullParked());
+				base.StartCoroutine(this.parker.fullParked());
 			}
 		}
 		else if (c.gameObject.tag == "Obstacles" && this.checkForAi)
@@ -49,7 +49,7 @@ public class ParkCheck : MonoBehaviour
 
 	private void OnTriggerStay(Collider obj)
 	{
-		if (obj.gameObject.tag == "Car" && !this.mp._checkpoint)
+		if (obj.gameObject.tag == "Car" && !this.parker._checkpoint)
 		{
 			base.transform.parent.GetComponent<MainParker>().SingleColliderPark();
 		}
@@ -58,16 +58,16 @@ public class ParkCheck : MonoBehaviour
 	/// <summary>
 	/// Polls every 0.1 s while all four triggers are held; a speed below 0.4 counts as stopped.
 	/// </summary>
-	private IEnumerator CheckVelo(Rigidbody r)
+	private IEnumerator CheckVelo(Rigidbody carBody)
 	{
-		if (this.mp.checks == 4)
+		if (this.parker.checks == 4)
 		{
-			if (r.velocity.magnitude < 0.4f)
+			if (carBody.velocity.magnitude < 0.4f)
 			{
-				this.mp.noVelo = true;
+				this.parker.noVelo = true;
 			}
 			yield return new WaitForSeconds(0.1f);
-			base.StartCoroutine("CheckVelo", r);
+			base.StartCoroutine("CheckVelo", carBody);
 		}
 		yield break;
 	}
@@ -77,22 +77,22 @@ public class ParkCheck : MonoBehaviour
 		if (c.gameObject.tag == "Car")
 		{
 			// Leaving any trigger lowers the count, so the car must hit all four again.
-			this.mp.checks--;
+			this.parker.checks--;
 		}
 	}
 
 	private IEnumerator _AIWon()
 	{
 		yield return new WaitForSeconds(1.8f);
-		this.mp.AIwin();
+		this.parker.AIwin();
 		yield break;
 	}
 
-	private MainParker mp;
+	private MainParker parker;
 
 	public static int count = 0;
 
-	private Rigidbody r;
+	private Rigidbody carBody;
 
 	public bool checkForAi;
 }
