@@ -145,14 +145,14 @@ public class LevelDataManager : MonoBehaviour
 	IEnumerator StartSceneCo (string levelno)
 	{
 		// Returns 0 or 1: career levels after 15 get the day or dusk backdrop, half the time each.
-		int tempRandomLevel = Random.Range (0, 2);
+		int randomBackdrop = Random.Range (0, 2);
 		yield return new WaitForSeconds (0.1f);
 		if (RALVENIXGameConstants.gameMode == GameMode.CAREERMODE) {
 			if (levelno == "1" || levelno == "2" || levelno == "3" || levelno == "4" || levelno == "5" || levelno == "6" || levelno == "7" || levelno == "8" || levelno == "9" || levelno == "10" || levelno == "11" || levelno == "12" || levelno == "13" || levelno == "14" || levelno == "15") {
 				
 				SceneManager.LoadScene ("roadsigns");
 				
-			} else if (tempRandomLevel == 0) {
+			} else if (randomBackdrop == 0) {
 				SceneManager.LoadScene ("roadsigns");
 			} else {
 				SceneManager.LoadScene ("roadsigns_dusk");
@@ -172,11 +172,11 @@ public class LevelDataManager : MonoBehaviour
 	IEnumerator StartSceneCoChallenge (string levelno)
 	{
 		// Returns 0, 1 or 2: day, night or dusk with equal odds.
-		int tempRandomLevel = Random.Range (0, 3);
+		int randomBackdrop = Random.Range (0, 3);
 		yield return new WaitForSeconds (0.1f);
-		if (tempRandomLevel == 0) {
+		if (randomBackdrop == 0) {
 			SceneManager.LoadScene ("roadsigns");
-		} else if (tempRandomLevel == 1) {
+		} else if (randomBackdrop == 1) {
 			SceneManager.LoadScene ("roadsigns_night");
 		} else {
 			SceneManager.LoadScene ("roadsigns_dusk");
@@ -214,8 +214,8 @@ public class LevelDataManager : MonoBehaviour
 		} else {
 			
 			// Returns 0 or 1: day or dusk, half the time each.
-			int tempRandomLevel = Random.Range (0, 2);
-			if (tempRandomLevel == 0) {
+			int randomBackdrop = Random.Range (0, 2);
+			if (randomBackdrop == 0) {
 				StartCoroutine (StartLevelDelayed (level, "roadsigns"));
 			} else {
 				StartCoroutine (StartLevelDelayed (level, "roadsigns_dusk"));
@@ -223,11 +223,11 @@ public class LevelDataManager : MonoBehaviour
 		}
 	}
 
-	IEnumerator StartLevelDelayed (int level, string _scenarios)
+	IEnumerator StartLevelDelayed (int level, string backdropScene)
 	{
 		yield return new WaitForSeconds (0.01f);
 		// The level is added once the backdrop's async load has replaced the scenes, so that load cannot unload it.
-		yield return Application.LoadLevelAsync (_scenarios);
+		yield return Application.LoadLevelAsync (backdropScene);
 		Application.LoadLevelAdditive (level);
 	}
 }
