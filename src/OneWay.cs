@@ -15,7 +15,7 @@ public class OneWay : MonoBehaviour {
 	public bool isStopSign;
 	public string msg1,msg2;
 	string headlightText = "SWITCH ON YOUR HEADLIGHTS TO AVOID ACCIDENTS!";
-	string headlightText1 = "SWITCH YOUR HEADLIGHTS TO HIGH BEAM FOR A CLEAR VIEW OF THE ROAD SIGNS!";
+	string highBeamText = "SWITCH YOUR HEADLIGHTS TO HIGH BEAM FOR A CLEAR VIEW OF THE ROAD SIGNS!";
 	private bool rewarded;
 
 
@@ -111,7 +111,7 @@ public class OneWay : MonoBehaviour {
 					{
 
 						GameManager.gameManager.notificationTime = 2;
-						UIManager.ui.ShowNotificationPanel(headlightText1,true);
+						UIManager.ui.ShowNotificationPanel(highBeamText,true);
 						
 					}
 					if(FindObjectOfType<NightTutorial>()!=null)

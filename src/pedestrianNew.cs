@@ -12,7 +12,7 @@ public class pedestrianNew : MonoBehaviour {
 
 	int currentWaypoint;
 	GameObject target;
-	Vector3 targetPoint;
+	Vector3 targetDirection;
 	Quaternion targetRotation;
 
 	// Use this for initialization
@@ -25,8 +25,8 @@ public class pedestrianNew : MonoBehaviour {
 		target = waypoints [currentWaypoint].gameObject;
 		// Uses the pedestrian's own height for the target, so the look direction stays level and
 		// the body only turns about the vertical axis.
-		targetPoint = new Vector3(target.transform.position.x,transform.position.y,target.transform.position.z) - transform.position;
-		targetRotation = Quaternion.LookRotation (targetPoint, Vector3.up);
+		targetDirection = new Vector3(target.transform.position.x,transform.position.y,target.transform.position.z) - transform.position;
+		targetRotation = Quaternion.LookRotation (targetDirection, Vector3.up);
 		
 		// Turns gradually at a rate scaled by frame time rather than snapping to face the
 		// waypoint.
