@@ -16,7 +16,7 @@ public class TimeTrail : MonoBehaviour
 
 	private int timetoadd;
 
-	private GameObject carobj;
+	private GameObject previousCar;
 
 	private void Start()
 	{
@@ -35,26 +35,25 @@ public class TimeTrail : MonoBehaviour
 				this.timetoadd = 0;
 				this.cars[j].SetActive(true);
 				this.cars[j].GetComponent<Rigidbody>().isKinematic = false;
-				((VehicleControl)this.cars[j].GetComponent(typeof(VehicleControl))).enabled = true;
-				GameManager.gameManager.myCar = (VehicleControl)this.cars[j].GetComponent(typeof(VehicleControl));
+				this.cars[j].GetComponent<VehicleControl>().enabled = true;
+				GameManager.gameManager.myCar = this.cars[j].GetComponent<VehicleControl>();
 				GameManager.gameManager.myCarRigidbody = this.cars[j].GetComponent<Rigidbody>();
 				GameManager.gameManager.chagecarfortimetrial(this.cars[j]);
 				GameManager.gameManager.timer = 0f;
 				// The time limit grows by this car's bonus; for example, 20 remaining plus
 				// timers[j] of 30 gives 50.
-				int num = GameManager.gameManager.timeRemaining + this.timers[j];
-				GameManager.gameManager.maxTimeInSeconds = num;
+				GameManager.gameManager.maxTimeInSeconds = GameManager.gameManager.timeRemaining + this.timers[j];
 				this.cam.startUpdatingCamera = true;
 				base.StartCoroutine(this.tag.LerpToVehicle(this.cars[i].transform));
 			}
 			else
 			{
 				this.cars[j].GetComponent<Rigidbody>().isKinematic = true;
-				((VehicleControl)this.cars[j].GetComponent(typeof(VehicleControl))).enabled = false;
+				this.cars[j].GetComponent<VehicleControl>().enabled = false;
 				// Only the previous car is hidden, so switches are meant to go in index order.
 				if (j == i - 1)
 				{
-					this.carobj = this.cars[j];
+					this.previousCar = this.cars[j];
 					base.StartCoroutine("carDisapear");
 				}
 			}
@@ -62,13 +61,13 @@ public class TimeTrail : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads the shared carobj, so a second switch within 2 seconds hides only the newer previous
+	/// Reads the shared previousCar, so a second switch within 2 seconds hides only the newer previous
 	/// car.
 	/// </summary>
 	private IEnumerator carDisapear()
 	{
 		yield return new WaitForSeconds(2f);
-		this.carobj.SetActive(false);
+		this.previousCar.SetActive(false);
 		base.StopCoroutine("carDisapear");
 		yield break;
 	}
