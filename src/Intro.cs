@@ -175,20 +175,20 @@ public class Intro : MonoBehaviour
 	void ShowNativePermissionPopup()
 	{
 		Debug.Log ("mylog ---> ShowNativePermissionPopup()");
-		string permissionA = "android.permission.ACCESS_COARSE_LOCATION";
-		string permissionB = "android.permission.RECORD_AUDIO";
+		string locationPermission = "android.permission.ACCESS_COARSE_LOCATION";
+		string recordAudioPermission = "android.permission.RECORD_AUDIO";
 
 		// Asks only for the permissions not yet granted, both in one request when both are
 		// missing; all requests share one request code.
-		if(!Prime31.EtceteraAndroid.checkSelfPermission(permissionA) && !Prime31.EtceteraAndroid.checkSelfPermission(permissionB))
+		if(!Prime31.EtceteraAndroid.checkSelfPermission(locationPermission) && !Prime31.EtceteraAndroid.checkSelfPermission(recordAudioPermission))
 		{
 			Prime31.EtceteraAndroid.requestPermissions( new string[] {"android.permission.ACCESS_COARSE_LOCATION", "android.permission.RECORD_AUDIO" }, 575757 );
 		}
-		else if(!Prime31.EtceteraAndroid.checkSelfPermission(permissionA))
+		else if(!Prime31.EtceteraAndroid.checkSelfPermission(locationPermission))
 		{
 			Prime31.EtceteraAndroid.requestPermissions( new string[] {"android.permission.ACCESS_COARSE_LOCATION" }, 575757 );
 		}
-		else if(!Prime31.EtceteraAndroid.checkSelfPermission(permissionB))
+		else if(!Prime31.EtceteraAndroid.checkSelfPermission(recordAudioPermission))
 		{
 			Prime31.EtceteraAndroid.requestPermissions( new string[] { "android.permission.RECORD_AUDIO" }, 575757 );
 		}
