@@ -112,10 +112,9 @@ public class ChapterSelect : MonoBehaviour
 
         coinBalance.text = ScoreManager.GetCoinBalance().ToString();
 
-		string CrtCharName = RALVENIXGameConstants.CurrentlyChosenCharacter;
 		// The sprite path is built from the character name, as in "Char/<name>_happy".
 		// GetSpriteFromResources needs that texture to exist.
-		happyFace = GetSpriteFromResources("Char/" + CrtCharName + "_happy");
+		happyFace = GetSpriteFromResources("Char/" + RALVENIXGameConstants.CurrentlyChosenCharacter + "_happy");
 		CharacterImginPermission.sprite = happyFace;
 
    		int mainCarIndex = UnityEngine.Random.Range (1, 4);
@@ -140,8 +139,6 @@ public class ChapterSelect : MonoBehaviour
 			PlayerPrefs.Save ();
 			RALVENIXGameConstants.Last_Current_Index = 0;
 		}
-
-		string locationPermission = "android.permission.ACCESS_COARSE_LOCATION";
 
 		// On the first visit with a permission missing, only the "asked" key and the static flag
 		// are set. Later visits set the flag only when Android reports that a rationale should be
@@ -205,8 +202,7 @@ public class ChapterSelect : MonoBehaviour
 	private Sprite GetSpriteFromResources(string name)
 	{
 		Texture2D tex = Resources.Load(name) as Texture2D;
-		Sprite NewSprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height),new Vector2(0.5f, 0.5f), 100.0f);
-		return NewSprite;
+		return Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height),new Vector2(0.5f, 0.5f), 100.0f);
 	}
 
 	/// <summary>

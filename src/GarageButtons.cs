@@ -77,8 +77,7 @@ public class GarageButtons : MonoBehaviour
 	{
 		Texture2D tex = Resources.Load (name) as Texture2D;
 		// Sprite.Create reads the pivot as a 0..1 fraction of the rect: the centre.
-		Sprite thisSprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f), 100);
-		return thisSprite;
+		return Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f), 100);
 	}
 
 	void Update ()

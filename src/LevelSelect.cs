@@ -85,8 +85,7 @@ public class LevelSelect : MonoBehaviour
 	{
 		Texture2D texture					= Resources.Load(name) as Texture2D;
 		// Pivot is given as a 0..1 fraction of the rect: the centre.
-		Sprite sprite						= Sprite.Create(texture, new Rect(0,0,texture.width,texture.height), new Vector2 (0.5f, 0.5f), 100.0f);
-		return sprite;
+		return Sprite.Create(texture, new Rect(0,0,texture.width,texture.height), new Vector2 (0.5f, 0.5f), 100.0f);
 	}
 
 	void Update () {
@@ -106,12 +105,11 @@ public class LevelSelect : MonoBehaviour
 	public void StartLevel(string levelNo)
 	{
 		RALVENIXGameConstants.levelFromSource = "level_select";
-		string input 							= levelNo;
 		// Splits names such as "Level_12" or "abc1_5"; only the second number group is used.
 		// Example: "Level_12" gives Numeric_1 empty and Numeric_2 "12", so startLevelNo is 12.
 		// Convert.ToInt32 of an empty group throws, so a name with no second digit run fails here.
 		Regex regex 							= new Regex(@"(?<Alpha_1>[a-zA-Z_]*)(?<Numeric_1>[0-9]*)(?<Alpha_2>[a-zA-Z_]*)(?<Numeric_2>[0-9]*)");
-		Match match 							= regex.Match(input);
+		Match match 							= regex.Match(levelNo);
 		string alpha_1 							= match.Groups["Alpha_1"].Value;
 		string numeric_1 						= match.Groups["Numeric_1"].Value;
 		string alpha_2 							= match.Groups["Alpha_2"].Value;

@@ -46,8 +46,7 @@ public class Pause : MonoBehaviour {
 		musicSlider.value = RALVENIXGameConstants.music;
 		// A missing MUSIC_STATE key means the player has never toggled sound, so both buttons show
 		// the "on" sprite. Once the key exists, music and sfx are read on their own.
-		bool mState = PlayerPrefs.HasKey ("MUSIC_STATE");
-		if (!mState) {
+		if (!PlayerPrefs.HasKey ("MUSIC_STATE")) {
 			musicButton.image.sprite = audioOnButton;
 			sfxButton.image.sprite = audioOnButton;
 		} else {
