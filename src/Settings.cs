@@ -221,7 +221,7 @@ public class Settings : MonoBehaviour
 		// defaults to 3 when nothing is saved. The stored float is truncated to an int, so 3.7
 		// becomes 3.
 		RALVENIXGameConstants.tiltSensitivity = (int)PlayerPrefs.GetFloat("sensitivity" + PlayerPrefs.GetString("CurrentCar"), 3);
-		tiltSensitivitySlider.GetComponent<Slider> ().value = (int)RALVENIXGameConstants.tiltSensitivity;
+		tiltSensitivitySlider.GetComponent<Slider> ().value = RALVENIXGameConstants.tiltSensitivity;
 		isShowingSharePanel = false;
 
 		if (RALVENIXGameConstants.IsManualTransmission == false) 
@@ -671,7 +671,7 @@ public void GoBack ()
 	public void ChangeSensitivity()
 	{
 		RALVENIXGameConstants.tiltSensitivity = (int)tiltSensitivitySlider.GetComponent<Slider> ().value;
-		PlayerPrefs.SetFloat ("sensitivity" + PlayerPrefs.GetString("CurrentCar"), (float)RALVENIXGameConstants.tiltSensitivity);
+		PlayerPrefs.SetFloat ("sensitivity" + PlayerPrefs.GetString("CurrentCar"), RALVENIXGameConstants.tiltSensitivity);
 		PlayerPrefs.Save ();
 		GAHelper.LogEvent("Steering Sensitivity" , "Setting");
 	}
