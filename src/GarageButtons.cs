@@ -11,7 +11,7 @@ public class GarageButtons : MonoBehaviour
 	public Image carImage;
 	[HideInInspector]
 	public GameObject SpawnerBlip;
-	Texture2D NewCarSprite;
+	Texture2D newCarBlipTexture;
 
 	void Start ()
 	{
@@ -39,8 +39,8 @@ public class GarageButtons : MonoBehaviour
 			SpawnerBlip.transform.parent = this.transform;
 			SpawnerBlip.GetComponent<RectTransform> ().localScale = new Vector2 (0.4125f, 0.4125f);
 			SpawnerBlip.AddComponent<RawImage> ();
-			GetSpriteFromResources ();
-			SpawnerBlip.GetComponent<RawImage> ().texture = NewCarSprite;
+			LoadNewCarBlipTexture ();
+			SpawnerBlip.GetComponent<RawImage> ().texture = newCarBlipTexture;
 		} else if (GameConstants.ShowNewxCarBlip == false)
 			HideBlips ();
 		
@@ -62,15 +62,15 @@ public class GarageButtons : MonoBehaviour
 			SpawnerBlip.transform.parent = this.transform;
 			SpawnerBlip.GetComponent<RectTransform> ().localScale = new Vector2 (0.4125f, 0.4125f);
 			SpawnerBlip.AddComponent<RawImage> ();
-			GetSpriteFromResources ();
-			SpawnerBlip.GetComponent<RawImage> ().texture = NewCarSprite;
+			LoadNewCarBlipTexture ();
+			SpawnerBlip.GetComponent<RawImage> ().texture = newCarBlipTexture;
 		} else if (GameConstants.ShowNewxCarBlip == false)
 			HideBlips ();
 	}
 
-	void GetSpriteFromResources ()
+	void LoadNewCarBlipTexture ()
 	{
-		NewCarSprite = Resources.Load ("exclamationMark") as Texture2D;
+		newCarBlipTexture = Resources.Load ("exclamationMark") as Texture2D;
 	}
 
 	Sprite GetSpriteFromResources (string name)
