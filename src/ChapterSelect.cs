@@ -550,9 +550,6 @@ public class ChapterSelect : MonoBehaviour
 				GameServicesHelper.showAchievements();
 			}
 		}else{
-			string[] buttonLabel =new string[]{
-				"OK"
-			};
 			EventManager.PopupEvent.Invoke(true,"NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 		}
 

@@ -19,8 +19,6 @@ public class GarageButtons : MonoBehaviour
 		// textures named "1" to "5".
 		carImage.sprite = GetSpriteFromResources (Random.Range (1, 6).ToString ());
 		
-		var color = new Color ();
-		color = Color.white;
 		var button = this.GetComponent<Button> ();
 		var colorBlock = button.colors;
 		// Pressed colour is white so the tint does not change on tap; the same block is copied to

@@ -627,7 +627,6 @@ public void GoBack ()
 				PlayGameServices.authenticate ();
 			}
 		} else {
-			string[] first = new string[] { "OK" };
 			EventManager.PopupEvent.Invoke (true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 		}
 		GAHelper.LogFirebaseEvent("screen_button_tap", "button_name", "achievements", "source", "setting_screen");
@@ -744,7 +743,6 @@ public void GoBack ()
 		// With no connection a popup is shown and nothing is opened or logged.
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			
-			string[] first = new string[]{ "OK" };
 			EventManager.PopupEvent.Invoke (true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 			return;
 		}
@@ -987,7 +985,6 @@ public void GoBack ()
 	{
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			
-			string[] first = new string[]{ "OK" };
             EventManager.PopupEvent.Invoke (true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 
 			return;
