@@ -11,7 +11,7 @@ public class GarageButtons : MonoBehaviour
 	public Image carImage;
 	[HideInInspector]
 	public GameObject SpawnerBlip;
-	Texture2D NewCarSprite;
+	Texture2D newCarBlipTexture;
 
 	void Start ()
 	{
@@ -19,8 +19,6 @@ public class GarageButtons : MonoBehaviour
 		// textures named "1" to "5".
 		carImage.sprite = GetSpriteFromResources (Random.Range (1, 6).ToString ());
 		
-		var color = new Color ();
-		color = Color.white;
 		var button = this.GetComponent<Button> ();
 		var colorBlock = button.colors;
 		// Pressed colour is white so the tint does not change on tap; the same block is copied to
@@ -39,8 +37,8 @@ public class GarageButtons : MonoBehaviour
 			SpawnerBlip.transform.parent = this.transform;
 			SpawnerBlip.GetComponent<RectTransform> ().localScale = new Vector2 (0.4125f, 0.4125f);
 			SpawnerBlip.AddComponent<RawImage> ();
-			GetSpriteFromResources ();
-			SpawnerBlip.GetComponent<RawImage> ().texture = NewCarSprite;
+			LoadNewCarBlipTexture ();
+			SpawnerBlip.GetComponent<RawImage> ().texture = newCarBlipTexture;
 		} else if (GameConstants.ShowNewxCarBlip == false)
 			HideBlips ();
 		
@@ -62,23 +60,22 @@ public class GarageButtons : MonoBehaviour
 			SpawnerBlip.transform.parent = this.transform;
 			SpawnerBlip.GetComponent<RectTransform> ().localScale = new Vector2 (0.4125f, 0.4125f);
 			SpawnerBlip.AddComponent<RawImage> ();
-			GetSpriteFromResources ();
-			SpawnerBlip.GetComponent<RawImage> ().texture = NewCarSprite;
+			LoadNewCarBlipTexture ();
+			SpawnerBlip.GetComponent<RawImage> ().texture = newCarBlipTexture;
 		} else if (GameConstants.ShowNewxCarBlip == false)
 			HideBlips ();
 	}
 
-	void GetSpriteFromResources ()
+	void LoadNewCarBlipTexture ()
 	{
-		NewCarSprite = Resources.Load ("exclamationMark") as Texture2D;
+		newCarBlipTexture = Resources.Load ("exclamationMark") as Texture2D;
 	}
 
 	Sprite GetSpriteFromResources (string name)
 	{
 		Texture2D tex = Resources.Load (name) as Texture2D;
 		// Sprite.Create reads the pivot as a 0..1 fraction of the rect: the centre.
-		Sprite thisSprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f), 100);
-		return thisSprite;
+		return Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f), 100);
 	}
 
 	void Update ()

@@ -221,7 +221,7 @@ public class Settings : MonoBehaviour
 		// defaults to 3 when nothing is saved. The stored float is truncated to an int, so 3.7
 		// becomes 3.
 		RALVENIXGameConstants.tiltSensitivity = (int)PlayerPrefs.GetFloat("sensitivity" + PlayerPrefs.GetString("CurrentCar"), 3);
-		tiltSensitivitySlider.GetComponent<Slider> ().value = (int)RALVENIXGameConstants.tiltSensitivity;
+		tiltSensitivitySlider.GetComponent<Slider> ().value = RALVENIXGameConstants.tiltSensitivity;
 		isShowingSharePanel = false;
 
 		if (RALVENIXGameConstants.IsManualTransmission == false) 
@@ -627,7 +627,6 @@ public void GoBack ()
 				PlayGameServices.authenticate ();
 			}
 		} else {
-			string[] first = new string[] { "OK" };
 			EventManager.PopupEvent.Invoke (true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 		}
 		GAHelper.LogFirebaseEvent("screen_button_tap", "button_name", "achievements", "source", "setting_screen");
@@ -671,7 +670,7 @@ public void GoBack ()
 	public void ChangeSensitivity()
 	{
 		RALVENIXGameConstants.tiltSensitivity = (int)tiltSensitivitySlider.GetComponent<Slider> ().value;
-		PlayerPrefs.SetFloat ("sensitivity" + PlayerPrefs.GetString("CurrentCar"), (float)RALVENIXGameConstants.tiltSensitivity);
+		PlayerPrefs.SetFloat ("sensitivity" + PlayerPrefs.GetString("CurrentCar"), RALVENIXGameConstants.tiltSensitivity);
 		PlayerPrefs.Save ();
 		GAHelper.LogEvent("Steering Sensitivity" , "Setting");
 	}
@@ -744,7 +743,6 @@ public void GoBack ()
 		// With no connection a popup is shown and nothing is opened or logged.
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			
-			string[] first = new string[]{ "OK" };
 			EventManager.PopupEvent.Invoke (true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 			return;
 		}
@@ -987,7 +985,6 @@ public void GoBack ()
 	{
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			
-			string[] first = new string[]{ "OK" };
             EventManager.PopupEvent.Invoke (true, "NO INTERNET CONNECTION", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.");
 
 			return;
