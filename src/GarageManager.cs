@@ -25,7 +25,7 @@ public class GarageManager : MonoBehaviour
 			allCarsScript [i] = allCars [i].GetComponent<Cars> ();
 		}
 
-		GameObject car = (GameObject)Instantiate (allCars [counter], transform.position, transform.rotation) as GameObject;
+		GameObject car = Instantiate (allCars [counter], transform.position, transform.rotation);
 		currentCar = car.GetComponent<Cars> ();
 
 		car.SetActive (true);
@@ -44,7 +44,7 @@ public class GarageManager : MonoBehaviour
 			counter++;
 			Destroy (currentCar.gameObject);
 
-			GameObject car = (GameObject)Instantiate (allCars [counter], transform.position, transform.rotation) as GameObject;
+			GameObject car = Instantiate (allCars [counter], transform.position, transform.rotation);
 			currentCar = car.GetComponent<Cars> ();
 
 			car.SetActive (true);
@@ -58,7 +58,7 @@ public class GarageManager : MonoBehaviour
 			counter--;
 			Destroy (currentCar.gameObject);
 
-			GameObject car = (GameObject)Instantiate (allCars [counter], transform.position, transform.rotation) as GameObject;
+			GameObject car = Instantiate (allCars [counter], transform.position, transform.rotation);
 			currentCar = car.GetComponent<Cars> ();
 			car.SetActive (true);
 		}
