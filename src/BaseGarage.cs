@@ -189,7 +189,7 @@ public class BaseGarage : MonoBehaviour
 		StartCoroutine (_PreInitializing ());
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		//Spawn car
-		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName.ToString ()), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 		CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved> ().garageBaseObject;
 		//Assign current vehicle type
 		currentVehicleType = vehicleType.CAR;
@@ -284,7 +284,7 @@ public class BaseGarage : MonoBehaviour
 
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 		//Car to spawn
-		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName.ToString ()), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 		CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved> ().garageBaseObject;
 		GAHelper.LogFirebaseEvent ("car_view", "car_name", LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName, "car_no", RALVENIXGameConstants.Last_Current_Index + 1, "source", "garage", "session", RALVENIXGameConstants.SessionCounter, "days_since_install", DateMaster.instance.returnDays ().ToString (), "gameplays", RALVENIXGameConstants.GamePlayCounter);
 		yield return new WaitForEndOfFrame ();
@@ -477,7 +477,7 @@ public class BaseGarage : MonoBehaviour
 		DestroyImmediate (CurrentVisibleCar);
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
 
-		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName.ToString ()), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 		CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved> ().garageBaseObject;
 
 		if (RALVENIXGameConstants.Last_Current_Index < LocalGarageOrder.Count) {
@@ -556,7 +556,7 @@ public class BaseGarage : MonoBehaviour
 		DestroyImmediate (CurrentVisibleCar);
 		//Spawn car
 		carSpawnPoint.position = new Vector3 (carSpawnPoint.position.x, 1.5f, carSpawnPoint.position.z);
-		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName.ToString ()), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
+		CurrentVisibleCar = Instantiate (Resources.Load ("CarsPrefab/" + LocalGarageOrder [RALVENIXGameConstants.Last_Current_Index]._CarName), carSpawnPoint.position, carSpawnPoint.rotation) as GameObject;
 		CurrentVisibleCar.transform.parent = Camera.main.GetComponent<MouseOrbitImproved> ().garageBaseObject;
 		//Visibility of buttons if car locked or unlocked
 		currentVehicleType = vehicleType.CAR;

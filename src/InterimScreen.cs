@@ -428,7 +428,7 @@ public class InterimScreen : MonoBehaviour {
 	{		
 		carWithinRangePopup.SetActive(true);
 		string carName = string.Empty;
-		carName = CarDynamicData.carDynamicData.DynamicCars[nearestCarAvailableNum]._CarName.ToString();
+		carName = CarDynamicData.carDynamicData.DynamicCars[nearestCarAvailableNum]._CarName;
 		InstantiateCar(carName);		
 		RALVENIXGameConstants.Last_Current_Index = nearestCarAvailableNum;
 		carWithinRangeText.text = InterimScreenCarIAPText[RALVENIXGameConstants.InterimScreenCarIAPTextCount];

@@ -56,7 +56,7 @@ public class NewCarUnlocked : MonoBehaviour
 				this.CarNoToinstantiate = i;
 			}
 		}
-		this.CarToDisplay = (UnityEngine.Object.Instantiate(Resources.Load("CarsPrefab/" + CarDynamicData.carDynamicData.DynamicCars[this.CarNoToinstantiate]._CarName.ToString()), this.CarPos_Ros.position, this.CarPos_Ros.rotation) as GameObject);
+		this.CarToDisplay = (UnityEngine.Object.Instantiate(Resources.Load("CarsPrefab/" + CarDynamicData.carDynamicData.DynamicCars[this.CarNoToinstantiate]._CarName), this.CarPos_Ros.position, this.CarPos_Ros.rotation) as GameObject);
 		this.CarToDisplay.transform.Find("Interior").gameObject.SetActive(false);
 		// Scaled to 0.3 to fit the pop-up preview.
 		this.CarToDisplay.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
@@ -67,7 +67,7 @@ public class NewCarUnlocked : MonoBehaviour
 	{
 		// Shows the current forced index, then advances it.
 		UnityEngine.Object.Destroy(this.CarToDisplay);
-		this.CarToDisplay = (UnityEngine.Object.Instantiate(Resources.Load("CarsPrefab/" + CarDynamicData.carDynamicData.DynamicCars[this.forced_CarNumb]._CarName.ToString()), this.CarPos_Ros.position, this.CarPos_Ros.rotation) as GameObject);
+		this.CarToDisplay = (UnityEngine.Object.Instantiate(Resources.Load("CarsPrefab/" + CarDynamicData.carDynamicData.DynamicCars[this.forced_CarNumb]._CarName), this.CarPos_Ros.position, this.CarPos_Ros.rotation) as GameObject);
 		this.CarToDisplay.transform.Find("Interior").gameObject.SetActive(false);
 		this.CarToDisplay.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
 		// Cycles from 0 to 24 and wraps, so DynamicCars needs at least 25 entries.
