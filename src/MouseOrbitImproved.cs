@@ -82,14 +82,13 @@ public class MouseOrbitImproved : MonoBehaviour
 			{
 				this.lastPos = Input.mousePosition;
 			}
-			else if (Input.GetMouseButton(0) && Input.mousePosition.y > (float)(Screen.height / 5))
+			else if (Input.GetMouseButton(0) && Input.mousePosition.y > Screen.height / 5)
 			{
 				this.delta = (Input.mousePosition - this.lastPos) * 2f;
 				this.lastPos = Input.mousePosition;
 			}
-			float x = this.delta.x;
 			// Caps horizontal spin at 30 per frame before it is scaled.
-			x = Mathf.Clamp(this.delta.x, -30f, 30f);
+			float x = Mathf.Clamp(this.delta.x, -30f, 30f);
 			this.delta = new Vector3(x, this.delta.y, this.delta.z);
 			// With no touch, or on release, the swipe eases toward zero so the spin coasts out.
 			if (Input.touchCount == 0 || Input.GetMouseButtonUp(0))
