@@ -492,7 +492,7 @@ public class GameOver : MonoBehaviour
 		// show it once. Day 1 needs at least three 3-star results; days 2 and 3 need one.
 		if (RALVENIXGameConstants.RateUsPopupCount <= 3) {
 			UnityEngine.Debug.Log ("ReturnDays " + DateMaster.instance.returnDays());
-			switch ((int)DateMaster.instance.returnDays()) {
+			switch (DateMaster.instance.returnDays()) {
 			case 1:
 				if (RALVENIXGameConstants.RateUs_3_StarCountDay_1 >= 3 && !RALVENIXGameConstants.RateUs_3_StarPopupShownDay_1) {
 					RateUsPanel.SetActive(true);

@@ -51,8 +51,7 @@ public class InterimScreenXPManager : MonoBehaviour {
             RALVENIXGameConstants.isIntroXPAnimPlayed = true;
             // Moves the stored fill forward by the XP gained and wraps it below 1. For example,
             // 0.8 plus 0.5 stores 0.3, and exactly 1.0 becomes 0.
-            float tempPreviousXPFloat = RALVENIXGameConstants.previousXPFloat;
-            float totaltarget = tempPreviousXPFloat + (xpLevel - RALVENIXGameConstants.previousXP);
+            float totaltarget = RALVENIXGameConstants.previousXPFloat + (xpLevel - RALVENIXGameConstants.previousXP);
             RALVENIXGameConstants.previousXPFloat = totaltarget;
             if (RALVENIXGameConstants.previousXPFloat >= 1)
             {

@@ -109,8 +109,7 @@ public class RewardInterface : MonoBehaviour
     {
         yield return new WaitUntil(() =>
         {
-            bool _condition = true;
-            return RewardSystem.instance.isInitialized == _condition;
+            return RewardSystem.instance.isInitialized;
         });
 
         ShowRewardScreen();
@@ -284,7 +283,6 @@ public class RewardInterface : MonoBehaviour
     {
         float timeToPlayCoinAnimation = CoinAnimation.main.duration;
         int prevCoinBalance = ScoreManager.GetCoinBalance();
-        int coinsWon = coins;
         int targetcoinbalance = prevCoinBalance + coins;
         // The loop ends when coins reaches zero or below; the display is then forced to the exact
         // target after the loop, so the running text is approximate only.
