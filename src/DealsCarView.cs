@@ -148,9 +148,9 @@ public class DealsCarView : MonoBehaviour
 		ColorSliderPurchase.SetActive (false);
 		// Restores the last saved colour index for this car when the slider purchase panel is
 		// closed; with nothing saved GetInt returns 0.
-		int ss = PlayerPrefs.GetInt("TempCurrentColorOf_" + LocalGarageOrderView [CarNumbertobeViewed]._CarName);
-		Debug.Log("Color code : " + ss);
-		FindObjectOfType<Cars>().SwitchColor(ss);
+		int savedColor = PlayerPrefs.GetInt("TempCurrentColorOf_" + LocalGarageOrderView [CarNumbertobeViewed]._CarName);
+		Debug.Log("Color code : " + savedColor);
+		FindObjectOfType<Cars>().SwitchColor(savedColor);
 	}
 
 	/// <summary>
