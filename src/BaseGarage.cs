@@ -324,7 +324,7 @@ public class BaseGarage : MonoBehaviour
 		}
 	}
 
-	void SetCamera3 ()
+	void SetCamera ()
 	{
 		Transform _camTransform = Camera.main.transform;
 		LoadCarTypeData (currentVehicleType.ToString ());
@@ -455,7 +455,7 @@ public class BaseGarage : MonoBehaviour
 				}
 			}
 		}
-		SetCamera3 ();
+		SetCamera ();
 		//Update second - check towards the main menu glitching 
 		if (TempCarForColorPallete == null) {
 			if (FindObjectOfType<Cars> () != null) {
