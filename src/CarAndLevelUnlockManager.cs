@@ -19,7 +19,7 @@ public class CarAndLevelUnlockManager : MonoBehaviour
 	}
 
 	// Garage number of the furthest unlocked car (0 when none is), unlocked by the catalogue or saved under "CarIsUnlock_"+name.
-	public int GetLatestUnlockedCar2 ()
+	public int GetLatestUnlockedCar ()
 	{
 		int latest = 0;
 		foreach (_DynamicCarProperties car in CarDynamicData.carDynamicData.SortedDynamicCars) {

@@ -33,7 +33,7 @@ public class GarageButtons : MonoBehaviour
 		
 		// SpawnerBlip is only created when none exists, so running Start and then OnEnable does
 		// not stack two badges.
-		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2() < 31 && SpawnerBlip == null) { 
+		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar() < 31 && SpawnerBlip == null) { 
 			SpawnerBlip = new GameObject ("SpawnerBlip");
 			SpawnerBlip.AddComponent<RectTransform> ();
 			SpawnerBlip.transform.parent = this.transform;
@@ -55,8 +55,8 @@ public class GarageButtons : MonoBehaviour
 
 	public void OnEnable ()
 	{
-		// Same as in Start: the badge is skipped once GetLatestUnlockedCar2 reaches 31.
-		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2() < 31 && SpawnerBlip == null) { 
+		// Same as in Start: the badge is skipped once GetLatestUnlockedCar reaches 31.
+		if (GameConstants.ShowNewxCarBlip && CarAndLevelUnlockManager.instance.GetLatestUnlockedCar() < 31 && SpawnerBlip == null) { 
 			SpawnerBlip = new GameObject ("SpawnerBlip");
 			SpawnerBlip.AddComponent<RectTransform> ();
 			SpawnerBlip.transform.parent = this.transform;
